@@ -1,0 +1,17 @@
+using OSIsoft.Sql.RelationalSearches;
+
+namespace OSIsoft.Sql.PIRelationalSearches
+{
+  class DatabaseParameter : SearchParameter
+  {
+    public DatabaseParameter(Search search)
+      : base(search, "Database", "AF Database", CommonType.VarWChar, false, 1, true, null, false)
+    {
+    }
+
+    public override string GeneratePredicate(TableColumn underlyingTableColumn)
+    {
+      return "";
+    }
+  }
+}

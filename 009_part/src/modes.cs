@@ -1,0 +1,1 @@
+public enum modes{SHARE,PRIVATE,RECREATE}
