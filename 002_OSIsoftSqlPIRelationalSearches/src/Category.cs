@@ -8,10 +8,10 @@ namespace OSIsoft.Sql.PIRelationalSearches
     public Category()
       : base("[Asset].[Category]", "c")
     {
-      this.AddColumn(new TableColumn(this, "ID", CommonType.UniqueIdentifier));
-      this.AddColumn(new TableColumn(this, "Name", CommonType.VarWChar));
-      this.AddColumn(new TableColumn(this, "Description", CommonType.VarWChar));
-      this.AddColumn(new TableColumn(this, "Type", CommonType.VarWChar));
+      this.AddColumn(new TableColumn(this, "ID", CommonType.Guid));
+      this.AddColumn(new TableColumn(this, "Name", CommonType.WString));
+      this.AddColumn(new TableColumn(this, "Description", CommonType.WString));
+      this.AddColumn(new TableColumn(this, "Type", CommonType.WString));
     }
   }
 }

@@ -5,7 +5,7 @@ namespace OSIsoft.Sql.PIRelationalSearches
   class DatabaseParameter : SearchParameter
   {
     public DatabaseParameter(Search search)
-      : base(search, "Database", "AF Database", CommonType.VarWChar, false, 1, true, null, false)
+      : base(search, "Database", "AF Database", CommonType.WString, false, 1, true, null, false)
     {
     }
 

@@ -7,8 +7,8 @@ namespace OSIsoft.Sql.PIRelationalSearches
     public ElementAttributeCategory()
       : base("[Asset].[ElementAttributeCategory]", "eac")
     {
-      this.AddColumn(new TableColumn(this, "ElementAttributeID", CommonType.UniqueIdentifier));
-      this.AddColumn(new TableColumn(this, "CategoryID", CommonType.UniqueIdentifier));
+      this.AddColumn(new TableColumn(this, "ElementAttributeID", CommonType.Guid));
+      this.AddColumn(new TableColumn(this, "CategoryID", CommonType.Guid));
     }
   }
 }

@@ -36,8 +36,8 @@ namespace OSIsoft.Sql.PIRelationalSearches
       this.AddParameter(this.mainParameter);
 
       this.AddParameter(new LikePatternParameter(this, @"Path Pattern", "Describes sub-hierarchy to be searched." + Environment.NewLine + wildcardComment + @"Example: '\Measurements\%'" + Environment.NewLine, ea.GetColumn("Path")));
-      this.AddParameter(new ComparisonParameter(this, "Minimum Level", "Constrains level of the element attributes to be returned. Zero-based.", ea.GetColumn("Level"), ComparisonParameter.ComparisonType.GreaterThanOrEqualTo));
-      this.AddParameter(new ComparisonParameter(this, "Maximum Level", "Constrains level of the element attributes to be returned. Zero-based.", ea.GetColumn("Level"), ComparisonParameter.ComparisonType.LessThanOrEqualTo));
+      this.AddParameter(new ComparisonParameter(this, "Minimum Level", "Constrains level of the element attributes to be returned. Zero-based.", ea.GetColumn("Level"), ComparisonParameter.ComparisonType.GreaterEqual));
+      this.AddParameter(new ComparisonParameter(this, "Maximum Level", "Constrains level of the element attributes to be returned. Zero-based.", ea.GetColumn("Level"), ComparisonParameter.ComparisonType.LessEqual));
       this.AddParameter(new LikePatternParameter(this, "Name Pattern", wildcardComment, ea.GetColumn("Name")));
       this.AddParameter(new LikePatternParameter(this, "Description Pattern", wildcardComment, ea.GetColumn("Description")));
       this.AddParameter(new CategoryParameter(this, "Category", "Constrains element attributes to be returned by the category/categories they are members of.", c.GetColumn("Name"), "ElementAttribute"));

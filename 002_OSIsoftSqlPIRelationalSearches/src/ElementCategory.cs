@@ -7,8 +7,8 @@ namespace OSIsoft.Sql.PIRelationalSearches
     public ElementCategory()
       : base("[Asset].[ElementCategory]", "ec")
     {
-      this.AddColumn(new TableColumn(this, "ElementID", CommonType.UniqueIdentifier));
-      this.AddColumn(new TableColumn(this, "CategoryID", CommonType.UniqueIdentifier));
+      this.AddColumn(new TableColumn(this, "ElementID", CommonType.Guid));
+      this.AddColumn(new TableColumn(this, "CategoryID", CommonType.Guid));
     }
   }
 }

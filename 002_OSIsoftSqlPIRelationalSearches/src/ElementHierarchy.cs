@@ -7,10 +7,10 @@ namespace OSIsoft.Sql.PIRelationalSearches
     public ElementHierarchy()
       : base("[Asset].[ElementHierarchy]", "eh")
     {
-      this.AddColumn(new TableColumn(this, "ElementID", CommonType.UniqueIdentifier));
-      this.AddColumn(new TableColumn(this, "Path", CommonType.VarWChar));
-      this.AddColumn(new TableColumn(this, "Name", CommonType.VarWChar));
-      this.AddColumn(new TableColumn(this, "Level", CommonType.Int));
+      this.AddColumn(new TableColumn(this, "ElementID", CommonType.Guid));
+      this.AddColumn(new TableColumn(this, "Path", CommonType.WString));
+      this.AddColumn(new TableColumn(this, "Name", CommonType.WString));
+      this.AddColumn(new TableColumn(this, "Level", CommonType.I4));
     }
   }
 }

@@ -8,13 +8,13 @@ namespace OSIsoft.Sql.PIRelationalSearches
     public ElementTemplate()
       : base("[Asset].[ElementTemplate]", "et")
     {
-      this.AddColumn(new TableColumn(this, "ID", CommonType.UniqueIdentifier));
-      this.AddColumn(new TableColumn(this, "InheritancePath", CommonType.VarWChar));
-      this.AddColumn(new TableColumn(this, "Name", CommonType.VarWChar));
-      this.AddColumn(new TableColumn(this, "Level", CommonType.Int));
-      this.AddColumn(new TableColumn(this, "Description", CommonType.VarWChar));
-      this.AddColumn(new TableColumn(this, "Type", CommonType.VarWChar));
-      this.AddColumn(new TableColumn(this, "InstanceType", CommonType.VarWChar));
+      this.AddColumn(new TableColumn(this, "ID", CommonType.Guid));
+      this.AddColumn(new TableColumn(this, "InheritancePath", CommonType.WString));
+      this.AddColumn(new TableColumn(this, "Name", CommonType.WString));
+      this.AddColumn(new TableColumn(this, "Level", CommonType.I4));
+      this.AddColumn(new TableColumn(this, "Description", CommonType.WString));
+      this.AddColumn(new TableColumn(this, "Type", CommonType.WString));
+      this.AddColumn(new TableColumn(this, "InstanceType", CommonType.WString));
       this.AddColumn(new TableColumn(this, "AllowElementToExtend", CommonType.Bool));
     }
   }

@@ -35,8 +35,8 @@ namespace OSIsoft.Sql.PIRelationalSearches
       String wildcardComment = PIJoinSearch.GetWildcardComment();
       this.mainParameter = new LikePatternParameter(this, "Path Pattern", "Describes sub-hierarchy to be searched." + Environment.NewLine + wildcardComment + @"Example: '\NuGreen\Little Rock\Extruding Process\%'" + Environment.NewLine, eh.GetColumn("Path"));
       this.AddParameter(this.mainParameter);
-      this.AddParameter(new ComparisonParameter(this, "Minimum Level", "Constrains level of the elements to be returned. Zero-based.", eh.GetColumn("Level"), ComparisonParameter.ComparisonType.GreaterThanOrEqualTo));
-      this.AddParameter(new ComparisonParameter(this, "Maximum Level", "Constrains level of the elements to be returned. Zero-based.", eh.GetColumn("Level"), ComparisonParameter.ComparisonType.LessThanOrEqualTo));
+      this.AddParameter(new ComparisonParameter(this, "Minimum Level", "Constrains level of the elements to be returned. Zero-based.", eh.GetColumn("Level"), ComparisonParameter.ComparisonType.GreaterEqual));
+      this.AddParameter(new ComparisonParameter(this, "Maximum Level", "Constrains level of the elements to be returned. Zero-based.", eh.GetColumn("Level"), ComparisonParameter.ComparisonType.LessEqual));
       List<TableColumn> namePatternParameterTableColumns = new List<TableColumn>();
       namePatternParameterTableColumns.Add(e.GetColumn("Name"));
       namePatternParameterTableColumns.Add(eh.GetColumn("Name"));

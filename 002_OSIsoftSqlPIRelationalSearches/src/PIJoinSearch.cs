@@ -27,7 +27,9 @@ namespace OSIsoft.Sql.PIRelationalSearches
       if (database != null)
         database = database.Replace("]", "]]");
 
-      string derivedTable = "[" + database + "]." + table.Definition + " " + table.Name;
+      // tables of the System catalog are named in full already
+      string catalog = table.Definition.StartsWith("[System].") ? "" : "[" + database + "].";
+      string derivedTable = catalog + table.Definition + " " + table.Name;
       return derivedTable;
     }
   }

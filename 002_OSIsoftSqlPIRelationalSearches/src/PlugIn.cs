@@ -13,7 +13,7 @@ namespace OSIsoft.Sql.PIRelationalSearches
 			AddColumn(new TableColumn(this, "Description", CommonType.String));
 			AddColumn(new TableColumn(this, "AssemblyFileName", CommonType.String));
 			AddColumn(new TableColumn(this, "AssemblyTime", CommonType.DateTime));
-			AddColumn(new TableColumn(this, "CompatibilityVersion", CommonType.Int16));
+			AddColumn(new TableColumn(this, "CompatibilityVersion", CommonType.I2));
 			AddColumn(new TableColumn(this, "Version", CommonType.String));
 			AddColumn(new TableColumn(this, "Modified", CommonType.DateTime));
 			AddColumn(new TableColumn(this, "ModifiedBy", CommonType.String));

@@ -12,11 +12,11 @@ namespace OSIsoft.Sql.PIRelationalSearches
 			AddColumn(new TableColumn(this, "Name", CommonType.String));
 			AddColumn(new TableColumn(this, "Abbreviation", CommonType.String));
 			AddColumn(new TableColumn(this, "Description", CommonType.String));
-			AddColumn(new TableColumn(this, "CanonicalFactor", CommonType.Double));
-			AddColumn(new TableColumn(this, "CanonicalOffset", CommonType.Double));
+			AddColumn(new TableColumn(this, "CanonicalFactor", CommonType.R8));
+			AddColumn(new TableColumn(this, "CanonicalOffset", CommonType.R8));
 			AddColumn(new TableColumn(this, "RefUOMID", CommonType.Guid));
-			AddColumn(new TableColumn(this, "RefFactor", CommonType.Double));
-			AddColumn(new TableColumn(this, "RefOffset", CommonType.Double));
+			AddColumn(new TableColumn(this, "RefFactor", CommonType.R8));
+			AddColumn(new TableColumn(this, "RefOffset", CommonType.R8));
 			AddColumn(new TableColumn(this, "RefFormulaFrom", CommonType.String));
 			AddColumn(new TableColumn(this, "RefFormulaTo", CommonType.String));
 			AddColumn(new TableColumn(this, "UOMClassID", CommonType.Guid));
