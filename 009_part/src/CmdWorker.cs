@@ -30,7 +30,7 @@ public partial class CmdWorker
             foreach (String st in mp)
             {
                 int pos=st.ToLower().IndexOf("log file");
-                if (pos > 0)
+                if (pos >= 0)
                 {
                     int posp = st.Substring(pos).IndexOf(".");
                     if (posp > 0)
