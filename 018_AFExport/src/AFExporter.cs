@@ -89,7 +89,6 @@ namespace AFExport
 
                     int iPathEnd = path.LastIndexOf('\\', path.Length - 2);
                     origPath = path.Substring(iPathEnd + 1, path.Length - (2 + iPathEnd));
-                    path = path.Substring(0, iPathEnd);
                     if (iPathEnd > 0 )
                         path = path.Substring(0, iPathEnd);
                     else

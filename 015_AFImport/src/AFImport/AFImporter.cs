@@ -319,7 +319,7 @@ namespace AFImport
                         {
                             PropertyInfo oInfo = afObject.GetType().GetProperty(
                                 oFieldName,
-                                BindingFlags.Public | BindingFlags.GetProperty | BindingFlags.IgnoreCase);
+                                BindingFlags.Public | BindingFlags.Instance | BindingFlags.GetProperty | BindingFlags.IgnoreCase);
                             if (oInfo != null)
                             {
                                 contextObject = oInfo.GetValue(afObject, null);
