@@ -32,6 +32,8 @@ namespace AFPlugInAssets
                 new ElementNavigatorPlugIn(this);
             if (!this.IsTypeHidden(typeof(TransfersNavigatorPlugIn)))
                 new TransfersNavigatorPlugIn(this);
+            if (!this.IsTypeHidden(typeof(ModelingNavigatorPlugIn)))
+                new ModelingNavigatorPlugIn(this);
             if (!this.IsTypeHidden(typeof(LibraryNavigatorPlugIn)))
                 new LibraryNavigatorPlugIn(this);
 

@@ -251,7 +251,7 @@ namespace AFPlugInAssets
 					return;
 				}
 
-				searchItem.Text = Properties.Resources.LABEL_QuickElementSearchResults;
+				searchItem.Text = string.Format(Properties.Resources.LABEL_QuickElementSearchResults, simpleQueryString);
 				TreeNode node = this.DesignerForm.AFBrowser.Create(null, searchItem);
 				if (node != null)
 				{
@@ -275,7 +275,7 @@ namespace AFPlugInAssets
 					MessageBox.Show(Properties.Resources.MSG_NoModelsFound, Properties.Resources.TITLE_FindModels);
 					return;
 				}
-				searchItem.Text = Properties.Resources.LABEL_QuickModelSearchResults;
+				searchItem.Text = string.Format(Properties.Resources.LABEL_QuickModelSearchResults, simpleQueryString);
 				TreeNode node = this.DesignerForm.AFBrowser.Create(null, searchItem);
 				if (node != null)
 				{

@@ -338,7 +338,7 @@ namespace AFPlugInAssets
                     searchOptions.MaxCount);
                 if (searchResult.SearchResults != null && searchResult.SearchResults.Count > 0)
                 {
-                    searchResult.Text = Resources.LABEL_QuickElementTemplateSearchResults;
+                    searchResult.Text = string.Format(Resources.LABEL_QuickElementTemplateSearchResults, simpleQueryString);
                     TreeNode node = DesignerForm.AFBrowser.Create(null, searchResult);
                     if (node != null)
                     {
@@ -367,7 +367,7 @@ namespace AFPlugInAssets
                     searchOptions.MaxCount);
                 if (searchResult.SearchResults != null && searchResult.SearchResults.Count > 0)
                 {
-                    searchResult.Text = Resources.LABEL_QuickEnumerationSearchResults;
+                    searchResult.Text = string.Format(Resources.LABEL_QuickEnumerationSearchResults, simpleQueryString);
                     TreeNode node = DesignerForm.AFBrowser.Create(null, searchResult);
                     if (node != null)
                     {
@@ -425,7 +425,7 @@ namespace AFPlugInAssets
                     searchOptions.MaxCount);
                 if (searchResult.SearchResults != null && searchResult.SearchResults.Count > 0)
                 {
-                    searchResult.Text = Resources.LABEL_QuickAnalysisTemplateSearchResults;
+                    searchResult.Text = string.Format(Resources.LABEL_QuickAnalysisTemplateSearchResults, simpleQueryString);
                     TreeNode node = DesignerForm.AFBrowser.Create(null, searchResult);
                     if (node != null)
                     {

@@ -173,7 +173,7 @@ namespace AFPlugInAssets
         }
 
         //add results to the tree
-        models.Text = Properties.Resources.LABEL_QuickModelSearchResults;
+        models.Text = string.Format(Properties.Resources.LABEL_QuickModelSearchResults, simpleQueryString);
         TreeNode queryNode = DesignerForm.AFBrowser.Create(null, models);
         if (queryNode != null)
         {

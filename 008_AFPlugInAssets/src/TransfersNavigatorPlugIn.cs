@@ -580,9 +580,9 @@ namespace AFPlugInAssets
                     return;
                 }
 
-                eventFrameSearch.Name = Resources.LABEL_QuickEventFrameSearchResults;
+                eventFrameSearch.Name = string.Format(Resources.LABEL_QuickEventFrameSearchResults, simpleQueryString);
                 if (!eventFrameSearch.UseNameForText)
-                    eventFrameSearch.Text = Resources.LABEL_QuickEventFrameSearchResults;
+                    eventFrameSearch.Text = string.Format(Resources.LABEL_QuickEventFrameSearchResults, simpleQueryString);
 
                 OSIsoft.AF.UI.AFTreeNode searchNode = GetNode(Resources.TITLE_EventFrameSearches, eventFrameSearch);
                 TreeNode searchResultNode = DesignerForm.AFBrowser.Create(searchNode, eventFrameSearch);

@@ -230,7 +230,7 @@ namespace OSIsoft.AF.UI.AFExplorer
                 Marshal.Copy(buffer, 0, lpData, nChars);
 
                 _windowHandles = null;      // Be sure to clear any prior enumeration first
-                if (Win32Helper.EnumWindows(WindowEnum, IntPtr.Zero) == 0)
+                if (Win32Helper.EnumWindows(WindowEnum, IntPtr.Zero) != 0)
                 {
                     for (int i = 0; i < _windowHandles.Count; i++)
                     {

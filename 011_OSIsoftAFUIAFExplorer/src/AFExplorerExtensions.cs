@@ -839,9 +839,8 @@ namespace OSIsoft.AF.UI.AFExplorer
                     }
                 }
 
-                if (mNavigatorParent != null && mNavigatorParent.ToolStripItems != null)
                 {
-                    foreach (ToolStripItem item in mNavigatorParent.ToolStripItems)
+                    foreach (ToolStripItem item in PaletteItems)
                     {
                         if (item.Tag != null)
                         {

@@ -743,7 +743,7 @@ namespace AFExplorer
                 }
                 if (navPlugIn != null || !string.IsNullOrEmpty(path))
                 {
-                    AFHistoryItem initial = new AFHistoryItem(navPlugIn, o, null, null, path, selection);
+                    AFHistoryItem initial = new AFHistoryItem(navPlugIn, o, null, path, null, selection);
                     AFSelect(initial);
                     HistoryAdd(this.CurrentNavigatorPlugIn.AFCurrentState);
                     this.Activate();
@@ -1913,7 +1913,7 @@ namespace AFExplorer
             bool deleted = (database == null) || database.IsDeleted;
 
             string title = deleted ? AFExplorer.Properties.Resources.TITLE_DatabaseDeleted : AFExplorer.Properties.Resources.TITLE_ConnectionLost;
-            string message = deleted ? AFExplorer.Properties.Resources.Q_NotConnectedDatabase : AFExplorer.Properties.Resources.Q_NotConnectedDatabase;
+            string message = deleted ? AFExplorer.Properties.Resources.Q_DeletedDatabase : AFExplorer.Properties.Resources.Q_NotConnectedDatabase;
             message = String.Format(CultureInfo.CurrentCulture, message, database.Name);
             if (DrawingHelper.ShowQuestionMessage(this, title, null, message) == DialogResult.Yes)
             {

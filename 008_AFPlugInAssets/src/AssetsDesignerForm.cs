@@ -1,0 +1,431 @@
+using System;
+using System.Linq;
+using System.Windows.Forms;
+using OSIsoft.AF;
+using OSIsoft.AF.Asset;
+using OSIsoft.AF.EventFrame;
+using OSIsoft.AF.Modeling;
+using OSIsoft.AF.UI;
+using OSIsoft.AF.UI.AFExplorer;
+
+namespace AFPlugInAssets
+{
+    /// <summary>
+    /// Holds a navigator's tree and viewer, and the menu and toolbar that the navigator merges into
+    /// the explorer. Each navigator removes the items it does not offer; the search items call the
+    /// navigator's own searches.
+    /// </summary>
+    internal class AssetsDesignerForm : Form
+    {
+        private readonly BaseNavigatorPlugIn plugin;
+        private bool readOnly;
+        private AFIdentity libraryNewIdentity = AFIdentity.ElementTemplate;
+
+        public AssetsDesignerForm(BaseNavigatorPlugIn plugin)
+        {
+            this.plugin = plugin;
+            InitializeComponent();
+            UpdateSearchToolTip();
+        }
+
+        public AFTreeView AFBrowser
+        {
+            get { return afBrowser; }
+        }
+
+        public AFViewControl AFViewer
+        {
+            get { return afViewer; }
+        }
+
+        public bool ReadOnly
+        {
+            get { return readOnly; }
+            set
+            {
+                readOnly = value;
+                afBrowser.ReadOnly = value;
+                afViewer.ReadOnly = value;
+                foreach (ToolStripItem item in fileToolStripMenuItem.DropDownItems)
+                    item.Enabled = !value;
+                foreach (ToolStripItem item in toolStrip1.Items)
+                    if (item.Name.StartsWith("btnNew", StringComparison.Ordinal))
+                        item.Enabled = !value;
+            }
+        }
+
+        /// <summary>
+        /// The navigator's state for the explorer's history: the tree's root and selection.
+        /// </summary>
+        public AFHistoryItem AFCurrentState
+        {
+            get
+            {
+                TreeNode node = afBrowser.SelectedNode;
+                return new AFHistoryItem(plugin, afBrowser.AFRoot, null, node == null ? null : node.FullPath, null, afBrowser.AFSelection);
+            }
+            set
+            {
+                if (value == null || value.Selection == null)
+                    return;
+                TreeNode node = FindNode(afBrowser.Nodes, value.Selection);
+                if (node != null)
+                    afBrowser.SelectedNode = node;
+            }
+        }
+
+        private static TreeNode FindNode(TreeNodeCollection nodes, object tag)
+        {
+            foreach (TreeNode node in nodes)
+            {
+                if (node.Tag == tag)
+                    return node;
+                TreeNode found = FindNode(node.Nodes, tag);
+                if (found != null)
+                    return found;
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// Sets what the library's New button creates.
+        /// </summary>
+        public void UpdateLibraryNewButton(AFIdentity identity)
+        {
+            libraryNewIdentity = identity;
+            btnNewLibrary.Text = "New " + AFHelper.GetIdentityString(identity);
+        }
+
+        public void ShowEventFramesButtons(bool show)
+        {
+            btnNewEventFrame.Visible = show;
+            btnSearchEventFrames.Visible = show;
+            btnEventFrameAttributeSearch.Visible = show;
+        }
+
+        public void SetSearchEventFrame(bool check)
+        {
+            CheckSearchItem(btnSearchEventFrames, check);
+        }
+
+        public void SetSearchTransfer(bool check)
+        {
+            CheckSearchItem(btnSearchTransfers, check);
+        }
+
+        private void CheckSearchItem(ToolStripMenuItem item, bool check)
+        {
+            if (check)
+                foreach (ToolStripMenuItem other in btnSearch.DropDownItems.OfType<ToolStripMenuItem>().Where(i => i.CheckOnClick))
+                    other.Checked = false;
+            item.Checked = check;
+            UpdateSearchToolTip();
+        }
+
+        private void UpdateSearchToolTip()
+        {
+            ToolStripMenuItem item = btnSearch.DropDownItems.OfType<ToolStripMenuItem>().FirstOrDefault(i => i.Checked);
+            btnSearch.ToolTipText = string.Format(Properties.Resources.TT_SearchSettings, item == null ? "" : DrawingHelper.StripAmpersand(item.Text));
+        }
+
+        private SearchOptions SearchOptions
+        {
+            get { return new SearchOptions(AFSearchField.Name, AFUITextSearchOption.Contains, true, UserSettings.MaximumQueryCount); }
+        }
+
+        /// <summary>
+        /// Runs the quick search that the item names on the text of the search box.
+        /// </summary>
+        private void QuickSearch(string itemName)
+        {
+            string text = txtSearch.Text;
+            ElementNavigatorPlugIn elements = plugin as ElementNavigatorPlugIn;
+            LibraryNavigatorPlugIn library = plugin as LibraryNavigatorPlugIn;
+            TransfersNavigatorPlugIn transfers = plugin as TransfersNavigatorPlugIn;
+            ModelingNavigatorPlugIn models = plugin as ModelingNavigatorPlugIn;
+            switch (itemName)
+            {
+                case "Elements":
+                    if (elements != null) elements.ElementTextSearch(text, SearchOptions);
+                    break;
+                case "Models":
+                    if (elements != null) elements.ModelTextSearch(text, SearchOptions);
+                    if (models != null) models.ModelTextSearch(text, SearchOptions);
+                    break;
+                case "ElementTemplates":
+                    if (library != null) library.ElementTemplateTextSearch(text, SearchOptions);
+                    break;
+                case "Enumerations":
+                    if (library != null) library.EnumerationTextSearch(text, SearchOptions);
+                    break;
+                case "Tables":
+                    if (library != null) library.TableTextSearch(text, SearchOptions);
+                    break;
+                case "AnalysisTemplates":
+                    if (library != null) library.AnalysisTemplateTextSearch(text, SearchOptions);
+                    break;
+                case "EventFrames":
+                    if (transfers != null) transfers.EventFrameTextSearch(text, SearchOptions);
+                    break;
+                case "Transfers":
+                    if (transfers != null) transfers.TransferTextSearch(text, SearchOptions);
+                    break;
+            }
+        }
+
+        private void RunSearch(object sender, EventArgs e)
+        {
+            ToolStripItem item = sender as ToolStripItem;
+            if (item == btnSearch)
+                item = btnSearch.DropDownItems.OfType<ToolStripMenuItem>().FirstOrDefault(i => i.Checked);
+            if (item == null)
+                return;
+            try
+            {
+                string name = item.Name.Replace("menuItemSearch", "").Replace("btnSearch", "");
+                if (name == "Advanced" || item == advancedSearchToolStripMenuItem)
+                {
+                    if (plugin is ElementNavigatorPlugIn)
+                        ((ElementNavigatorPlugIn)plugin).AdvancedSearch();
+                    else if (plugin is TransfersNavigatorPlugIn)
+                        ((TransfersNavigatorPlugIn)plugin).AdvancedSearch(!btnSearchTransfers.Checked);
+                }
+                else if (item.Name.EndsWith("EventFrameAttributeSearch", StringComparison.Ordinal) && plugin is TransfersNavigatorPlugIn)
+                    ((TransfersNavigatorPlugIn)plugin).SearchForAttributes(true);
+                else if (item.Name.EndsWith("TransferAttributeSearch", StringComparison.Ordinal) && plugin is TransfersNavigatorPlugIn)
+                    ((TransfersNavigatorPlugIn)plugin).SearchForAttributes(false);
+                else
+                    QuickSearch(name);
+            }
+            catch (Exception ex)
+            {
+                DrawingHelper.DisplayErrorMessage(this, Properties.Resources.TITLE_Error, null, ex);
+            }
+        }
+
+        private void SearchKind_Click(object sender, EventArgs e)
+        {
+            CheckSearchItem((ToolStripMenuItem)sender, true);
+        }
+
+        private void txtSearch_KeyDown(object sender, KeyEventArgs e)
+        {
+            if (e.KeyCode == Keys.Return)
+                RunSearch(btnSearch, e);
+        }
+
+        /// <summary>
+        /// Creates a new object of the kind the item names, below the selected element or in the database, and selects it.
+        /// </summary>
+        private void New_Click(object sender, EventArgs e)
+        {
+            AFDatabase db = plugin.Database;
+            if (db == null || readOnly)
+                return;
+            string kind = ((ToolStripItem)sender).Name.Replace("menuItemNew", "").Replace("btnNew", "");
+            if (kind == "Library")
+                kind = libraryNewIdentity.ToString();
+            try
+            {
+                AFObject created = null;
+                AFElement parent = afBrowser.AFSelection as AFElement;
+                switch (kind)
+                {
+                    case "Element":
+                        created = AddNew(parent != null ? parent.Elements : db.Elements, "New Element", n => new AFElement(n));
+                        break;
+                    case "Model":
+                        created = AddNew(db.Elements, "New Model", n => new AFModel(n));
+                        break;
+                    case "ElementTemplate":
+                        created = AddNew(db.ElementTemplates, "New Element Template", n => new AFElementTemplate(n));
+                        break;
+                    case "Category":
+                        created = AddNew(db.ElementCategories, "New Category", n => new AFCategory(n));
+                        break;
+                    case "EnumerationSet":
+                        created = AddNew(db.EnumerationSets, "New Enumeration Set", n => new AFEnumerationSet(n));
+                        break;
+                    case "Table":
+                        created = AddNew(db.Tables, "New Table", n => new AFTable(n));
+                        break;
+                    case "EventFrame":
+                        created = AddNew(db.EventFrames, "New Event Frame", n => new AFEventFrame(n) { StartTime = DateTime.UtcNow, EndTime = DateTime.MaxValue });
+                        break;
+                    case "Transfer":
+                        created = AddNew(db.EventFrames, "New Transfer", n => new AFTransfer(n) { StartTime = DateTime.UtcNow, EndTime = DateTime.MaxValue });
+                        break;
+                }
+                if (created == null)
+                    return;
+                created.CheckOut();
+                TreeNode node = afBrowser.Create(parent != null ? afBrowser.SelectedNode : null, created);
+                afBrowser.SelectedNode = node;
+            }
+            catch (Exception ex)
+            {
+                DrawingHelper.DisplayErrorMessage(this, Properties.Resources.TITLE_Error, null, ex);
+            }
+        }
+
+        private static T AddNew<T>(AFNamedCollection<T> collection, string baseName, Func<string, T> create) where T : AFObject
+        {
+            string name = baseName;
+            for (int i = 1; collection.Contains(name); i++)
+                name = baseName + " " + i;
+            T item = create(name);
+            collection.Add(item);
+            return item;
+        }
+
+        private void afBrowser_AfterSelect(object sender, TreeViewEventArgs e)
+        {
+            object selection = afBrowser.AFSelection;
+            afViewer.AFSetObject(selection, null, e.Node == null ? null : e.Node.FullPath, null);
+            plugin.BrowserAfterSelectCalled(selection);
+            if (plugin.IsActive)
+            {
+                plugin.HostPlugIn.ViewerHeaderText = e.Node == null ? plugin.Name : e.Node.Text;
+                plugin.HostPlugIn.StatusStripID = AFHelper.GetID(selection) == Guid.Empty ? "" : AFHelper.GetID(selection).ToString();
+                plugin.RaiseHistoryAdded();
+            }
+        }
+
+        private void afViewer_ItemDoubleClick(object sender, SelectionChangeEventArgs e)
+        {
+            try
+            {
+                afViewer.MenuSelect(AFMenu.MenuCommand.Properties);
+            }
+            catch (Exception ex)
+            {
+                DrawingHelper.DisplayErrorMessage(this, AFMenu.GetMenuText(AFMenu.MenuCommand.Properties, true), null, ex);
+            }
+        }
+
+        #region Windows Form Designer generated code
+
+        private AFTreeView afBrowser;
+        private AFViewControl afViewer;
+        private MenuStrip menuStrip1;
+        private ToolStripMenuItem fileToolStripMenuItem;
+        private ToolStripMenuItem editToolStripMenuItem;
+        private ToolStrip toolStrip1;
+        private ToolStripButton btnNewElement;
+        private ToolStripButton btnNewLibrary;
+        private ToolStripButton btnNewTransfer;
+        private ToolStripButton btnNewEventFrame;
+        private ToolStripSplitButton btnSearch;
+        private ToolStripTextBox txtSearch;
+        private ToolStripMenuItem btnSearchEventFrames;
+        private ToolStripMenuItem btnSearchTransfers;
+        private ToolStripMenuItem btnEventFrameAttributeSearch;
+        private ToolStripMenuItem advancedSearchToolStripMenuItem;
+
+        private ToolStripMenuItem MenuItem(string name, string text, int mergeIndex, EventHandler click)
+        {
+            ToolStripMenuItem item = new ToolStripMenuItem(text) { Name = name, MergeAction = MergeAction.Insert, MergeIndex = mergeIndex };
+            item.Click += click;
+            return item;
+        }
+
+        private ToolStripMenuItem SearchKind(string name, string text)
+        {
+            ToolStripMenuItem item = new ToolStripMenuItem(text) { Name = name, CheckOnClick = true };
+            item.Click += SearchKind_Click;
+            return item;
+        }
+
+        private ToolStripButton NewButton(string name, string text)
+        {
+            ToolStripButton button = new ToolStripButton(text) { Name = name, DisplayStyle = ToolStripItemDisplayStyle.Text, MergeAction = MergeAction.Insert, MergeIndex = 100 };
+            button.Click += New_Click;
+            return button;
+        }
+
+        private void InitializeComponent()
+        {
+            this.afBrowser = new AFTreeView { Name = "afBrowser", Dock = DockStyle.Fill };
+            this.afViewer = new AFViewControl { Name = "afViewer", Dock = DockStyle.Fill, DisplayPathLabel = true };
+            this.afBrowser.AfterSelect += new TreeViewEventHandler(this.afBrowser_AfterSelect);
+            this.afViewer.ItemDoubleClick += new ItemDoubleClickEventHandler(this.afViewer_ItemDoubleClick);
+
+            this.fileToolStripMenuItem = new ToolStripMenuItem("&File") { Name = "fileToolStripMenuItem", MergeAction = MergeAction.MatchOnly, MergeIndex = 100 };
+            this.fileToolStripMenuItem.DropDownItems.AddRange(new ToolStripItem[] {
+                MenuItem("menuItemNewElement", "New &Element", 140, New_Click),
+                MenuItem("menuItemNewModel", "New &Model", 140, New_Click),
+                MenuItem("menuItemNewCategory", "New &Category", 140, New_Click),
+                MenuItem("menuItemNewElementTemplate", "New Element &Template", 140, New_Click),
+                MenuItem("menuItemNewEnumerationSet", "New E&numeration Set", 140, New_Click),
+                MenuItem("menuItemNewReferenceType", "New &Reference Type", 140, New_Click),
+                MenuItem("menuItemNewTable", "New T&able", 140, New_Click),
+                MenuItem("menuItemNewTransfer", "New T&ransfer", 140, New_Click),
+                MenuItem("menuItemNewEventFrame", "New E&vent Frame", 140, New_Click)});
+
+            this.advancedSearchToolStripMenuItem = new ToolStripMenuItem("&Advanced Search...") { Name = "advancedSearchToolStripMenuItem" };
+            this.advancedSearchToolStripMenuItem.Click += RunSearch;
+            this.editToolStripMenuItem = new ToolStripMenuItem("&Edit") { Name = "editToolStripMenuItem", MergeAction = MergeAction.MatchOnly, MergeIndex = 200 };
+            this.editToolStripMenuItem.DropDownItems.AddRange(new ToolStripItem[] {
+                MenuItem("menuItemSearchElements", "Search &Elements", 210, RunSearch),
+                MenuItem("menuItemSearchModels", "Search &Models", 210, RunSearch),
+                MenuItem("menuItemSearchCategories", "Search &Categories", 210, RunSearch),
+                MenuItem("menuItemSearchElementTemplates", "Search Element &Templates", 210, RunSearch),
+                MenuItem("menuItemSearchEnumerations", "Search E&numeration Sets", 210, RunSearch),
+                MenuItem("menuItemSearchTables", "Search T&ables", 210, RunSearch),
+                MenuItem("menuItemSearchAnalysisTemplates", "Search Ana&lysis Templates", 210, RunSearch),
+                MenuItem("menuItemSearchTransfers", "Search T&ransfers", 210, RunSearch),
+                MenuItem("menuItemSearchEventFrames", "Search E&vent Frames", 210, RunSearch),
+                new ToolStripSeparator { Name = "menuItemSearchAdvancedSeparator", MergeAction = MergeAction.Insert, MergeIndex = 220 },
+                MenuItem("menuItemSearchAdvanced", "&Advanced Search...", 220, RunSearch),
+                MenuItem("menuItemElementAttributeSearch", "Element Attribute Search...", 220, RunSearch),
+                MenuItem("menuItemEventFrameAttributeSearch", "Event Frame Attribute Search...", 220, RunSearch),
+                MenuItem("menuItemTransferAttributeSearch", "Transfer Attribute Search...", 220, RunSearch),
+                MenuItem("menuItemTagSearch", "PI &Point Search...", 220, RunSearch)});
+            foreach (string hidden in new[] { "menuItemElementAttributeSearch", "menuItemEventFrameAttributeSearch", "menuItemTransferAttributeSearch" })
+                this.editToolStripMenuItem.DropDownItems[hidden].Visible = false;
+            this.menuStrip1 = new MenuStrip { Name = "menuStrip1", Visible = false };
+            this.menuStrip1.Items.AddRange(new ToolStripItem[] { this.fileToolStripMenuItem, this.editToolStripMenuItem });
+
+            this.btnNewElement = NewButton("btnNewElement", "New Element");
+            this.btnNewLibrary = NewButton("btnNewLibrary", "New Element Template");
+            this.btnNewTransfer = NewButton("btnNewTransfer", "New Transfer");
+            this.btnNewEventFrame = NewButton("btnNewEventFrame", "New Event Frame");
+            this.btnSearchEventFrames = SearchKind("btnSearchEventFrames", "Event Frames");
+            this.btnSearchTransfers = SearchKind("btnSearchTransfers", "Transfers");
+            this.btnEventFrameAttributeSearch = new ToolStripMenuItem("Event Frame Attribute Search...") { Name = "btnEventFrameAttributeSearch", Visible = false };
+            this.btnSearch = new ToolStripSplitButton("Search", Properties.Resources.IMAGE_find) { Name = "btnSearch", Alignment = ToolStripItemAlignment.Right, MergeAction = MergeAction.Insert, MergeIndex = 900 };
+            this.btnSearch.DropDownItems.AddRange(new ToolStripItem[] {
+                SearchKind("btnSearchElements", "Elements"),
+                SearchKind("btnSearchModels", "Models"),
+                SearchKind("btnSearchCategories", "Categories"),
+                SearchKind("btnSearchElementTemplates", "Element Templates"),
+                SearchKind("btnSearchEnumerations", "Enumeration Sets"),
+                SearchKind("btnSearchTables", "Tables"),
+                SearchKind("btnSearchAnalysisTemplates", "Analysis Templates"),
+                this.btnSearchTransfers,
+                this.btnSearchEventFrames,
+                new ToolStripSeparator { Name = "toolStripSeparatorSearch" },
+                this.advancedSearchToolStripMenuItem,
+                new ToolStripMenuItem("Element Attribute Search...") { Name = "btnElementAttributeSearch", Visible = false },
+                this.btnEventFrameAttributeSearch,
+                new ToolStripMenuItem("Transfer Attribute Search...") { Name = "btnTransferAttributeSearch", Visible = false },
+                new ToolStripMenuItem("PI Point Search...") { Name = "btnTagSearch" }});
+            foreach (ToolStripItem item in this.btnSearch.DropDownItems)
+                if (item is ToolStripMenuItem && !((ToolStripMenuItem)item).CheckOnClick && item != this.advancedSearchToolStripMenuItem)
+                    item.Click += RunSearch;
+            this.btnSearch.ButtonClick += RunSearch;
+            this.txtSearch = new ToolStripTextBox { Name = "txtSearch", Alignment = ToolStripItemAlignment.Right, MergeAction = MergeAction.Insert, MergeIndex = 900 };
+            this.txtSearch.KeyDown += new KeyEventHandler(this.txtSearch_KeyDown);
+            this.toolStrip1 = new ToolStrip { Name = "toolStrip1", Visible = false };
+            this.toolStrip1.Items.AddRange(new ToolStripItem[] { this.btnNewElement, this.btnNewLibrary, this.btnNewTransfer, this.btnNewEventFrame, this.btnSearch, this.txtSearch });
+
+            this.Text = "AssetsDesignerForm";
+            this.Controls.Add(this.afBrowser);
+            this.Controls.Add(this.afViewer);
+            this.Controls.Add(this.toolStrip1);
+            this.Controls.Add(this.menuStrip1);
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,462 @@
+// Stand-in parts of the OSIsoft.AF.UI library that only the explorer plug-ins (008, 012) use: the
+// tree of AF objects (AFTreeView), the list of a collection (AFListPage) and the object viewer
+// (AFViewControl), all showing the AF stand-in's model. A tree node's children are read when it
+// is first expanded.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+using OSIsoft.AF.Asset;
+using OSIsoft.AF.EventFrame;
+
+namespace OSIsoft.AF.UI
+{
+    public enum AFTreeOrganization { Hierarchy, Template, Category, Flat }
+
+    public class SelectionChangeEventArgs : EventArgs
+    {
+        public SelectionChangeEventArgs(object selection)
+        {
+            Selection = selection;
+        }
+
+        public object Selection { get; private set; }
+    }
+
+    public delegate void ItemSelectedEventHandler(object sender, SelectionChangeEventArgs e);
+    public delegate void ItemDoubleClickEventHandler(object sender, SelectionChangeEventArgs e);
+
+    /// <summary>Asks the explorer to show a palette (by name), or to show or hide the palette area.</summary>
+    public class DisplayPaletteEventArgs : EventArgs
+    {
+        public DisplayPaletteEventArgs(string desiredPaletteName, bool forceVisible)
+        {
+            DesiredPaletteName = desiredPaletteName;
+            ForceVisible = forceVisible;
+        }
+
+        public string DesiredPaletteName { get; private set; }
+        public bool ForceVisible { get; private set; }
+    }
+
+    /// <summary>One image per kind of object, keyed by the type's name.</summary>
+    public static class AFImageList
+    {
+        public static string GetStatelessImageKey(ImageList list, object obj)
+        {
+            return obj == null ? "" : obj.GetType().Name;
+        }
+    }
+
+    public static class AFViewItems
+    {
+        /// <summary>The text of an object in a tree or list.</summary>
+        public static string Text(object obj)
+        {
+            var named = obj as AFObject;
+            if (named != null)
+                return named.Name;
+            if (obj is AFElements)
+                return "Elements";
+            return obj == null ? "" : obj.ToString();
+        }
+
+        /// <summary>What a tree node of the object holds below it.</summary>
+        public static IEnumerable Children(object obj, AFTreeView tree)
+        {
+            var db = obj as AFDatabase;
+            if (db != null)
+            {
+                var folders = new List<object>();
+                if (tree == null || tree.ShowElements)
+                    folders.Add(db.Elements);
+                if (tree != null && tree.ShowCategories)
+                    folders.Add(new AFViewFolder("Element Categories", db.ElementCategories));
+                if (tree != null && tree.ShowCategories)
+                    folders.Add(new AFViewFolder("Attribute Categories", db.AttributeCategories));
+                if (tree != null && tree.ShowElementTemplates)
+                    folders.Add(new AFViewFolder("Element Templates", db.ElementTemplates));
+                if (tree != null && tree.ShowEnumerations)
+                    folders.Add(new AFViewFolder("Enumeration Sets", db.EnumerationSets));
+                if (tree != null && tree.ShowReferenceTypes)
+                    folders.Add(new AFViewFolder("Reference Types", new AFReferenceType[0]));
+                if (tree != null && tree.ShowTables)
+                    folders.Add(new AFViewFolder("Tables", db.Tables));
+                return folders;
+            }
+            if (obj is AFElement)
+                return ((AFElement)obj).Elements;
+            if (obj is AFEventFrame)
+                return ((AFEventFrame)obj).EventFrames;
+            if (obj is AFViewFolder)
+                return ((AFViewFolder)obj).Items;
+            if (obj is AFSearchBase)
+                return ((AFSearchBase)obj).SearchResults ?? (IEnumerable)new object[0];
+            if (obj is AFBaseSearches || obj is AFElements)
+                return (IEnumerable)obj;
+            if (obj is UnitsOfMeasure.UOMDatabase)
+                return ((UnitsOfMeasure.UOMDatabase)obj).UOMClasses;
+            return new object[0];
+        }
+
+        /// <summary>What a viewer lists for the object: an element's attributes, a collection's items, or its children.</summary>
+        public static IEnumerable Items(object obj)
+        {
+            if (obj is AFBaseElement)
+                return ((AFBaseElement)obj).Attributes;
+            if (obj is AFElementTemplate)
+                return ((AFElementTemplate)obj).AttributeTemplates;
+            if (obj is UnitsOfMeasure.UOMClass)
+                return ((UnitsOfMeasure.UOMClass)obj).UOMs;
+            if (obj is AFEnumerationSet)
+                return (AFEnumerationSet)obj;
+            IEnumerable children = Children(obj, null);
+            if (children.Cast<object>().Any() || !(obj is IEnumerable) || obj is string)
+                return children;
+            return (IEnumerable)obj;
+        }
+    }
+
+    /// <summary>A labelled group of objects in the library tree.</summary>
+    public class AFViewFolder
+    {
+        public AFViewFolder(string name, IEnumerable items)
+        {
+            Name = name;
+            Items = items;
+        }
+
+        public string Name { get; private set; }
+        public IEnumerable Items { get; private set; }
+
+        public override string ToString()
+        {
+            return Name;
+        }
+    }
+
+    public class AFTreeNode : TreeNode
+    {
+        public AFTreeNode(object obj) : base(AFViewItems.Text(obj))
+        {
+            AFObject = obj;
+            Tag = obj;
+            Name = Text;
+            if (AFViewItems.Children(obj, null).Cast<object>().Any() || obj is AFDatabase)
+                Nodes.Add(new TreeNode());   // filled on first expansion
+        }
+
+        public object AFObject { get; private set; }
+
+        internal bool Filled { get; set; }
+    }
+
+    /// <summary>The tree of AF objects that a navigator shows as its browser.</summary>
+    public class AFTreeView : TreeView
+    {
+        public AFTreeView()
+        {
+            ShowElements = true;
+            HideSelection = false;
+            ImageList = new ImageList();
+        }
+
+        public bool ReadOnly { get; set; }
+        public string HelpFile { get; set; }
+        public string HelpTopic { get; set; }
+
+        public bool ShowElements { get; set; }
+        public bool ShowCategories { get; set; }
+        public bool ShowElementTemplates { get; set; }
+        public bool ShowAnalysisTemplates { get; set; }
+        public bool ShowCaseTemplates { get; set; }
+        public bool ShowNotificationTemplates { get; set; }
+        public bool ShowEnumerations { get; set; }
+        public bool ShowReferenceTypes { get; set; }
+        public bool ShowTables { get; set; }
+        public bool ShowLayers { get; set; }
+        public bool ShowTransfers { get; set; }
+        public bool ShowEventFrames { get; set; }
+
+        public AFTreeOrganization ElementOrganization { get; set; }
+        public AFTreeOrganization AnalysisOrganization { get; set; }
+        public AFTreeOrganization AnalysisTemplateOrganization { get; set; }
+        public AFTreeOrganization CaseTemplateOrganization { get; set; }
+        public AFTreeOrganization ElementTemplateOrganization { get; set; }
+        public AFTreeOrganization EventFrameOrganization { get; set; }
+        public AFTreeOrganization EventFrameTemplateOrganization { get; set; }
+        public AFTreeOrganization ModelTemplateOrganization { get; set; }
+        public AFTreeOrganization NotificationTemplateOrganization { get; set; }
+        public AFTreeOrganization ReferenceTypeOrganization { get; set; }
+        public AFTreeOrganization TableOrganization { get; set; }
+        public AFTreeOrganization TransferOrganization { get; set; }
+        public AFTreeOrganization TransferTemplateOrganization { get; set; }
+
+        /// <summary>The object of the first root node.</summary>
+        public object AFRoot
+        {
+            get { return Nodes.Count > 0 ? Nodes[0].Tag : null; }
+        }
+
+        public object AFSelection
+        {
+            get { return SelectedNode == null ? null : SelectedNode.Tag; }
+        }
+
+        /// <summary>Shows one root (an object, or a plain text such as a loading message), or nothing.</summary>
+        public void SetAFRoot(object root, object context, string path)
+        {
+            BeginUpdate();
+            Nodes.Clear();
+            if (root is string)
+                Nodes.Add((string)root);
+            else if (root != null)
+                Create(null, root);
+            EndUpdate();
+        }
+
+        public void SetAFRoot(object root)
+        {
+            SetAFRoot(root, null, null);
+        }
+
+        /// <summary>Replaces the first root and keeps the others, such as search results.</summary>
+        public void ReplaceAFRoot(object root, object context, string path)
+        {
+            if (Nodes.Count > 0)
+                Nodes.RemoveAt(0);
+            Nodes.Insert(0, new AFTreeNode(root));
+        }
+
+        /// <summary>Adds a node for the object below the parent, or as a new root.</summary>
+        public TreeNode Create(TreeNode parent, object obj)
+        {
+            var node = new AFTreeNode(obj);
+            if (parent == null)
+                Nodes.Add(node);
+            else
+            {
+                Fill(parent);
+                parent.Nodes.Add(node);
+            }
+            return node;
+        }
+
+        private void Fill(TreeNode node)
+        {
+            var afNode = node as AFTreeNode;
+            if (afNode == null || afNode.Filled)
+                return;
+            afNode.Filled = true;
+            node.Nodes.Clear();
+            foreach (object child in AFViewItems.Children(afNode.AFObject, this))
+                node.Nodes.Add(new AFTreeNode(child));
+        }
+
+        protected override void OnBeforeExpand(TreeViewCancelEventArgs e)
+        {
+            Fill(e.Node);
+            base.OnBeforeExpand(e);
+        }
+    }
+
+    public partial class AFListView
+    {
+        /// <summary>Lists names only, without the description and type columns.</summary>
+        public bool ShowNameOnly { get; set; }
+    }
+
+    /// <summary>A list of the objects of a collection, with a path label above it.</summary>
+    public class AFListPage : UserControl
+    {
+        private readonly Label pathLabel = new Label { Dock = DockStyle.Top, Height = 18 };
+
+        public AFListPage()
+        {
+            AFListView = new AFListView { Dock = DockStyle.Fill, FullRowSelect = true, HideSelection = false };
+            Controls.Add(AFListView);
+            Controls.Add(pathLabel);
+            AFListView.SelectedIndexChanged += (s, e) => OnItemSelected();
+            AFListView.DoubleClick += (s, e) => OnItemDoubleClick();
+        }
+
+        public AFListView AFListView { get; private set; }
+        public bool ReadOnly { get; set; }
+        public long HelpContext { get; set; }
+        public string HelpFile { get; set; }
+        public string HelpTopic { get; set; }
+
+        public bool MultiSelect
+        {
+            get { return AFListView.MultiSelect; }
+            set { AFListView.MultiSelect = value; }
+        }
+
+        public bool DisplayPathLabel
+        {
+            get { return pathLabel.Visible; }
+            set { pathLabel.Visible = value; }
+        }
+
+        /// <summary>The object of the selected row.</summary>
+        public object AFSelection
+        {
+            get { return AFListView.SelectedItems.Count > 0 ? AFListView.SelectedItems[0].Tag : null; }
+            set
+            {
+                foreach (ListViewItem item in AFListView.Items)
+                    item.Selected = item.Tag == value;
+            }
+        }
+
+        /// <summary>Lists the collection's objects; with a type, only element templates for that kind of object.</summary>
+        public void SetAFCollection(IEnumerable collection, object context, string path, Type instanceType)
+        {
+            AFListView.BeginUpdate();
+            AFListView.Items.Clear();
+            AFListView.Columns.Clear();
+            AFListView.Columns.Add("Name", 180);
+            if (!AFListView.ShowNameOnly)
+            {
+                AFListView.Columns.Add("Description", 200);
+                AFListView.Columns.Add("Value", 160);
+            }
+            pathLabel.Text = path ?? AFViewItems.Text(collection);
+            if (collection != null)
+                foreach (object item in collection)
+                {
+                    var template = item as AFElementTemplate;
+                    if (instanceType != null && template != null && !instanceType.IsAssignableFrom(template.InstanceType))
+                        continue;
+                    var row = new ListViewItem(AFViewItems.Text(item)) { Tag = item };
+                    if (!AFListView.ShowNameOnly)
+                    {
+                        var named = item as AFObject;
+                        row.SubItems.Add(named == null ? "" : named.Description);
+                        row.SubItems.Add(Value(item));
+                    }
+                    AFListView.Items.Add(row);
+                }
+            AFListView.EndUpdate();
+        }
+
+        private static string Value(object item)
+        {
+            if (item is AFAttribute)
+                return ((AFAttribute)item).StoredValueText;
+            if (item is UnitsOfMeasure.UOM)
+                return ((UnitsOfMeasure.UOM)item).Abbreviation;
+            if (item is AFEnumerationValue)
+                return ((AFEnumerationValue)item).Value.ToString();
+            return "";
+        }
+
+        protected virtual void OnItemSelected()
+        {
+        }
+
+        protected virtual void OnItemDoubleClick()
+        {
+        }
+    }
+
+    /// <summary>Shows an object: an element's attributes, a class's units, a collection's items.</summary>
+    public class AFViewControl : AFListPage
+    {
+        public event ItemSelectedEventHandler ItemSelected;
+        public event ItemDoubleClickEventHandler ItemDoubleClick;
+        public event EventHandler<DisplayPaletteEventArgs> DisplayPalette;
+
+        private DateTime shown;
+
+        public AFViewControl()
+        {
+            Application.Idle += RefreshWhenChanged;
+        }
+
+        /// <summary>Lists the object again once an operation has changed the model.</summary>
+        private void RefreshWhenChanged(object sender, EventArgs e)
+        {
+            if (!IsDisposed && AFObject != null && AFOperations.LastOperation > shown)
+                AFSetObject(AFObject, null, null, AFSelection);
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            Application.Idle -= RefreshWhenChanged;
+            base.Dispose(disposing);
+        }
+
+        /// <summary>The object shown.</summary>
+        public object AFObject { get; private set; }
+
+        public object AFCurrentObject { get { return AFObject; } }
+
+        public void AFSetObject(object obj)
+        {
+            AFSetObject(obj, null, null, null);
+        }
+
+        public void AFSetObject(object obj, object context, string path, object selection)
+        {
+            AFObject = obj;
+            shown = AFOperations.LastOperation;
+            SetAFCollection(obj == null ? null : AFViewItems.Items(obj), context, obj is AFObject ? ((AFObject)obj).GetPath() : path, null);
+            if (selection != null)
+                AFSelection = selection;
+            if (DisplayPalette != null)
+                DisplayPalette(this, new DisplayPaletteEventArgs(obj is AFAttributeTemplates || obj is AFElementTemplate ? "DataReferences" : null, false));
+        }
+
+        /// <summary>Runs a menu command on the selected object, or on the object shown.</summary>
+        public void MenuSelect(AFMenu.MenuCommand command)
+        {
+            Form owner = FindForm();
+            object target = AFSelection ?? AFObject;
+            switch (command)
+            {
+                case AFMenu.MenuCommand.Properties:
+                    if (target != null)
+                        AFOperations.ShowProperties(owner, target, null, null, null, ReadOnly);
+                    break;
+                case AFMenu.MenuCommand.NewUOMClass:
+                    var db = AFObject as UnitsOfMeasure.UOMDatabase ?? (target is AFObject ? ((AFObject)target).Parent as UnitsOfMeasure.UOMDatabase : null);
+                    if (db != null)
+                        AFOperations.NewUOMClass(owner, db.UOMClasses, null);
+                    break;
+            }
+            AFSetObject(AFObject, null, null, target);
+        }
+
+        protected override void OnItemSelected()
+        {
+            if (ItemSelected != null)
+                ItemSelected(this, new SelectionChangeEventArgs(AFSelection));
+        }
+
+        protected override void OnItemDoubleClick()
+        {
+            if (ItemDoubleClick != null)
+                ItemDoubleClick(this, new SelectionChangeEventArgs(AFSelection));
+        }
+    }
+}
+
+namespace OSIsoft.AF.UI.Controls
+{
+    /// <summary>Named only so that the namespace exists.</summary>
+    public static class AFControls
+    {
+    }
+}
+
+namespace OSIsoft.AF.UI.PlugIn
+{
+    /// <summary>Named only so that the namespace exists.</summary>
+    public static class AFPlugInNames
+    {
+    }
+}

@@ -1,0 +1,258 @@
+// Stand-in parts of the OSIsoft.AF library that only the desktop explorer (017) uses: connection
+// state and change events, check-out state, check in and undo check out, query dates, lookups by
+// ID, the default database and the change event arguments. Undo check out and refresh read the
+// database again from the store (AFStore.cs) and move its contents into the object the program holds.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Xml;
+using OSIsoft.AF.Asset;
+
+namespace OSIsoft.AF
+{
+    public enum AFChangeAction
+    {
+        Add,
+        Delete,
+        Rename,
+        Update,
+        UndeleteDone,
+    }
+
+    public partial class AFChangedEventArgs : EventArgs
+    {
+        public AFChangedEventArgs(AFChangeAction action, Guid id)
+        {
+            Action = action;
+            ID = id;
+        }
+
+        public AFChangeAction Action { get; private set; }
+        public Guid ID { get; private set; }
+    }
+
+    public partial class PISConnectionInfo
+    {
+        private readonly PISystem system;
+
+        internal PISConnectionInfo(PISystem system)
+        {
+            this.system = system;
+        }
+
+        public bool IsConnected { get { return system.IsConnected; } }
+    }
+
+    public partial class PISystems
+    {
+        public PISystem this[Guid id] { get { return this.FirstOrDefault(s => s.ID == id); } }
+
+        /// <summary>The version of this library.</summary>
+        public string Version { get { return typeof(PISystems).Assembly.GetName().Version.ToString(); } }
+    }
+
+    public partial class PISystem
+    {
+        public event EventHandler ConnectChanged;
+        public event EventHandler<AFChangedEventArgs> Changed;
+
+        public PISConnectionInfo ConnectionInfo { get { return new PISConnectionInfo(this); } }
+
+        /// <summary>The version of the server: here, the library's own.</summary>
+        public string ServerVersion { get { return typeof(PISystem).Assembly.GetName().Version.ToString(); } }
+
+        /// <summary>True when the system or one of its databases is itself checked out.</summary>
+        public bool HasItemsCheckedOutToMe
+        {
+            get { return IsCheckedOut || (databases != null && databases.Any(d => d.IsCheckedOut)); }
+        }
+
+        public void ApplyChanges()
+        {
+            Save();
+        }
+
+        public void CheckIn()
+        {
+            IsCheckedOut = false;
+            foreach (AFDatabase db in Databases)
+                db.IsCheckedOut = false;
+            Save();
+        }
+
+        /// <summary>Reads the system again from the store; the database objects held so far keep their identity.</summary>
+        public void UndoCheckOut()
+        {
+            List<AFDatabase> held = databases == null ? new List<AFDatabase>() : databases.ToList();
+            AFStore.LoadSystem(this);
+            foreach (AFDatabase old in held)
+            {
+                AFDatabase fresh = databases[old.Name];
+                if (fresh == null)
+                {
+                    old.IsDeleted = true;
+                    continue;
+                }
+                old.TakeContentsOf(fresh);
+                databases.Remove(fresh);
+                databases.Add(old);
+                old.IsCheckedOut = false;
+            }
+            IsCheckedOut = false;
+        }
+
+        internal void RaiseChanged(AFChangeAction action, Guid id)
+        {
+            if (Changed != null)
+                Changed(this, new AFChangedEventArgs(action, id));
+        }
+    }
+
+    internal static partial class AFStore
+    {
+        internal static string StoreFileOf(string systemName)
+        {
+            return SystemFile(systemName);
+        }
+    }
+
+    public partial class AFDatabases
+    {
+        public AFDatabase this[Guid id] { get { return this.FirstOrDefault(d => d.ID == id); } }
+
+        /// <summary>The first database of the system.</summary>
+        public AFDatabase DefaultDatabase { get { return Count > 0 ? this[0] : null; } }
+    }
+
+    public partial class AFDatabase
+    {
+        public event EventHandler<AFChangedEventArgs> Changed;
+
+        /// <summary>Set once the database is no longer in its PI system's store.</summary>
+        public bool IsDeleted { get; internal set; }
+
+        /// <summary>The time its PI system was last written to the store.</summary>
+        public DateTime ModifyDate
+        {
+            get
+            {
+                return File.Exists(StoreFile) ? File.GetLastWriteTimeUtc(StoreFile) : DateTime.MinValue;
+            }
+        }
+
+        private string StoreFile { get { return AFStore.StoreFileOf(PISystem == null ? Name : PISystem.Name); } }
+
+        private IEnumerable<AFObject> CheckedOut()
+        {
+            var found = new List<AFObject>();
+            AFXmlExport.ForEachObject(this, o => { if (o.IsCheckedOut) found.Add(o); });
+            return found;
+        }
+
+        /// <summary>True while objects are checked out or changes are not yet written to the store.</summary>
+        public bool HasItemsCheckedOutToMe { get { return IsDirty || CheckedOut().Any(); } }
+
+        /// <summary>True when the PI system in memory differs from what the store holds.</summary>
+        public bool IsDirty
+        {
+            get
+            {
+                if (PISystem == null)
+                    return false;
+                var memory = new MemoryStream();
+                using (XmlWriter w = XmlWriter.Create(memory, new XmlWriterSettings { Indent = true }))
+                    new AFXmlExport(PISystem, AFXmlExport.StoreMode, null, null, null) { Saving = true }.Run(PISystem, w);
+                string file = StoreFile;
+                return !File.Exists(file) || !memory.ToArray().SequenceEqual(File.ReadAllBytes(file));
+            }
+        }
+
+        public string[] GetCheckedOutPaths()
+        {
+            return CheckedOut().Select(o => o.GetPath()).ToArray();
+        }
+
+        /// <summary>Discards the changes: the database is read again from the store.</summary>
+        public void UndoCheckOut()
+        {
+            PISystem.UndoCheckOut();
+            if (Changed != null)
+                Changed(this, new AFChangedEventArgs(AFChangeAction.Update, ID));
+        }
+
+        /// <summary>Reads the database again from the store, unless the user has objects of it checked out.</summary>
+        public void Refresh()
+        {
+            if (!CheckedOut().Any())
+                UndoCheckOut();
+        }
+
+        /// <summary>Takes over the collections of a copy read from the store.</summary>
+        internal void TakeContentsOf(AFDatabase fresh)
+        {
+            foreach (PropertyInfo p in typeof(AFDatabase).GetProperties())
+                if (typeof(IAFCollection).IsAssignableFrom(p.PropertyType) && p.CanWrite)
+                {
+                    var collection = (IAFCollection)p.GetValue(fresh, null);
+                    collection.MoveTo(this);
+                    p.SetValue(this, collection, null);
+                }
+        }
+    }
+
+    public abstract partial class AFNamedCollection<T>
+    {
+        void IAFCollection.MoveTo(AFObject owner)
+        {
+            Owner = owner;
+            foreach (T item in items)
+                if (item.Parent == null || item.Parent is AFDatabase)
+                    item.Parent = owner;
+        }
+    }
+
+    internal partial interface IAFCollection
+    {
+        void MoveTo(AFObject owner);
+    }
+
+    public abstract partial class AFObject
+    {
+        /// <summary>Finds an object by a path relative to a database, or by a full path.</summary>
+        public static AFObject FindObject(string path, AFDatabase database)
+        {
+            if (database == null || string.IsNullOrEmpty(path) || path.StartsWith(@"\\", StringComparison.Ordinal))
+                return FindObject(path);
+            return FindObject(database.GetPath() + (path.StartsWith(@"\", StringComparison.Ordinal) || path.StartsWith("|", StringComparison.Ordinal) ? "" : @"\") + path);
+        }
+    }
+
+    /// <summary>One version of a versioned object.</summary>
+    public partial class AFVersion
+    {
+        public AFVersion(AFObject owner, DateTime effectiveDate)
+        {
+            Owner = owner;
+            EffectiveDate = effectiveDate;
+        }
+
+        public AFObject Owner { get; private set; }
+        public DateTime EffectiveDate { get; private set; }
+    }
+
+    public partial interface IAFVersionable
+    {
+        AFVersion Version { get; }
+    }
+}
+
+namespace OSIsoft.AF.Asset
+{
+    /// <summary>The store keeps one version of each element: the one last written.</summary>
+    public partial class AFElement : IAFVersionable
+    {
+        public AFVersion Version { get { return new AFVersion(this, Database == null ? DateTime.MinValue : Database.ModifyDate); } }
+    }
+}
