@@ -4,6 +4,7 @@ namespace OSIsoft.Sql
 {
     public enum ConnectionStatus
     {
+        csInitial,
         csDisconnected,
         csConnected,
         csExecution,
@@ -13,7 +14,8 @@ namespace OSIsoft.Sql
         csCancelled,
         csConnecting,
         csConnectingFailed,
-        csRestoring
+        csRestoring,
+        csUnknown
     }
 
     public enum ConnectionSourceType

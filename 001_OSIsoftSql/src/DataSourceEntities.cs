@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Data.Common;
 
 namespace OSIsoft.Sql
@@ -54,6 +55,11 @@ namespace OSIsoft.Sql
     {
       this.propertyList = propertyList;
     }
+
+    public string GetConnectionProperties()
+    {
+      return String.Join(";", propertyList.Select(p => p.Key + "=" + p.Value));
+    }
   }
 
   class PiDataSourceProperties : IDataSourceProperties
@@ -63,6 +69,11 @@ namespace OSIsoft.Sql
     public void SetConnectionProperties(Dictionary<string, string> propertyList)
     {
       this.propertyList = propertyList;
+    }
+
+    public string GetConnectionProperties()
+    {
+      return String.Join(";", propertyList.Select(p => p.Key + "=" + p.Value));
     }
   }
 }

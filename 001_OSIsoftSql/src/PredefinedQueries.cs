@@ -76,9 +76,9 @@ namespace OSIsoft.Sql
             else
             {
                 //Template used for AF decoupled
-                if (QueryTemplates.ContainsKey(new QueryTemplateKeys(catalogType, catalogType != null ? null : catalog, schema, dbObject)))
+                if (QueryTemplates.ContainsKey(new QueryTemplateKeys(catalogType, !string.IsNullOrEmpty(catalogType) ? null : catalog, schema, dbObject)))
                 {
-                    var query = QueryTemplates[new QueryTemplateKeys(catalogType, catalogType != null ? null : catalog, schema, dbObject)];
+                    var query = QueryTemplates[new QueryTemplateKeys(catalogType, !string.IsNullOrEmpty(catalogType) ? null : catalog, schema, dbObject)];
                     return new Query(catalog, schema, dbObject, query.Stmt){CatalogType = catalogType};
                 }
               
@@ -92,7 +92,7 @@ namespace OSIsoft.Sql
             if (query.IsDefault)
             {
 
-                QueryTemplateKeys key = new QueryTemplateKeys(query.CatalogType, query.CatalogType != null ? null : query.Catalog, query.Schema, query.DbObject);
+                QueryTemplateKeys key = new QueryTemplateKeys(query.CatalogType, !string.IsNullOrEmpty(query.CatalogType) ? null : query.Catalog, query.Schema, query.DbObject);
                 if (QueryTemplates.ContainsKey(key))
                 {
                     if (QueryTemplates[key].Stmt != query.Stmt)
@@ -140,8 +140,8 @@ namespace OSIsoft.Sql
             }
             else
             {
-                var key = new QueryTemplateKeys(query.CatalogType, query.CatalogType == null ?  query.Catalog : null, query.Schema, query.DbObject);
-                if (QueryTemplates.ContainsKey(key))
+                var key = new QueryTemplateKeys(query.CatalogType, !string.IsNullOrEmpty(query.CatalogType) ? null : query.Catalog, query.Schema, query.DbObject);
+                if (QueryTemplates.Remove(key))
                 {
                     removed = true;
                     isDirty = true;

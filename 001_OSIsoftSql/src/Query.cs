@@ -75,8 +75,8 @@ namespace OSIsoft.Sql
 
 		private string ReplacePlaceholders(string command)
 		{
-			while (command.Contains("{Catalog}") || command.Contains("{Asset}"))
-				command = command.Replace("{Catalog}", this.Catalog).Replace("{Asset}", this.Schema);
+			if (command.Contains("{Catalog}") || command.Contains("{Asset}") || command.Contains("{Schema}"))
+				command = command.Replace("{Catalog}", this.Catalog).Replace("{Asset}", this.Schema).Replace("{Schema}", this.Schema);
 			return command;
 		}
 

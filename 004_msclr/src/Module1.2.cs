@@ -192,20 +192,20 @@ internal partial class Module1 {
         ReleaseReferenceCounted((std.tr1.ReferenceCounted*)_This);
     }
 
-    internal static unsafe Rdsa.NetProvider.Private.SIMPLE_SCHEMA* InitSchema(Rdsa.NetProvider.Private.SIMPLE_SCHEMA* _This) {
-        _This->_First = default(Rdsa.NetProvider.Private.SIMPLE_COLUMN*);
+    internal static unsafe Rdsa.AdoNet.Private.SIMPLE_SCHEMA* InitSchema(Rdsa.AdoNet.Private.SIMPLE_SCHEMA* _This) {
+        _This->_First = default(Rdsa.AdoNet.Private.SIMPLE_COLUMN*);
         _This->_Last = null;
         _This->_End = null;
         return _This;
     }
 
-    internal static unsafe void DisposeSchema(Rdsa.NetProvider.Private.SIMPLE_SCHEMA* _This) {
+    internal static unsafe void DisposeSchema(Rdsa.AdoNet.Private.SIMPLE_SCHEMA* _This) {
         if (_This->_First != null) {
             OrphanAll((std._Container_base0*)_This);
             DestroyColumns(_This->_First, _This->_Last, (std.ColumnAllocator2*)((byte*)_This + 12));
             delete(_This->_First);
         }
-        _This->_First = default(Rdsa.NetProvider.Private.SIMPLE_COLUMN*);
+        _This->_First = default(Rdsa.AdoNet.Private.SIMPLE_COLUMN*);
         _This->_Last = null;
         _This->_End = null;
     }
@@ -232,7 +232,7 @@ internal partial class Module1 {
     }
 
     internal static unsafe std.ColumnVector2* InitColumnList(std.ColumnVector2* _This) {
-        _This->_First = default(Rdsa.NetProvider.Private.SIMPLE_COLUMN*);
+        _This->_First = default(Rdsa.AdoNet.Private.SIMPLE_COLUMN*);
         _This->_Last = null;
         _This->_End = null;
         return _This;
@@ -244,7 +244,7 @@ internal partial class Module1 {
             DestroyColumns(_This->_First, _This->_Last, (std.ColumnAllocator2*)((byte*)_This + 12));
             delete(_This->_First);
         }
-        _This->_First = default(Rdsa.NetProvider.Private.SIMPLE_COLUMN*);
+        _This->_First = default(Rdsa.AdoNet.Private.SIMPLE_COLUMN*);
         _This->_Last = null;
         _This->_End = null;
     }
@@ -253,8 +253,8 @@ internal partial class Module1 {
         return (uint)(((byte*)_This->_Last - (byte*)_This->_First) / 36);
     }
 
-    internal static unsafe Rdsa.NetProvider.Private.SIMPLE_COLUMN* ColumnAt(std.ColumnVector2* _This, uint _Pos) {
-        return (Rdsa.NetProvider.Private.SIMPLE_COLUMN*)((byte*)_This->_First + _Pos * 36);
+    internal static unsafe Rdsa.AdoNet.Private.SIMPLE_COLUMN* ColumnAt(std.ColumnVector2* _This, uint _Pos) {
+        return (Rdsa.AdoNet.Private.SIMPLE_COLUMN*)((byte*)_This->_First + _Pos * 36);
     }
 
     internal static unsafe std.tr1.ReaderListHandle* InitReaderList(std.tr1.ReaderListHandle* _This) {
@@ -273,13 +273,13 @@ internal partial class Module1 {
             DestroyColumns(_This->_First, _This->_Last, (std.ColumnAllocator2*)((byte*)_This + 12));
             delete(_This->_First);
         }
-        _This->_First = default(Rdsa.NetProvider.Private.SIMPLE_COLUMN*);
+        _This->_First = default(Rdsa.AdoNet.Private.SIMPLE_COLUMN*);
         _This->_Last = null;
         _This->_End = null;
     }
 
     internal static unsafe std.ColumnBuffer* InitColumnBuffer(std.ColumnBuffer* _This, std.ColumnAllocator2* _Al) {
-        _This->_Myfirst = default(Rdsa.NetProvider.Private.SIMPLE_COLUMN*);
+        _This->_Myfirst = default(Rdsa.AdoNet.Private.SIMPLE_COLUMN*);
         _This->_Mylast = null;
         _This->_Myend = null;
         return _This;
@@ -328,11 +328,11 @@ internal partial class Module1 {
         return _This;
     }
 
-    internal static unsafe void DestroyColumnRange(std.ColumnVector2* _This, Rdsa.NetProvider.Private.SIMPLE_COLUMN* _First, Rdsa.NetProvider.Private.SIMPLE_COLUMN* _Last) {
+    internal static unsafe void DestroyColumnRange(std.ColumnVector2* _This, Rdsa.AdoNet.Private.SIMPLE_COLUMN* _First, Rdsa.AdoNet.Private.SIMPLE_COLUMN* _Last) {
         DestroyColumns(_First, _Last, (std.ColumnAllocator2*)((byte*)_This + 12));
     }
 
-    internal static unsafe void DeallocateColumns(std.ColumnAllocator2* _Al, Rdsa.NetProvider.Private.SIMPLE_COLUMN* _Ptr, uint __unnamed001) {
+    internal static unsafe void DeallocateColumns(std.ColumnAllocator2* _Al, Rdsa.AdoNet.Private.SIMPLE_COLUMN* _Ptr, uint __unnamed001) {
         delete(_Ptr);
     }
 
@@ -381,8 +381,8 @@ internal partial class Module1 {
         return _Arg;
     }
 
-    internal static unsafe void DestroyColumns(Rdsa.NetProvider.Private.SIMPLE_COLUMN* _First, Rdsa.NetProvider.Private.SIMPLE_COLUMN* _Last, std.ColumnAllocator2* _Al) {
-        Rdsa.NetProvider.Private.SIMPLE_COLUMN* _Backout = _First;
+    internal static unsafe void DestroyColumns(Rdsa.AdoNet.Private.SIMPLE_COLUMN* _First, Rdsa.AdoNet.Private.SIMPLE_COLUMN* _Last, std.ColumnAllocator2* _Al) {
+        Rdsa.AdoNet.Private.SIMPLE_COLUMN* _Backout = _First;
         if (_First != _Last) {
             do
             {
@@ -393,7 +393,7 @@ internal partial class Module1 {
                 _Pax->_Myres = 7;
                 _Pax->_Mysize = 0;
                 _Pax->_Bx._Buf[0] = '\0';
-                _Backout = (Rdsa.NetProvider.Private.SIMPLE_COLUMN*)((byte*)_Backout + 36);
+                _Backout = (Rdsa.AdoNet.Private.SIMPLE_COLUMN*)((byte*)_Backout + 36);
             } while (_Backout != _Last);
         }
     }
@@ -408,12 +408,12 @@ internal partial class Module1 {
         *_Right = _Tmp;
     }
 
-    internal static unsafe std._Nonscalar_ptr_iterator_tag ColumnIteratorTag(Rdsa.NetProvider.Private.SIMPLE_COLUMN* _First1, Rdsa.NetProvider.Private.SIMPLE_COLUMN* _First2) {
+    internal static unsafe std._Nonscalar_ptr_iterator_tag ColumnIteratorTag(Rdsa.AdoNet.Private.SIMPLE_COLUMN* _First1, Rdsa.AdoNet.Private.SIMPLE_COLUMN* _First2) {
         std._Nonscalar_ptr_iterator_tag tag = default(std._Nonscalar_ptr_iterator_tag);
         return tag;
     }
 
-    internal static unsafe void DestroyColumnsTagged(Rdsa.NetProvider.Private.SIMPLE_COLUMN* _First, Rdsa.NetProvider.Private.SIMPLE_COLUMN* _Last, std.ColumnAllocator2* _Al, std._Nonscalar_ptr_iterator_tag __unnamed003) {
+    internal static unsafe void DestroyColumnsTagged(Rdsa.AdoNet.Private.SIMPLE_COLUMN* _First, Rdsa.AdoNet.Private.SIMPLE_COLUMN* _Last, std.ColumnAllocator2* _Al, std._Nonscalar_ptr_iterator_tag __unnamed003) {
         if (_First != _Last) {
             do
             {
@@ -424,7 +424,7 @@ internal partial class Module1 {
                 _Pox->_Myres = 7;
                 _Pox->_Mysize = 0;
                 _Pox->_Bx._Buf[0] = '\0';
-                _First = (Rdsa.NetProvider.Private.SIMPLE_COLUMN*)((byte*)_First + 36);
+                _First = (Rdsa.AdoNet.Private.SIMPLE_COLUMN*)((byte*)_First + 36);
             } while (_First != _Last);
         }
     }
@@ -433,7 +433,7 @@ internal partial class Module1 {
         return _Arg;
     }
 
-    internal static unsafe void ResetColumn(std.ColumnAllocator2* _Alval, Rdsa.NetProvider.Private.SIMPLE_COLUMN* _Pdest) {
+    internal static unsafe void ResetColumn(std.ColumnAllocator2* _Alval, Rdsa.AdoNet.Private.SIMPLE_COLUMN* _Pdest) {
         std.BasicString* _Pocs = (std.BasicString*)_Pdest;
         if (8 <= _Pocs->_Myres){
             delete(_Pocs->_Bx._Ptr);
@@ -443,7 +443,7 @@ internal partial class Module1 {
         _Pocs->_Bx._Buf[0] = '\0';
     }
 
-    internal static unsafe void ResetColumnAt(std.ColumnAllocator2* _Al, Rdsa.NetProvider.Private.SIMPLE_COLUMN* _Ptr) {
+    internal static unsafe void ResetColumnAt(std.ColumnAllocator2* _Al, Rdsa.AdoNet.Private.SIMPLE_COLUMN* _Ptr) {
         std.BasicString* _Pox = (std.BasicString*)_Ptr;
         if (8 <= _Pox->_Myres){
             delete(_Pox->_Bx._Ptr);
@@ -453,7 +453,7 @@ internal partial class Module1 {
         _Pox->_Bx._Buf[0] = '\0';
     }
 
-    internal static unsafe void ResetColumnSlot(Rdsa.NetProvider.Private.SIMPLE_COLUMN* _Ptr) {
+    internal static unsafe void ResetColumnSlot(Rdsa.AdoNet.Private.SIMPLE_COLUMN* _Ptr) {
         std.BasicString* _Pocs = (std.BasicString*)_Ptr;
         if (8 <= _Pocs->_Myres){
             delete(_Pocs->_Bx._Ptr);
@@ -463,7 +463,7 @@ internal partial class Module1 {
         _Pocs->_Bx._Buf[0] = '\0';
     }
 
-    internal static unsafe void* ResetAndFreeColumn(Rdsa.NetProvider.Private.SIMPLE_COLUMN* _This, uint _Flags) {
+    internal static unsafe void* ResetAndFreeColumn(Rdsa.AdoNet.Private.SIMPLE_COLUMN* _This, uint _Flags) {
         std.BasicString* _Pox = (std.BasicString*)_This;
         if (8 <= _Pox->_Myres){
             delete(_Pox->_Bx._Ptr);
@@ -477,7 +477,7 @@ internal partial class Module1 {
         return _This;
     }
 
-    internal static unsafe void ClearColumn(Rdsa.NetProvider.Private.SIMPLE_COLUMN* _This) {
+    internal static unsafe void ClearColumn(Rdsa.AdoNet.Private.SIMPLE_COLUMN* _This) {
         std.BasicString* _Pocs = (std.BasicString*)_This;
         if (8 <= _Pocs->_Myres){
             delete(_Pocs->_Bx._Ptr);

@@ -183,13 +183,13 @@ internal partial class Module1
 
     internal static unsafe AfRdsa.AfValue* AllocateHandleSlot(AfRdsa.AfValue* value)
     {
-        AllocHandle((GcHandleSlot*)value);
+        AllocHandle((GCHandleSlot*)value);
         return value;
     }
 
     internal static unsafe AfRdsa.AfValue* StoreAfValue(AfRdsa.AfValue* value, AfRdsa.AfValue* other)
     {
-        AFValue source = GetHandleTarget((GcHandleSlot*)other);
+        AFValue source = GetHandleTarget((GCHandleSlot*)other);
         GCHandle handle = (GCHandle)new IntPtr(*(int*)value);
         handle.Target = source;
         return value;
@@ -198,23 +198,23 @@ internal partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool HasAfValue(AfRdsa.AfValue* value)
     {
-        return GetHandleTarget((GcHandleSlot*)value) != null;
+        return GetHandleTarget((GCHandleSlot*)value) != null;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool HasValue(AfRdsa.AfValue* value)
     {
-        return ReadAfValue((GcHandleSlot*)value).Value != null;
+        return ReadAfValue((GCHandleSlot*)value).Value != null;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool HasException(AfRdsa.AfValue* value)
     {
-        if (ReadAfValue((GcHandleSlot*)value).Value == null)
+        if (ReadAfValue((GCHandleSlot*)value).Value == null)
         {
             return false;
         }
-        return ReadAfValue((GcHandleSlot*)value).Value is Exception;
+        return ReadAfValue((GCHandleSlot*)value).Value is Exception;
     }
 
     internal static unsafe long GetInt64Value(AfRdsa.AfValue* value)
@@ -224,7 +224,7 @@ internal partial class Module1
         Exception exception1 = null;
         try
         {
-            object data = ReadAfValue((GcHandleSlot*)value).Value;
+            object data = ReadAfValue((GCHandleSlot*)value).Value;
             type = data.GetType();
             if (type == typeof(bool))
             {
@@ -283,7 +283,7 @@ internal partial class Module1
         Exception exception1 = null;
         try
         {
-            object data = ReadAfValue((GcHandleSlot*)value).Value;
+            object data = ReadAfValue((GCHandleSlot*)value).Value;
             type = data.GetType();
             if (type == typeof(float))
             {
@@ -314,7 +314,7 @@ internal partial class Module1
         Exception exception1 = null;
         try
         {
-            type = ReadAfValue((GcHandleSlot*)value).Value.GetType();
+            type = ReadAfValue((GCHandleSlot*)value).Value.GetType();
             return type == typeof(bool) || type == typeof(int) || type == typeof(uint)
                 || type == typeof(sbyte) || type == typeof(byte) || type == typeof(short)
                 || type == typeof(ushort) || type == typeof(long) || type == typeof(ulong);
@@ -334,7 +334,7 @@ internal partial class Module1
         Exception exception1 = null;
         try
         {
-            type = ReadAfValue((GcHandleSlot*)value).Value.GetType();
+            type = ReadAfValue((GCHandleSlot*)value).Value.GetType();
             return type == typeof(float) || type == typeof(double);
         }
         catch (Exception exception2)
@@ -352,7 +352,7 @@ internal partial class Module1
         Exception exception1 = null;
         try
         {
-            type = ReadAfValue((GcHandleSlot*)value).Value.GetType();
+            type = ReadAfValue((GCHandleSlot*)value).Value.GetType();
             return type == typeof(string) || type == typeof(AFAttribute) || type == typeof(AFEnumerationValue);
         }
         catch (Exception exception2)
@@ -371,7 +371,7 @@ internal partial class Module1
         Exception exception1 = null;
         try
         {
-            type = ReadAfValue((GcHandleSlot*)value).Value.GetType();
+            type = ReadAfValue((GCHandleSlot*)value).Value.GetType();
             if (type == typeof(Guid))
             {
                 num = true;
@@ -399,7 +399,7 @@ internal partial class Module1
         Exception exception1 = null;
         try
         {
-            type = ReadAfValue((GcHandleSlot*)value).Value.GetType();
+            type = ReadAfValue((GCHandleSlot*)value).Value.GetType();
             return type == typeof(DateTime) || type == typeof(OSIsoft.AF.Time.AFTime);
         }
         catch (Exception exception2)
@@ -415,7 +415,7 @@ internal partial class Module1
         Exception exception1 = null;
         try
         {
-            OSIsoft.AF.Time.AFTime timestamp = ReadAfValue((GcHandleSlot*)value).Timestamp;
+            OSIsoft.AF.Time.AFTime timestamp = ReadAfValue((GCHandleSlot*)value).Timestamp;
             DateTime utcTime = timestamp.UtcTime;
             SetFromDateTime(ftDateTime, utcTime.Ticks, DataTypes.TickType.Utc);
             return ftDateTime;
@@ -433,7 +433,7 @@ internal partial class Module1
         Exception exception = null;
         try
         {
-            return (int)ReadAfValue((GcHandleSlot*)value).Status;
+            return (int)ReadAfValue((GCHandleSlot*)value).Status;
         }
         catch (Exception exception1)
         {
@@ -449,7 +449,7 @@ internal partial class Module1
         Exception exception = null;
         try
         {
-            return ReadAfValue((GcHandleSlot*)value).IsGood;
+            return ReadAfValue((GCHandleSlot*)value).IsGood;
         }
         catch (Exception exception1)
         {
@@ -465,7 +465,7 @@ internal partial class Module1
         Exception exception = null;
         try
         {
-            return ReadAfValue((GcHandleSlot*)value).Annotated;
+            return ReadAfValue((GCHandleSlot*)value).Annotated;
         }
         catch (Exception exception1)
         {
@@ -481,7 +481,7 @@ internal partial class Module1
         Exception exception = null;
         try
         {
-            return ReadAfValue((GcHandleSlot*)value).Questionable;
+            return ReadAfValue((GCHandleSlot*)value).Questionable;
         }
         catch (Exception exception1)
         {
@@ -497,7 +497,7 @@ internal partial class Module1
         Exception exception = null;
         try
         {
-            return ReadAfValue((GcHandleSlot*)value).Substituted;
+            return ReadAfValue((GCHandleSlot*)value).Substituted;
         }
         catch (Exception exception1)
         {
@@ -508,7 +508,7 @@ internal partial class Module1
     }
 
     [System.Security.SecuritySafeCritical, System.Diagnostics.DebuggerStepThrough]
-    internal static unsafe GcHandleSlot* AllocHandle(GcHandleSlot* slot)
+    internal static unsafe GCHandleSlot* AllocHandle(GCHandleSlot* slot)
     {
         IntPtr num = (IntPtr)GCHandle.Alloc(null);
         *(int*)slot = (int)num.ToPointer();
@@ -516,7 +516,7 @@ internal partial class Module1
     }
 
     [System.Security.SecurityCritical, System.Diagnostics.DebuggerStepThrough]
-    internal static unsafe void FreeHandle(GcHandleSlot* slot)
+    internal static unsafe void FreeHandle(GCHandleSlot* slot)
     {
         GCHandle handle = (GCHandle)new IntPtr(*(int*)slot);
         handle.Free();
@@ -524,14 +524,14 @@ internal partial class Module1
     }
 
     [System.Security.SecurityCritical, System.Diagnostics.DebuggerStepThrough]
-    internal static unsafe GcHandleSlot* SetHandleTarget(GcHandleSlot* slot, AFValue target)
+    internal static unsafe GCHandleSlot* SetHandleTarget(GCHandleSlot* slot, AFValue target)
     {
         GCHandle handle = (GCHandle)new IntPtr(*(int*)slot);
         handle.Target = target;
         return slot;
     }
 
-    internal static unsafe GcHandleSlot* SetHandleTarget(GcHandleSlot* slot, GcHandleSlot* other)
+    internal static unsafe GCHandleSlot* SetHandleTarget(GCHandleSlot* slot, GCHandleSlot* other)
     {
         AFValue target = GetHandleTarget(other);
         GCHandle handle = (GCHandle)new IntPtr(*(int*)slot);
@@ -540,14 +540,14 @@ internal partial class Module1
     }
 
     [System.Security.SecuritySafeCritical]
-    internal static unsafe AFValue GetHandleTarget(GcHandleSlot* slot)
+    internal static unsafe AFValue GetHandleTarget(GCHandleSlot* slot)
     {
         GCHandle handle = (GCHandle)new IntPtr(*(int*)slot);
         return (AFValue)handle.Target;
     }
 
     [System.Security.SecuritySafeCritical]
-    internal static unsafe AFValue ReadAfValue(GcHandleSlot* slot)
+    internal static unsafe AFValue ReadAfValue(GCHandleSlot* slot)
     {
         GCHandle handle = (GCHandle)new IntPtr(*(int*)slot);
         return (AFValue)handle.Target;

@@ -321,7 +321,7 @@ internal partial class Module1
 			do
 			{
 				byte* dest = (byte*)_Dest;
-				AppendString((std.BasicString*)dest, (std.BasicString*)(ptr - 32), 0u, uint.MaxValue);
+				AppendString((std.BasicString*)dest, (std.BasicString*)(ptr - 32));
 				*(int*)(dest + 28) = *(int*)(ptr - 4);
 				*(int*)(dest + 32) = *(int*)ptr;
 				*(int*)(dest + 36) = *(int*)(ptr + 4);
@@ -329,10 +329,10 @@ internal partial class Module1
 				*(ushort*)(dest + 44) = *(ushort*)(ptr + 12);
 				*(ushort*)(dest + 46) = *(ushort*)(ptr + 14);
 				*(dest + 48) = *(ptr + 16);
-				AppendString((std.BasicString*)(dest + 52), (std.BasicString*)(ptr + 20), 0u, uint.MaxValue);
-				AppendString((std.BasicString*)(dest + 80), (std.BasicString*)(ptr + 48), 0u, uint.MaxValue);
-				AppendString((std.BasicString*)(dest + 108), (std.BasicString*)(ptr + 76), 0u, uint.MaxValue);
-				AppendString((std.BasicString*)(dest + 136), (std.BasicString*)(ptr + 104), 0u, uint.MaxValue);
+				AppendString((std.BasicString*)(dest + 52), (std.BasicString*)(ptr + 20));
+				AppendString((std.BasicString*)(dest + 80), (std.BasicString*)(ptr + 48));
+				AppendString((std.BasicString*)(dest + 108), (std.BasicString*)(ptr + 76));
+				AppendString((std.BasicString*)(dest + 136), (std.BasicString*)(ptr + 104));
 				*(dest + 164) = *(ptr + 132);
 				*(dest + 165) = *(ptr + 133);
 				*(dest + 166) = *(ptr + 134);
@@ -367,7 +367,7 @@ internal partial class Module1
 
 	internal unsafe static Rdsa.AdoNet.Private.SIMPLE_COLUMN* AssignColumn(Rdsa.AdoNet.Private.SIMPLE_COLUMN* self, Rdsa.AdoNet.Private.SIMPLE_COLUMN* _Src)
 	{
-		AppendString((std.BasicString*)self, (std.BasicString*)_Src, 0u, uint.MaxValue);
+		AppendString((std.BasicString*)self, (std.BasicString*)_Src);
 		*(int*)((byte*)self + 28) = *(int*)((byte*)_Src + 28);
 		*(int*)((byte*)self + 32) = *(int*)((byte*)_Src + 32);
 		*(int*)((byte*)self + 36) = *(int*)((byte*)_Src + 36);
@@ -375,10 +375,10 @@ internal partial class Module1
 		*(short*)((byte*)self + 44) = *(short*)((byte*)_Src + 44);
 		*(short*)((byte*)self + 46) = *(short*)((byte*)_Src + 46);
 		*(sbyte*)((byte*)self + 48) = *(sbyte*)((byte*)_Src + 48);
-		AppendString((std.BasicString*)((byte*)self + 52), (std.BasicString*)((byte*)_Src + 52), 0u, uint.MaxValue);
-		AppendString((std.BasicString*)((byte*)self + 80), (std.BasicString*)((byte*)_Src + 80), 0u, uint.MaxValue);
-		AppendString((std.BasicString*)((byte*)self + 108), (std.BasicString*)((byte*)_Src + 108), 0u, uint.MaxValue);
-		AppendString((std.BasicString*)((byte*)self + 136), (std.BasicString*)((byte*)_Src + 136), 0u, uint.MaxValue);
+		AppendString((std.BasicString*)((byte*)self + 52), (std.BasicString*)((byte*)_Src + 52));
+		AppendString((std.BasicString*)((byte*)self + 80), (std.BasicString*)((byte*)_Src + 80));
+		AppendString((std.BasicString*)((byte*)self + 108), (std.BasicString*)((byte*)_Src + 108));
+		AppendString((std.BasicString*)((byte*)self + 136), (std.BasicString*)((byte*)_Src + 136));
 		*(sbyte*)((byte*)self + 164) = *(sbyte*)((byte*)_Src + 164);
 		*(sbyte*)((byte*)self + 165) = *(sbyte*)((byte*)_Src + 165);
 		*(sbyte*)((byte*)self + 166) = *(sbyte*)((byte*)_Src + 166);
@@ -465,21 +465,6 @@ internal partial class Module1
 			delete(self);
 		}
 		return self;
-	}
-
-	[return: MarshalAs(UnmanagedType.U1)]
-	internal static bool IsErrorValue(OSIsoft.AF.Asset.AFValue value)
-	{
-		int result;
-		if (!value.IsGood && value.Value is Exception)
-		{
-			result = 1;
-		}
-		else
-		{
-			result = 0;
-		}
-		return (byte)result != 0;
 	}
 
 	internal unsafe static void DisposeInnerRef(std.tr1.ConstRefHolder* self)

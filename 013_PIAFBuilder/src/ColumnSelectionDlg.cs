@@ -1536,6 +1536,7 @@ namespace PIAFBuilder
                             case AFIdentity.CategoryEventFrame:
                             case AFIdentity.CategoryUOM:
                             case AFIdentity.CategoryTable:
+                            case AFIdentity.ReferenceTypeCategory:
                             case AFIdentity.CategoryAnyModelSupport:
                             case AFIdentity.CategoryAnalysisObject:
                             case AFIdentity.CategoryNotificationContact:

@@ -1,4 +1,5 @@
 using System;
+using PIAFBuilder.Properties;
 using OSIsoft.AF;
 using OSIsoft.AF.UI;
 

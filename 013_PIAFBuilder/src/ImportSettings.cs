@@ -225,6 +225,7 @@ namespace PIAFBuilder
             {
                 UserSettings.SaveBool(PersistRegKeyName, NonTranslatable.LABEL_ImportReferencedDataRegValue, ImportReferencedData);
                 UserSettings.SaveBool(PersistRegKeyName, NonTranslatable.LABEL_ImportTransposedDataRegValue, ImportTransposedData);
+                UserSettings.SaveRegistryString(PersistRegKeyName, NonTranslatable.LABEL_ImportDataTimeContextValue, ImportDataTimeContext);
                 UserSettings.SaveBool(PersistRegKeyName, NonTranslatable.LABEL_AppendUOMsRegValue, AppendUOMsToValues);
                 UserSettings.SaveBool(PersistRegKeyName, NonTranslatable.LABEL_AutoExpandColumnsRegValue, AutoExpandColumns);
                 UserSettings.SaveBool(PersistRegKeyName, NonTranslatable.LABEL_ShowSimplifiedConfigStringsRegValue, ShowSimplifiedConfigStrings);

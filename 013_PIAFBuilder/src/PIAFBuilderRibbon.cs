@@ -1953,7 +1953,7 @@ namespace PIAFBuilder
 
         private void EditPIAFGroup_DialogLauncherClick(object sender, RibbonControlEventArgs e)
         {
-            DisplaySettings(BuilderOperation.SelectAFElements);
+            DisplaySettings(BuilderOperation.Export | BuilderOperation.Delete);
         }
  
         /// <summary>
@@ -3068,7 +3068,7 @@ namespace PIAFBuilder
                                         BuilderOperation.Refresh);
                                     rowsInError = pdlg.RowsInError;
                                     errors = pdlg.Errors;
-                                    SetErrorsBtnState(Resources.LABEL_ExportToPIAF);
+                                    SetErrorsBtnState(Resources.LABEL_ImportFromPIAF);
                                 }
                             }
                             finally
@@ -3172,6 +3172,8 @@ namespace PIAFBuilder
 
                 lastSelectedTimeContextText = timeContextCombo.Text;
             }
+            if (loading == false && Globals.ThisAddIn.ImportOpts != null)
+                Globals.ThisAddIn.ImportOpts.ImportDataTimeContext = timeContextCombo.Text;
         }
 
         /// <summary>

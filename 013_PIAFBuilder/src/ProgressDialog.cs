@@ -264,6 +264,20 @@ namespace PIAFBuilder
         {
             get { return mRowNumbers; }
         }
+        /// <summary>
+        /// Asks whether to go on after an error: Yes goes on, No goes on without asking again
+        /// (ignoreFuture is set), Cancel stops.
+        /// </summary>
+        private bool ContinueErrorMessage(string text, ref bool ignoreFuture)
+        {
+            DialogResult answer = MessageBox.Show(this, PIAFBuilder.Properties.Resources.MSG_ProgressErrorOccurred + Environment.NewLine + text
+                + Environment.NewLine + Environment.NewLine + PIAFBuilder.Properties.Resources.PROMPT_DoWishToContinue,
+                Text, MessageBoxButtons.YesNoCancel, MessageBoxIcon.Error);
+            if (answer == DialogResult.No)
+                ignoreFuture = true;
+            return answer != DialogResult.Cancel;
+        }
+
         private void AddError(string text, int row)
         {
             if (string.IsNullOrEmpty(text))

@@ -144,7 +144,7 @@ namespace PIAFBuilder
 
 				// open our custom context menu for saved searches
 				AFMenu searchMenu = this.searchesViewControl.ContextMenuStrip as AFMenu;
-				if (this.searchesViewControl != null)
+				if (searchMenu != null)
 				{
 					searchMenu.BeforeOpening += new System.ComponentModel.CancelEventHandler(this.searchContextMenu_BeforeOpening);
 				}

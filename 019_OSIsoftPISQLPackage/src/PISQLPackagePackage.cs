@@ -46,7 +46,7 @@ namespace OSIsoft.PISQLPackage
         internal uint dwCookie = 0;
 
         private uint _EventSinkCookie;
-        internal ConnectionStatus connectionStatus = ConnectionStatus.Initial;
+        internal ConnectionStatus connectionStatus = ConnectionStatus.csInitial;
 
         internal bool enableCommand = false;
 
@@ -345,6 +345,12 @@ namespace OSIsoft.PISQLPackage
                 MenuCommand menuOpenCompendium = new MenuCommand(OpenCompendium, openCompendiumCommandID);
                 mcs.AddCommand(menuOpenCompendium);
 
+                CommandID executeTestCommandID = new CommandID(GuidList.guidPISQLPackageCmdSet, (int)PkgCmdIDList.cmdidExecuteTest);
+                menuExecuteTest = new OleMenuCommand(ExecuteTest, executeTestCommandID);
+                mcs.AddCommand(menuExecuteTest);
+
+                GetIVsRunningDocumentTable();
+
                 shellService = GetService(typeof(SVsShell)) as IVsShell;
                 if (shellService != null)
                 { ErrorHandler.ThrowOnFailure(shellService.AdviseShellPropertyChanges(this, out _EventSinkCookie)); }
@@ -568,15 +574,15 @@ namespace OSIsoft.PISQLPackage
 
         private void ResultToText(object sender, EventArgs e)
         {
-            SetResultType(OutputType.Text);
+            SetResultType(OutputType.otText);
         }
         private void ResultToGrid(object sender, EventArgs e)
         {
-            SetResultType(OutputType.Grid);
+            SetResultType(OutputType.otGrid);
         }
         private void ResultToFile(object sender, EventArgs e)
         {
-            SetResultType(OutputType.File);
+            SetResultType(OutputType.otFile);
         }
 
 
@@ -607,8 +613,7 @@ namespace OSIsoft.PISQLPackage
 
                             PkgQueryEditorPane activeQueryEditor = (window.Object as PkgQueryEditorPane);
 
-                            if ((activeQueryEditor.queryEditor.ConnectionStatus == ConnectionStatus.Executing)
-                                 || (activeQueryEditor.queryEditor.ConnectionStatus == ConnectionStatus.CancelExecutionInProgress))
+                            if (activeQueryEditor.queryEditor.ConnectionStatus == ConnectionStatus.csExecution)
                             {
                                 pkgQueryEditorPane = CreateNewFile(@"PI SQL Query\PI SQL Query", DTE, out window) as PkgQueryEditorPane;
                                 activeQueryEditor = window.Object as PkgQueryEditorPane;
@@ -716,7 +721,7 @@ namespace OSIsoft.PISQLPackage
                                 modifiedQueryDlg.lblText.Text = String.Format(
                                     "The {0} was saved. You can choose to overwrite the query or use a new query window.",
                                     (DTE.ActiveDocument.Name));
-                                DialogResult res = modifiedQueryDlg.ShowDialog(new WindowWrapper(new IntPtr(DTE.MainWindow.HWnd)));
+                                DialogResult res = modifiedQueryDlg.ShowDialog(new WindowWrapper(DTE.MainWindow.HWnd));
                                 if (res == DialogResult.Yes)
                                 {
                                     pkgQueryBuilderEditor = CreateNewFile(@"PI SQL Query\PI SQL Query Builder", DTE, out window) as PkgQueryBuilderPane;
@@ -790,31 +795,37 @@ namespace OSIsoft.PISQLPackage
 
         internal void HighlightResultType(OutputType resultType)
         {
-            menuResultToText.Checked = (resultType == OutputType.Text) ? true : false;
-            menuResultToGrid.Checked = (resultType == OutputType.Grid) ? true : false;
-            menuResultToFile.Checked = (resultType == OutputType.File) ? true : false;
+            menuResultToText.Checked = (resultType == OutputType.otText) ? true : false;
+            menuResultToGrid.Checked = (resultType == OutputType.otGrid) ? true : false;
+            menuResultToFile.Checked = (resultType == OutputType.otFile) ? true : false;
 
         }
 
         internal void SetDynamicCommand()
         {
             menuConnectToPI.Visible = menuConnectToPI.Enabled =
-            menuConnectToAF.Visible = menuConnectToAF.Enabled = enableCommand && (connectionStatus == ConnectionStatus.Initial || connectionStatus == ConnectionStatus.ConnectionFailed);
-            menuReconnectToPI.Enabled = menuReconnectToAF.Enabled = enableCommand && (connectionStatus == ConnectionStatus.Disconnecting || connectionStatus == ConnectionStatus.Disconnected || connectionStatus == ConnectionStatus.Disconnecting || connectionStatus == ConnectionStatus.Connected || connectionStatus == ConnectionStatus.ExecutionCompleted);
+            menuConnectToAF.Visible = menuConnectToAF.Enabled = enableCommand && (connectionStatus == ConnectionStatus.csInitial || connectionStatus == ConnectionStatus.csConnectingFailed);
+            menuReconnectToPI.Enabled = menuReconnectToAF.Enabled = enableCommand && (connectionStatus == ConnectionStatus.csDisconnected || connectionStatus == ConnectionStatus.csConnected || ExecutionCompleted);
             menuReconnectToPI.Visible = menuReconnectToAF.Visible = !menuConnectToAF.Visible;
 
-            menuResultToFile.Enabled = menuResultToGrid.Enabled = menuResultToText.Enabled = enableCommand && (connectionStatus == ConnectionStatus.Disconnecting || connectionStatus == ConnectionStatus.Disconnected || connectionStatus == ConnectionStatus.Disconnecting
-                || connectionStatus == ConnectionStatus.Connected || connectionStatus == ConnectionStatus.ExecutionCompleted || connectionStatus == ConnectionStatus.Initial);
+            menuResultToFile.Enabled = menuResultToGrid.Enabled = menuResultToText.Enabled = enableCommand && (connectionStatus == ConnectionStatus.csDisconnected
+                || connectionStatus == ConnectionStatus.csConnected || ExecutionCompleted || connectionStatus == ConnectionStatus.csInitial);
 
-            menuCancelExecution.Enabled = enableCommand && (connectionStatus == ConnectionStatus.Executing || connectionStatus == ConnectionStatus.CancelExecutionInProgress);
+            menuCancelExecution.Enabled = enableCommand && (connectionStatus == ConnectionStatus.csExecution);
 
-            menuExecute.Enabled = enableCommand && (connectionStatus == ConnectionStatus.Disconnected || connectionStatus == ConnectionStatus.Disconnecting
-                || connectionStatus == ConnectionStatus.Connected || connectionStatus == ConnectionStatus.ExecutionCompleted);
+            menuExecute.Enabled = enableCommand && (connectionStatus == ConnectionStatus.csDisconnected
+                || connectionStatus == ConnectionStatus.csConnected || ExecutionCompleted);
 
 
             menuResultToText.Enabled = menuResultToGrid.Enabled = menuResultToFile.Enabled = enableCommand
-                && (connectionStatus != ConnectionStatus.Executing);
+                && (connectionStatus != ConnectionStatus.csExecution);
 
+        }
+
+        // A run ends in one of these three states.
+        private bool ExecutionCompleted
+        {
+            get { return connectionStatus == ConnectionStatus.csSuccessful || connectionStatus == ConnectionStatus.csUnsuccessful || connectionStatus == ConnectionStatus.csCancelled; }
         }
 
         internal void SetDynamicCommand(bool enableCommand)

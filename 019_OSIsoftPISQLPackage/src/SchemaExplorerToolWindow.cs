@@ -76,7 +76,7 @@ namespace OSIsoft.PISQLPackage
 
                 menuItem = new MenuItem();
                 menuItem.Header = "Execute Predefined Query...";
-                menuItem.Tag = NodeType.Table | NodeType.PiTable | NodeType.FunctionTable | NodeType.View | NodeType.Function;
+                menuItem.Tag = NodeType.Table | NodeType.TVFTable | NodeType.CustomTVFTable | NodeType.View | NodeType.CustomFunction;
                 menuItem.Click += new RoutedEventHandler(mnExecutePredefinedQuery_Click);
                 this.wpfSchemaExplorer.AddExecutePredefinedQueryMenuItem(menuItem);
 
@@ -128,17 +128,17 @@ namespace OSIsoft.PISQLPackage
                 queryEditor.loading = true;
                 queryEditor.isPredefinedQuery = true;
 
-                if (item.NodeType == NodeType.Function)
+                if (item.NodeType == NodeType.CustomFunction)
                 {
-                    query = GetFunctionQuery(query, GetParameters(item), NodeType.Function, (item.ToolTip as TransposeFunctionDefinition).ElementTemplateName);
+                    query = GetFunctionQuery(query, GetParameters(item), NodeType.CustomFunction, (item.ToolTip as TransposeFunctionDefinition).ElementTemplateName);
 
                 }
-                else if (item.NodeType == NodeType.FunctionTable)
+                else if (item.NodeType == NodeType.CustomTVFTable)
                 {
                     DataTable tvf = item.Connection.GetSchema("Procedures", new string[] { item.Restrictions[0], item.Restrictions[1], (item.ToolTip as TransposeFunctionTableDefinition).TvfName });
                     TransposeFunctionDefinition definition = TransposeFunctionDefinition.DecodeFromStringDefinition(tvf.Rows[0]["PROCEDURE_DEFINITION"].ToString());
 
-                    query = GetFunctionQuery(query, GetParameters(item), NodeType.FunctionTable, definition.ElementTemplateName);
+                    query = GetFunctionQuery(query, GetParameters(item), NodeType.CustomTVFTable, definition.ElementTemplateName);
                 }
                 else
                 {
@@ -150,7 +150,7 @@ namespace OSIsoft.PISQLPackage
                 {
                     if (queryEditor.queryEditor.SetQuery(query))
                     {
-                        ConnectionWrapper connectionWrapper = ConnectionWrapper.Get(ConnectionSourceType.Regular, package.schemaExplorerToolWindows.wpfSchemaExplorer.Connection.DataSource, package.schemaExplorerToolWindows.wpfSchemaExplorer.RelationalDataSource);
+                        ConnectionWrapper connectionWrapper = ConnectionWrapper.Get(ConnectionSourceType.cstObjectExplorer, package.schemaExplorerToolWindows.wpfSchemaExplorer.Connection.DataSource, package.schemaExplorerToolWindows.wpfSchemaExplorer.RelationalDataSource);
                         if (package.ConnectionList.Contains(connectionWrapper))
                         {
                             queryEditor.queryEditor.Execute(package.ConnectionList[package.ConnectionList.IndexOf(connectionWrapper)]);
@@ -196,7 +196,7 @@ namespace OSIsoft.PISQLPackage
                 {
                     if (queryEditor.queryEditor.SetQuery(query))
                     {
-                        ConnectionWrapper connectionWrapper = ConnectionWrapper.Get(ConnectionSourceType.Regular, package.schemaExplorerToolWindows.wpfSchemaExplorer.Connection.DataSource, package.schemaExplorerToolWindows.wpfSchemaExplorer.RelationalDataSource);
+                        ConnectionWrapper connectionWrapper = ConnectionWrapper.Get(ConnectionSourceType.cstObjectExplorer, package.schemaExplorerToolWindows.wpfSchemaExplorer.Connection.DataSource, package.schemaExplorerToolWindows.wpfSchemaExplorer.RelationalDataSource);
                         if (package.ConnectionList.Contains(connectionWrapper))
                         {
                             queryEditor.queryEditor.SetConnectionWrapper(package.ConnectionList[package.ConnectionList.IndexOf(connectionWrapper)]);
@@ -240,7 +240,7 @@ namespace OSIsoft.PISQLPackage
                 {
                     if (queryEditor.queryEditor.SetQuery(query))
                     {
-                        ConnectionWrapper connectionWrapper = ConnectionWrapper.Get(ConnectionSourceType.Regular, package.schemaExplorerToolWindows.wpfSchemaExplorer.Connection.DataSource, package.schemaExplorerToolWindows.wpfSchemaExplorer.RelationalDataSource);
+                        ConnectionWrapper connectionWrapper = ConnectionWrapper.Get(ConnectionSourceType.cstObjectExplorer, package.schemaExplorerToolWindows.wpfSchemaExplorer.Connection.DataSource, package.schemaExplorerToolWindows.wpfSchemaExplorer.RelationalDataSource);
                         if (package.ConnectionList.Contains(connectionWrapper))
                         {
                             queryEditor.queryEditor.SetConnectionWrapper(package.ConnectionList[package.ConnectionList.IndexOf(connectionWrapper)]);
@@ -262,7 +262,7 @@ namespace OSIsoft.PISQLPackage
         {
             templateName = templateName == null ? null : templateName.Replace("'", "''");
 
-            if (nodetype == NodeType.Function)
+            if (nodetype == NodeType.CustomFunction)
             {
                 switch (parameters.Length)
                 {
@@ -425,7 +425,7 @@ namespace OSIsoft.PISQLPackage
                             break;
                 }
             }
-            else if (nodetype == NodeType.FunctionTable)
+            else if (nodetype == NodeType.CustomTVFTable)
             {
                 switch (parameters.Length)
                 {
@@ -613,7 +613,7 @@ namespace OSIsoft.PISQLPackage
         {
             string[] parameters = null;
 
-            if (item.NodeType == NodeType.FunctionTable)
+            if (item.NodeType == NodeType.CustomTVFTable)
             {
                 ImageTreeViewItem itemParams = null;
                 System.Collections.ArrayList arrlParams = new System.Collections.ArrayList();
@@ -626,8 +626,8 @@ namespace OSIsoft.PISQLPackage
                         for (int j = 0; j < itemParams.Items.Count; j++)
                         {
                             if ((itemParams.Items[j] as ImageTreeViewItem).NodeType == NodeType.Parameter ||
-                                (itemParams.Items[j] as ImageTreeViewItem).NodeType == NodeType.StartTimeParameter ||
-                                (itemParams.Items[j] as ImageTreeViewItem).NodeType == NodeType.EndTimeParameter)
+                                (itemParams.Items[j] as ImageTreeViewItem).NodeType == NodeType.TVFTableArgumentKey ||
+                                (itemParams.Items[j] as ImageTreeViewItem).NodeType == NodeType.TVFTableArgument)
                             {
                                 arrlParams.Add((itemParams.Items[j] as ImageTreeViewItem).RawText);
                             }
@@ -638,13 +638,13 @@ namespace OSIsoft.PISQLPackage
 
                 return (string[])arrlParams.ToArray(typeof(string));
             }
-            else if (item.NodeType == NodeType.Function)
+            else if (item.NodeType == NodeType.CustomFunction)
             {
                 ImageTreeViewItem itemParams = null;
 
                 for (int i = 0; i < item.Items.Count; i++)
                 {
-                    if ((item.Items[i] as ImageTreeViewItem).NodeType == NodeType.FunctionParameters)
+                    if ((item.Items[i] as ImageTreeViewItem).NodeType == NodeType.Parameters)
                     {
                         itemParams = (item.Items[i] as ImageTreeViewItem);
                         parameters = new string[itemParams.Items.Count];

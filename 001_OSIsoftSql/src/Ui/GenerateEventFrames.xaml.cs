@@ -1,6 +1,5 @@
 using System;
 using System.Windows;
-using OSIsoft.Sql.Common.Ui;
 using OSIsoft.AF.EventFrame;
 using OSIsoft.AF;
 using OSIsoft.AF.PI;

@@ -71,6 +71,8 @@ namespace OSIsoft.Sql.Ui
             resultPane.Clear();
 
             Clock.Start();
+            Exception ex;
+            iAsyncResult = executeQueryAsync.BeginInvoke(out rowCount, out ex, ExecuteQueryCallback, executeQueryAsync);
             return true;
         }
 
@@ -96,6 +98,9 @@ namespace OSIsoft.Sql.Ui
         internal void ExecuteQueryCallback(IAsyncResult ar)
         {
             ExecuteQueryAsync executeQueryAsync = (ExecuteQueryAsync)ar.AsyncState;
+            Exception ex;
+            int result = executeQueryAsync.EndInvoke(out rowCount, out ex, ar);
+            this.Dispatcher.BeginInvoke(delegateThreadFinished, result);
         }
 
 

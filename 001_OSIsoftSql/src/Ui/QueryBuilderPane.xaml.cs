@@ -115,5 +115,10 @@ namespace OSIsoft.Sql.Ui
             command.CommandText = queryText ;
             return command;
         }
+
+        public bool SelectCurrent()
+        {
+            throw new System.NotSupportedException();
+        }
     }
 }

@@ -365,7 +365,7 @@ namespace OSIsoft.Sql.Ui
                 {
                 }
 
-                this.newConnection = relationalDataSource.CreateConnection(window.Handle.ToInt32());
+                this.newConnection = relationalDataSource.CreateConnection(window.Handle.ToInt32(), null);
                 this.newConnection.ConnectionString = relationalDataSource.CreateConnectionString(window, null);
 
                 if (!string.IsNullOrEmpty(this.newConnection.ConnectionString))

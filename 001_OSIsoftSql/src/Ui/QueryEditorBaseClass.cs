@@ -74,6 +74,45 @@ namespace OSIsoft.Sql.Ui
                 this.Execute();
             }
 
+            /// <summary>
+            /// Runs the editor's command (the selection, or all the text) on a worker thread; the
+            /// results stream into the result pane. Output to a file first asks for the file.
+            /// </summary>
+            public override bool Execute()
+            {
+                ResultPane pane = this.resultPane as ResultPane;
+                pane.ResultType = this.ResultType;
+                if (this.ResultType == OutputType.otFile && !pane.SaveResultIntoFile(this.defaultLocation))
+                {
+                    return false;
+                }
+                pane.PrepareTabItems();
+
+                IDbCommand command = this.editorPane.CreateCommand(this.Connection);
+                this.dtStartOfExecution = DateTime.Now;
+                this.ConnectionStatus = ConnectionStatus.csExecution;
+                this.commandExecutor = new CommandExecutor(command,
+                    new CommandResultOptions { CommandTimeout = this.commandTimeout == -1 ? this.defaultCommandTimeout : this.commandTimeout },
+                    this.resultPane, this.SetElapsedTimeCallback);
+                ExecuteQueryAsync executeQueryAsync = this.commandExecutor.Execute;
+                executeQueryAsync.BeginInvoke(out this.rowCount, out this.ex, this.ExecuteQueryCallback, executeQueryAsync);
+                return true;
+            }
+
+            /// <summary>
+            /// Puts the text of a stored or generated query into the editor.
+            /// </summary>
+            public bool SetQuery(Query query)
+            {
+                QueryEditorPane pane = this.editorPane as QueryEditorPane;
+                if (pane == null || query == null)
+                {
+                    return false;
+                }
+                pane.RtbQuery.Text = query.ToString();
+                return true;
+            }
+
             public bool Prepare()
             {
                 (this.resultPane as ResultPane).gridTabItem.Clear();

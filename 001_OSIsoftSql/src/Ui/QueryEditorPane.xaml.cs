@@ -22,6 +22,8 @@ namespace OSIsoft.Sql.Ui
 	/// </summary>
 	public partial class QueryEditorPane: UserControl, ICommandSource
 	{
+		internal QueryEditorBase queryEditorBase;
+
 		public SyntaxHighlightEdit.TextEditor RtbQuery
 		{
 			get { return wpfQuery; }

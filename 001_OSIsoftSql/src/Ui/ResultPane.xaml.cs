@@ -12,7 +12,7 @@ using System.Windows.Forms;
 using System.Windows.Media;
 using System.Windows.Threading;
 using OSIsoft.Sql.Ui;
-using OSIsoft.SyntaxHighlightEdit.Document;
+using SyntaxHighlightEdit.Document;
 using TextBox = System.Windows.Controls.TextBox;
 using UserControl = System.Windows.Controls.UserControl;
 using MessageBox = System.Windows.MessageBox;

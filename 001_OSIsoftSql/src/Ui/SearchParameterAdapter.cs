@@ -18,6 +18,7 @@ namespace OSIsoft.Sql.Ui
     {
         private string name;
         private CommonType type;
+        private ObservableCollection<object> values;
         /// <summary>
         /// Public field that is true between BeginEdit and EndEdit or CancelEdit. A second
         /// BeginEdit call keeps the first snapshot.
@@ -191,43 +192,43 @@ namespace OSIsoft.Sql.Ui
                             // with no case here, TimeSpan among them, are left as they are.
                             switch (Type)
                             {
-                                case CommonType.SByte:
+                                case CommonType.I1:
                                     Value = Convert.ToSByte(Value);
                                     break;
-                                case CommonType.Int16:
+                                case CommonType.I2:
                                     Value = Convert.ToInt16(Value);
                                     break;
-                                case CommonType.Int32:
+                                case CommonType.I4:
                                     Value = Convert.ToInt32(Value);
                                     break;
-                                case CommonType.Int64:
+                                case CommonType.I8:
                                     Value = Convert.ToInt64(Value);
                                     break;
-                                case CommonType.Byte:
+                                case CommonType.Ui1:
                                     Value = Convert.ToByte(Value);
                                     break;
-                                case CommonType.UInt16:
+                                case CommonType.Ui2:
                                     Value = Convert.ToUInt16(Value);
                                     break;
-                                case CommonType.UInt32:
+                                case CommonType.Ui4:
                                     Value = Convert.ToUInt32(Value);
                                     break;
-                                case CommonType.UInt64:
+                                case CommonType.Ui8:
                                     Value = Convert.ToUInt64(Value);
                                     break;
-                                case CommonType.Single:
+                                case CommonType.R4:
                                     Value = Convert.ToSingle(Value);
                                     break;
-                                case CommonType.Double:
+                                case CommonType.R8:
                                     Value = Convert.ToDouble(Value);
                                     break;
-                                case CommonType.Boolean:
+                                case CommonType.Bool:
                                     Value = Convert.ToBoolean(Value);
                                     break;
-                                case CommonType.AnsiStringFixedLength:
+                                case CommonType.String:
                                     Value = Convert.ToString(Value);
                                     break;
-                                case CommonType.StringFixedLength:
+                                case CommonType.WString:
                                     Value = Convert.ToString(Value);
                                     break;
                                 case CommonType.DateTime:
@@ -236,10 +237,10 @@ namespace OSIsoft.Sql.Ui
                                 case CommonType.Guid:
                                     Value = new Guid(Value.ToString());
                                     break;
-                                case CommonType.ByteArray:
+                                case CommonType.Binary:
                                     Value = Value;
                                     break;
-                                case CommonType.Image:
+                                case CommonType.Variant:
                                     Value = Value;
                                     break;
                             }
@@ -275,41 +276,41 @@ namespace OSIsoft.Sql.Ui
         {
             switch (commonType)
             {
-                case CommonType.SByte:
+                case CommonType.I1:
                     return typeof(SByte);
-                case CommonType.Int16:
+                case CommonType.I2:
                     return typeof(Int16);
-                case CommonType.Int32:
+                case CommonType.I4:
                     return typeof(Int32);
-                case CommonType.Int64:
+                case CommonType.I8:
                     return typeof(Int64);
-                case CommonType.Byte:
+                case CommonType.Ui1:
                     return typeof(Byte);
-                case CommonType.UInt16:
+                case CommonType.Ui2:
                     return typeof(UInt16);
-                case CommonType.UInt32:
+                case CommonType.Ui4:
                     return typeof(UInt32);
-                case CommonType.UInt64:
+                case CommonType.Ui8:
                     return typeof(UInt64);
-                case CommonType.Single:
+                case CommonType.R4:
                     return typeof(Single);
-                case CommonType.Double:
+                case CommonType.R8:
                     return typeof(Double);
-                case CommonType.Boolean:
+                case CommonType.Bool:
                     return typeof(Boolean);
-                case CommonType.AnsiStringFixedLength:
+                case CommonType.String:
                     return typeof(String);
-                case CommonType.StringFixedLength:
+                case CommonType.WString:
                     return typeof(String);
                 case CommonType.DateTime:
                     return typeof(DateTime);
-                case CommonType.TimeSpan:
+                case CommonType.Time:
                     return typeof(TimeSpan);
                 case CommonType.Guid:
                     return typeof(Guid);
-                case CommonType.ByteArray:
+                case CommonType.Binary:
                     return typeof(object);
-                case CommonType.Image:
+                case CommonType.Variant:
                     return typeof(object);
                 default:
                     return typeof(int);

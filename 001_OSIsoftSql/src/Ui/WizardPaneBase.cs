@@ -1,7 +1,6 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using OSIsoft.Sql.Common.Ui;
 
 namespace OSIsoft.Sql.Ui
 {

@@ -13,7 +13,6 @@ using System.Windows.Shapes;
 using System.Xml.Serialization;
 using System.Collections.ObjectModel;
 
-using OSIsoft.Sql.EntityFramework;
 using OSIsoft.Sql.Ui.Detail;
 using OSIsoft.Sql.PIRelationalSearches;
 using OSIsoft.Sql.RelationalSearches;
@@ -51,6 +50,9 @@ namespace OSIsoft.Sql.Ui
         private string searchCategoryName;
         private string searchName;
         private DesignerCanvas parentDesignerCanvas;
+        private ObservableCollection<ConnectionAdapter> connectionAdapterObservableCollection;
+        private ObservableCollection<SearchColumnAdapter> searchColumnAdapterObservableCollection;
+        private ObservableCollection<SearchParameterAdapter> searchParameterAdapterObservableCollection;
 
         internal Search Search
         {

@@ -68,6 +68,28 @@ public override void SetLength(long value)
    throw new System.NotSupportedException("Doesn't support setting length of the stream!");
 }
 
+public override int Read(byte[] buffer, int offset, int count)
+{
+   fixed (byte* p = buffer)
+   {
+      return (int)Module1.ReadInputStream(inputStream, p + offset, (uint)count);
+   }
+}
+
+// Release the native stream: eth when disposed by user code, etg from the finalizer.
+private void eth()
+{
+   Streams.IInputStream* pis = inputStream;
+   inputStream = null;
+   if (pis != null)
+      Module1.ReleaseInputStream(pis);
+}
+
+private void etg()
+{
+   eth();
+}
+
 public override void Write(byte[] buffer, int offset, int count)
 {
    throw new System.NotSupportedException("Doesn't support writing!");

@@ -15,7 +15,7 @@ namespace DataAccessServer
 		#region Constructor(s)
 		unsafe public OleDbInitializer()
 		{
-            void* memory = NativeModule.New(16);
+            void* memory = NativeModule.@new(16);
             bool constructed = false;
             OLEDB_INITIALIZER_CLR_SAFE* initializer;
             try
@@ -27,7 +27,7 @@ namespace DataAccessServer
             {
                 if (!constructed)
                 {
-                    NativeModule.Delete(memory);
+                    NativeModule.delete(memory);
                 }
             }
             _pNativeOleDbInitializer = initializer;
@@ -42,7 +42,7 @@ namespace DataAccessServer
             if (initializer != null)
             {
                 NativeModule.DestroyOleDbInitializer(initializer);
-                NativeModule.Delete(initializer);
+                NativeModule.delete(initializer);
             }
             _pNativeOleDbInitializer = null;
         }
@@ -53,7 +53,7 @@ namespace DataAccessServer
             if (initializer != null)
             {
                 NativeModule.DestroyOleDbInitializer(initializer);
-                NativeModule.Delete(initializer);
+                NativeModule.delete(initializer);
             }
             _pNativeOleDbInitializer = null;
         }

@@ -20,7 +20,7 @@ namespace OSIsoft
             if (log != null)
             {
                 NativeModule.DestroyMessageLog(log);
-                NativeModule.Delete(log);
+                NativeModule.delete(log);
             }
             logger = null;
         }
@@ -31,7 +31,7 @@ namespace OSIsoft
             if (log != null)
             {
                 NativeModule.DestroyMessageLog(log);
-                NativeModule.Delete(log);
+                NativeModule.delete(log);
             }
             logger = null;
         }

@@ -71,7 +71,8 @@ namespace OSIsoft.AF.UI
             Name = Text = "";
         }
 
-        public AFDatabase Database { get; private set; }
+        public AFDatabase Database { get; set; }
+        public bool SearchExecuted { get { return SearchResults != null; } }
         public string Name { get; set; }
         public string Text { get; set; }
         public bool UseNameForText { get { return false; } }

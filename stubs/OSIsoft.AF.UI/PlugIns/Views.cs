@@ -24,6 +24,7 @@ namespace OSIsoft.AF.UI
         }
 
         public object Selection { get; private set; }
+        public object SelectedObject { get { return Selection; } }
     }
 
     public delegate void ItemSelectedEventHandler(object sender, SelectionChangeEventArgs e);
@@ -45,6 +46,18 @@ namespace OSIsoft.AF.UI
     /// <summary>One image per kind of object, keyed by the type's name.</summary>
     public static class AFImageList
     {
+        /// <summary>The small images of dialog buttons (blank here).</summary>
+        public static ImageList ImageListSmallButton
+        {
+            get
+            {
+                var list = new ImageList();
+                for (int i = 0; i < 16; i++)
+                    list.Images.Add(new System.Drawing.Bitmap(16, 16));
+                return list;
+            }
+        }
+
         public static string GetStatelessImageKey(ImageList list, object obj)
         {
             return obj == null ? "" : obj.GetType().Name;

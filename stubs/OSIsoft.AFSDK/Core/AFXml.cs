@@ -23,6 +23,7 @@ namespace OSIsoft.AF
         CreateUpdatePIPoint = 16,
         GenerateUniqueNames = 32,
         PasteOperation = 64,
+        Add = 128, Delete = 256, AllowEdit = AllowUpdate, CreateOrUpdatePIPoints = CreateUpdatePIPoint, AddMissingCategories = CreateCategories, CreateIfNotExist = AllowCreate, EditIfExists = AllowUpdate, CreateAndEditIfExists = AllowCreate | AllowUpdate,
     }
 
     [Flags]
@@ -36,12 +37,14 @@ namespace OSIsoft.AF
         IncludeSecurity = 32,
         SimplifiedConfigStrings = 64,
         Flat = 128,
+        General = 256, IncludeHierarchy = 512, IncludeReferenced = 1024, IncludeTransposed = 2048, AppendUOMs = 4096,
     }
 
     public enum AFProgressStatus
     {
         InProgress,
         Error,
+        Done, Paused, Warning,
     }
 
     /// <summary>Reported after each object an import or export handles, and on each error.</summary>

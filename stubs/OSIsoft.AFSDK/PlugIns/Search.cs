@@ -18,11 +18,14 @@ namespace OSIsoft.AF
         None, Database, Element, ElementTemplate, Attribute, AttributeTemplate, Category, Categories, EnumerationSet, Table,
         ReferenceType, EventFrame, Transfer, Model, AnalysisTemplate, UnitsOfMeasure, UOMClass, UOM,
         EventFrameSearches, TransferSearches, SearchResults,
+        AFClassTemplate = ElementTemplate, EventPath = Transfer, TransferTemplate = Transfer, EnumerationSets = EnumerationSet, UnitsOfMeasureDatabase = UOM, UnitsOfMeasureClass = UOMClass, CategoryAnalysisObject = 100, CategoryAttribute, CategoryElement, CategoryTable, CategoryEventFrame, CategoryUOM, CategoryAnyModelSupport, CategoryNotificationContact, CategoryNotificationTemplate, ReferenceTypeCategory, AnalysisCategory = CategoryAnalysisObject, AttributeCategory = CategoryAttribute, ElementCategory = CategoryElement, TableCategory = CategoryTable, AnalysisCategories = 120, AttributeCategories, ElementCategories, ReferenceTypeCategories, TableCategories, Case, Layer, Notification, NotificationTemplate, NotificationContactTemplate,
     }
 
     public enum AFSearchField { Name, Description }
 
-    public enum AFSortField { Name }
+    public enum AFSortField { Name,
+        StartTime,
+    }
 
     public enum AFSortOrder { Ascending, Descending }
 
@@ -40,6 +43,8 @@ namespace OSIsoft.AF
     public class AFNamedCollectionList<T> : List<T>, IAFList<T> where T : AFObject
     {
         public AFNamedCollectionList() : this(AFIdentity.None, null) { }
+
+        public AFNamedCollectionList(IEnumerable<T> items) : this(AFIdentity.None, null) { if (items != null) AddRange(items); }
 
         public AFNamedCollectionList(AFIdentity identity) : this(identity, null) { }
 

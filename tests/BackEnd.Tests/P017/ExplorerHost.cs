@@ -113,6 +113,7 @@ namespace BackEnd.Tests.P017
                 Form.Close();
                 Form.Dispose();
             }
+            Application.DoEvents(); // takes the quit that closing the last explorer window posts (ExitThread), or the next modal dialog ends at once
             Registry.CurrentUser.DeleteSubKeyTree(UserSettings.AFExplorerRegistryKey, false);
             Registry.CurrentUser.DeleteSubKeyTree(UserSettings.AFCommonRegPath + @"\Options", false);
             Environment.SetEnvironmentVariable("AF_STORE", null);

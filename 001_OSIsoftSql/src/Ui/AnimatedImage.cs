@@ -1,0 +1,64 @@
+using System;
+using System.Drawing;
+using System.Windows.Interop;
+using System.Windows.Media.Imaging;
+
+namespace OSIsoft.Sql.Ui
+{
+    /// <summary>
+    /// An image that plays the frames of an animated bitmap (such as a GIF) while it animates.
+    /// </summary>
+    public class AnimatedImage : System.Windows.Controls.Image
+    {
+        private Bitmap animatedBitmap;
+
+        public Bitmap AnimatedBitmap
+        {
+            get { return animatedBitmap; }
+            set
+            {
+                StopAnimate();
+                animatedBitmap = value;
+                ShowCurrentFrame();
+            }
+        }
+
+        public bool IsAnimating { get; private set; }
+
+        public void StartAnimate()
+        {
+            if (!IsAnimating && animatedBitmap != null)
+            {
+                ImageAnimator.Animate(animatedBitmap, OnFrameChanged);
+                IsAnimating = true;
+            }
+        }
+
+        public void StopAnimate()
+        {
+            if (IsAnimating)
+            {
+                ImageAnimator.StopAnimate(animatedBitmap, OnFrameChanged);
+                IsAnimating = false;
+            }
+        }
+
+        private void OnFrameChanged(object sender, EventArgs e)
+        {
+            Dispatcher.BeginInvoke(new Action(() =>
+            {
+                if (IsAnimating)
+                {
+                    ImageAnimator.UpdateFrames(animatedBitmap);
+                    ShowCurrentFrame();
+                }
+            }));
+        }
+
+        private void ShowCurrentFrame()
+        {
+            Source = animatedBitmap == null ? null : Imaging.CreateBitmapSourceFromHBitmap(
+                animatedBitmap.GetHbitmap(), IntPtr.Zero, System.Windows.Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+        }
+    }
+}

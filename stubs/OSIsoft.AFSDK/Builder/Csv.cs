@@ -1,0 +1,474 @@
+// Stand-in parts of the OSIsoft.AF library that only the spreadsheet add-in (013) uses: CSV columns
+// and the CSV export and import of a PI system, run on the AF stand-in's model. A row is one object:
+// its parent's path, name, object type (AFIdentity name), description, template, categories and,
+// for attributes, value and data reference. Rows are matched by parent path and name.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Text;
+using OSIsoft.AF.Asset;
+using OSIsoft.AF.EventFrame;
+using OSIsoft.AF.Modeling;
+
+namespace OSIsoft.AF
+{
+    public enum PISystemFeatures { EventFrames }
+
+    public class StringList : List<string>
+    {
+    }
+
+    /// <summary>A column of the CSV import and export: its header and the object type it belongs to.</summary>
+    public class AFCsvColumn
+    {
+        public AFCsvColumn(bool required, string abbreviation, string name, string description, Type objType, Type valueType)
+        {
+            IsRequired = required;
+            ShortName = string.IsNullOrEmpty(abbreviation) ? name : abbreviation;
+            Name = name ?? "";
+            Description = description;
+            ObjType = objType;
+            DataType = valueType;
+        }
+
+        public bool IsRequired { get; private set; }
+        public string ShortName { get; private set; }
+        public string Name { get; private set; }
+        public string Description { get; private set; }
+        public Type ObjType { get; private set; }
+        public Type DataType { get; private set; }
+
+        public override bool Equals(object obj)
+        {
+            var other = obj as AFCsvColumn;
+            return other != null && string.Equals(other.Name, Name, StringComparison.OrdinalIgnoreCase);
+        }
+
+        public override int GetHashCode()
+        {
+            return Name.ToUpperInvariant().GetHashCode();
+        }
+
+        public override string ToString()
+        {
+            return Name;
+        }
+    }
+
+    public class AFCsvColumns : List<AFCsvColumn>
+    {
+        public AFCsvColumns()
+        {
+            ExtraTypes = new List<Type>();
+        }
+
+        public AFCsvColumns(IEnumerable<AFCsvColumn> columns) : this()
+        {
+            AddRange(columns);
+        }
+
+        /// <summary>The column of that header, or null.</summary>
+        public AFCsvColumn this[string name]
+        {
+            get { return this.FirstOrDefault(c => string.Equals(c.Name, name, StringComparison.OrdinalIgnoreCase)); }
+        }
+
+        public bool Contains(string name)
+        {
+            return this[name] != null;
+        }
+
+        /// <summary>Object types beside the main one whose rows the export also writes.</summary>
+        public IList<Type> ExtraTypes { get; private set; }
+
+        /// <summary>The object types of the columns, in order, as a new list.</summary>
+        public IList<Type> Types
+        {
+            get { return this.Select(c => c.ObjType).Concat(ExtraTypes).Where(t => t != null).Distinct().ToList(); }
+        }
+
+        public IList<string> Headers
+        {
+            get { return this.Select(c => c.Name).ToList(); }
+        }
+
+        public AFCsvColumns FindCsvColumnsByType(Type type)
+        {
+            return new AFCsvColumns(this.Where(c => c.ObjType == typeof(AFObject) || (type != null && c.ObjType.IsAssignableFrom(type))));
+        }
+
+        public AFCsvColumns FindCsvColumnsByIdentity(AFIdentity identity)
+        {
+            return FindCsvColumnsByType(AFCsv.TypeOf(identity));
+        }
+
+        public AFCsvColumns GetRequiredCsvColumns()
+        {
+            return new AFCsvColumns(this.Where(c => c.IsRequired));
+        }
+    }
+
+    /// <summary>The stand-in's CSV columns and the rows of its objects.</summary>
+    internal static class AFCsv
+    {
+        public const string Selected = "Selected(x)", Parent = "Parent", Name = "Name", ObjectType = "ObjectType", NewName = "NewName",
+            Description = "Description", Template = "Template", Categories = "Categories", UniqueID = "UniqueID",
+            Value = "AttributeValue", DataReference = "AttributeDataReference", ResetToTemplate = "<Reset to template>";
+
+        private static readonly Dictionary<AFIdentity, Type> types = new Dictionary<AFIdentity, Type>
+        {
+            { AFIdentity.Element, typeof(AFElement) }, { AFIdentity.Attribute, typeof(AFAttribute) },
+            { AFIdentity.ElementTemplate, typeof(AFElementTemplate) }, { AFIdentity.AttributeTemplate, typeof(AFAttributeTemplate) },
+            { AFIdentity.Category, typeof(AFCategory) }, { AFIdentity.EnumerationSet, typeof(AFEnumerationSet) },
+            { AFIdentity.ReferenceType, typeof(AFReferenceType) }, { AFIdentity.EventFrame, typeof(AFEventFrame) },
+            { AFIdentity.Transfer, typeof(AFTransfer) }, { AFIdentity.Model, typeof(AFModel) }, { AFIdentity.Table, typeof(AFTable) },
+        };
+
+        public static Type TypeOf(AFIdentity identity)
+        {
+            Type type;
+            return types.TryGetValue(identity, out type) ? type : typeof(AFObject);
+        }
+
+        public static AFIdentity IdentityOf(AFObject obj)
+        {
+            foreach (var pair in types.Reverse())
+                if (pair.Value.IsInstanceOfType(obj))
+                    return pair.Key;
+            return AFIdentity.None;
+        }
+
+        public static AFCsvColumns Columns(Type type)
+        {
+            var columns = new AFCsvColumns();
+            Func<bool, string, Type, Type, AFCsvColumn> col = (required, name, objType, valueType) => new AFCsvColumn(required, "", name, name, objType, valueType);
+            columns.Add(col(false, Selected, typeof(AFObject), typeof(string)));
+            columns.Add(col(true, Parent, typeof(AFObject), typeof(string)));
+            columns.Add(col(true, Name, typeof(AFObject), typeof(string)));
+            columns.Add(col(true, ObjectType, typeof(AFObject), typeof(string)));
+            columns.Add(col(false, NewName, typeof(AFObject), typeof(string)));
+            columns.Add(col(false, Description, typeof(AFObject), typeof(string)));
+            columns.Add(col(false, UniqueID, typeof(AFObject), typeof(string)));
+            columns.Add(col(false, Template, typeof(AFBaseElement), typeof(string)));
+            columns.Add(col(false, Categories, typeof(AFBaseElement), typeof(string)));
+            columns.Add(col(false, Value, typeof(AFAttribute), typeof(object)));
+            columns.Add(col(false, DataReference, typeof(AFAttribute), typeof(string)));
+            return type == null || type == typeof(AFObject) ? columns : columns.FindCsvColumnsByType(type);
+        }
+
+        /// <summary>The object's value in a column, or null when the column does not apply to it.</summary>
+        public static string Cell(AFObject obj, string column)
+        {
+            var element = obj as AFBaseElement;
+            var attribute = obj as AFAttribute;
+            switch (column)
+            {
+                case Parent: return obj.Parent == null || obj.Parent is AFDatabase ? "" : obj.Parent.GetPath().Substring(obj.Database.GetPath().Length + 1);
+                case Name: return obj.Name;
+                case ObjectType: return IdentityOf(obj).ToString();
+                case NewName: return "";
+                case Description: return obj.Description;
+                case UniqueID: return obj.ID.ToString();
+                case Template: return element == null ? null : element.Template == null ? "" : element.Template.Name;
+                case Categories: return element == null ? null : string.Join(";", element.Categories.Select(c => c.Name));
+                case Value: return attribute == null ? null : Convert.ToString(attribute.StoredValue, CultureInfo.InvariantCulture);
+                case DataReference: return attribute == null ? null : attribute.DataReferenceName;
+                default:
+                    if (column.StartsWith("|", StringComparison.Ordinal) && element != null)
+                    {
+                        AFAttribute transposed = element.Attributes[column.Substring(1)];
+                        return transposed == null ? null : Convert.ToString(transposed.StoredValue, CultureInfo.InvariantCulture);
+                    }
+                    return column == Selected ? "" : null;
+            }
+        }
+
+        public static string Quote(string value, string separator)
+        {
+            return value.Contains(separator) || value.Contains("\"") || value.Contains("\n") ? "\"" + value.Replace("\"", "\"\"") + "\"" : value;
+        }
+
+        /// <summary>Splits a CSV line on the separator, with double-quoted fields.</summary>
+        public static List<string> Split(string line, string separator)
+        {
+            var fields = new List<string>();
+            var field = new StringBuilder();
+            bool quoted = false;
+            for (int i = 0; i < line.Length; i++)
+            {
+                if (quoted)
+                {
+                    if (line[i] == '"' && i + 1 < line.Length && line[i + 1] == '"') { field.Append('"'); i++; }
+                    else if (line[i] == '"') quoted = false;
+                    else field.Append(line[i]);
+                }
+                else if (line[i] == '"') quoted = true;
+                else if (string.CompareOrdinal(line, i, separator, 0, separator.Length) == 0) { fields.Add(field.ToString()); field.Clear(); i += separator.Length - 1; }
+                else field.Append(line[i]);
+            }
+            fields.Add(field.ToString());
+            return fields;
+        }
+    }
+
+    public partial class AFProgressEventArgs
+    {
+        /// <summary>The CSV line (the sheet row) the event is about; 1 is the header line.</summary>
+        public int CurrentLineNumber { get; internal set; }
+
+        /// <summary>The column (1-based) an error is about.</summary>
+        public int CurrentPosition { get; internal set; }
+
+        /// <summary>On export: {string[] values, TypeCode[] codes, int[] empty cells}.</summary>
+        public object Tag { get; internal set; }
+
+        public AFIdentity Identity { get; internal set; }
+    }
+
+    public partial class PISystem
+    {
+        public bool Supports(PISystemFeatures feature)
+        {
+            return true;
+        }
+
+        public void Connect()
+        {
+            Connect(true, null);
+        }
+
+        public AFCsvColumns GetCsvColumns(Type type)
+        {
+            return AFCsv.Columns(type);
+        }
+
+        public AFCsvColumns GetCsvColumns(Type type, IList<Type> extraTypes)
+        {
+            AFCsvColumns columns = AFCsv.Columns(type);
+            foreach (Type extra in extraTypes)
+                columns.AddRange(AFCsv.Columns(extra).Where(c => !columns.Contains(c)));
+            return columns;
+        }
+
+        private static bool Report(EventHandler<AFProgressEventArgs> handler, AFProgressEventArgs e)
+        {
+            if (handler != null)
+                handler(null, e);
+            return !e.Cancel;
+        }
+
+        /// <summary>Writes the objects of source (an object, a collection, or a CSV file whose rows name
+        /// them) as CSV rows under the headers, raising one event per line and a Done event.</summary>
+        public void ExportCsv(object source, IList<Type> types, IList<string> headers, PIExportMode mode, CultureInfo culture,
+            string path, object timeContext, object extra, EventHandler<AFProgressEventArgs> handler)
+        {
+            string separator = culture.TextInfo.ListSeparator;
+            var objects = new List<AFObject>();
+            if (source is string)
+            {
+                string[] lines = File.ReadAllLines((string)source);
+                List<string> head = AFCsv.Split(lines[0], separator);
+                AFDatabase database = null;
+                for (int i = 1; i < lines.Length; i++)
+                {
+                    List<string> row = AFCsv.Split(lines[i], separator);
+                    Func<string, string> get = h => head.IndexOf(h) >= 0 && head.IndexOf(h) < row.Count ? row[head.IndexOf(h)] : "";
+                    if (i == 1)
+                    {
+                        // the database line: its PI system as parent, its name, and the Database type
+                        PISystem system = new PISystems()[get(AFCsv.Parent)];
+                        database = system == null ? null : system.Databases[get(AFCsv.Name)];
+                        continue;
+                    }
+                    objects.Add(database == null ? null : FindRowObject(database, get(AFCsv.Parent), get(AFCsv.Name), get(AFCsv.ObjectType)));
+                }
+                if (headers == null || headers.Count == 0)
+                    headers = head;
+            }
+            else if (source is AFObject)
+                objects.Add((AFObject)source);
+            else if (source is System.Collections.IEnumerable)
+                objects.AddRange(((System.Collections.IEnumerable)source).OfType<AFObject>());
+            if ((mode & PIExportMode.IncludeHierarchy) != 0 || (types != null && types.Contains(typeof(AFAttribute))))
+                objects = objects.SelectMany(o => Walk(o, (mode & PIExportMode.IncludeHierarchy) != 0, types)).ToList();
+            if (headers == null || headers.Count == 0)
+                headers = AFCsv.Columns(typeof(AFObject)).Headers;
+
+            using (var writer = new StreamWriter(path, false, Encoding.UTF8))
+            {
+                writer.WriteLine(string.Join(separator, headers.Select(h => AFCsv.Quote(h, separator))));
+                if (!Report(handler, new AFProgressEventArgs(AFProgressStatus.InProgress, 0, string.Join(separator, headers), true)
+                    { CurrentLineNumber = 1, Tag = new object[] { headers.ToArray(), headers.Select(h => TypeCode.String).ToArray(), new int[0] } }))
+                    return;
+                int line = 1;
+                foreach (AFObject obj in objects)
+                {
+                    line++;
+                    string[] values = headers.Select(h => obj == null ? null : AFCsv.Cell(obj, h)).ToArray();
+                    int[] empty = Enumerable.Range(0, values.Length).Where(i => values[i] == null).ToArray();
+                    string[] cells = values.Select(v => v ?? "").ToArray();
+                    writer.WriteLine(string.Join(separator, cells.Select(v => AFCsv.Quote(v, separator))));
+                    var e = new AFProgressEventArgs(obj == null ? AFProgressStatus.Error : AFProgressStatus.InProgress, line - 1,
+                        obj == null ? "Line " + line + ": the object was not found." : obj.GetPath(), true)
+                    {
+                        CurrentLineNumber = line,
+                        CurrentPosition = obj == null ? 1 : 0,
+                        Identity = obj == null ? AFIdentity.None : AFCsv.IdentityOf(obj),
+                        Tag = new object[] { cells, cells.Select(v => TypeCode.String).ToArray(), empty },
+                    };
+                    if (!Report(handler, e))
+                        return;
+                }
+            }
+            Report(handler, new AFProgressEventArgs(AFProgressStatus.Done, objects.Count, "Done", false));
+        }
+
+        private static IEnumerable<AFObject> Walk(AFObject obj, bool hierarchy, IList<Type> types)
+        {
+            yield return obj;
+            var element = obj as AFBaseElement;
+            if (element == null)
+                yield break;
+            if (types == null || types.Contains(typeof(AFAttribute)))
+                foreach (AFAttribute attribute in element.Attributes)
+                    yield return attribute;
+            if (hierarchy && obj is AFElement)
+                foreach (AFElement child in ((AFElement)obj).Elements)
+                    foreach (AFObject o in Walk(child, true, types))
+                        yield return o;
+        }
+
+        /// <summary>The object a row names: by its parent's path (relative to the database) and its name.</summary>
+        internal static AFObject FindRowObject(AFDatabase database, string parent, string name, string identity)
+        {
+            AFIdentity kind;
+            Enum.TryParse(identity, true, out kind);
+            switch (kind)
+            {
+                case AFIdentity.ElementTemplate: return database.ElementTemplates[name];
+                case AFIdentity.Category: return (AFObject)database.ElementCategories[name] ?? database.AttributeCategories[name];
+                case AFIdentity.EnumerationSet: return database.EnumerationSets[name];
+                case AFIdentity.ReferenceType: return database.ReferenceTypes[name];
+            }
+            AFObject owner = string.IsNullOrEmpty(parent) ? database : FindObject(database.GetPath() + "\\" + parent);
+            if (owner is AFBaseElement && kind == AFIdentity.Attribute)
+                return ((AFBaseElement)owner).Attributes[name];
+            if (owner is AFAttribute)
+                return ((AFAttribute)owner).Attributes[name];
+            if (owner is AFElement)
+                return ((AFElement)owner).Elements[name];
+            return owner is AFDatabase ? (AFObject)database.Elements[name] ?? database.EventFrames[name] : null;
+        }
+
+        /// <summary>Applies the rows of a CSV file to a database: with Delete, removes the selected
+        /// rows' objects; otherwise creates (AllowCreate) or updates (AllowUpdate) them. A row whose
+        /// selection cell is empty while others are marked is skipped.</summary>
+        public void ImportCsv(AFDatabase database, PIImportMode mode, CultureInfo culture, string path, EventHandler<AFProgressEventArgs> handler)
+        {
+            string separator = culture.TextInfo.ListSeparator;
+            string[] lines = File.ReadAllLines(path);
+            List<string> head = AFCsv.Split(lines.Length > 0 ? lines[0] : "", separator);
+            int done = 0;
+            for (int i = 1; i < lines.Length; i++)
+            {
+                List<string> row = AFCsv.Split(lines[i], separator);
+                Func<string, string> get = h => head.IndexOf(h) >= 0 && head.IndexOf(h) < row.Count ? row[head.IndexOf(h)] : "";
+                if (lines[i] == separator || (head.Contains(AFCsv.Selected) && get(AFCsv.Selected).Length == 0))
+                    continue;
+                string error = null;
+                try
+                {
+                    error = ImportRow(database, mode, head, get);
+                }
+                catch (Exception ex)
+                {
+                    error = ex.Message;
+                }
+                var e = new AFProgressEventArgs(error == null ? AFProgressStatus.InProgress : AFProgressStatus.Error, ++done,
+                    error == null ? get(AFCsv.Name) : "Line " + (i + 1) + ": " + error, true) { CurrentLineNumber = i + 1, CurrentPosition = error == null ? 0 : 1 };
+                if (!Report(handler, e))
+                    return;
+            }
+            Report(handler, new AFProgressEventArgs(AFProgressStatus.Done, done, "Done", false));
+        }
+
+        private static string ImportRow(AFDatabase database, PIImportMode mode, List<string> head, Func<string, string> get)
+        {
+            string name = get(AFCsv.Name), type = get(AFCsv.ObjectType);
+            AFObject obj = FindRowObject(database, get(AFCsv.Parent), name, type);
+            if ((mode & PIImportMode.Delete) != 0)
+            {
+                if (obj == null)
+                    return "'" + name + "' was not found.";
+                ((IAFCollection)Owner(obj)).RemoveObject(obj);
+                return null;
+            }
+            if (obj == null)
+            {
+                if ((mode & PIImportMode.AllowCreate) == 0)
+                    return "'" + name + "' does not exist.";
+                obj = Create(database, get(AFCsv.Parent), name, type);
+                if (obj == null)
+                    return "'" + name + "' cannot be created here.";
+            }
+            else if ((mode & PIImportMode.AllowUpdate) == 0)
+                return "'" + name + "' already exists.";
+            if (head.Contains(AFCsv.Description))
+                obj.Description = get(AFCsv.Description);
+            var element = obj as AFBaseElement;
+            if (element != null && get(AFCsv.Template).Length > 0)
+                element.Template = database.ElementTemplates[get(AFCsv.Template)];
+            if (element != null)
+                foreach (string header in head.Where(h => h.StartsWith("|", StringComparison.Ordinal) && get(h).Length > 0))
+                    SetValue(element.Attributes[header.Substring(1)] ?? element.Attributes.Add(header.Substring(1)), get(header));
+            if (obj is AFAttribute && head.Contains(AFCsv.Value))
+                SetValue((AFAttribute)obj, get(AFCsv.Value));
+            if (get(AFCsv.NewName).Length > 0)
+                obj.Name = get(AFCsv.NewName);
+            return null;
+        }
+
+        private static void SetValue(AFAttribute attribute, string text)
+        {
+            if (text == AFCsv.ResetToTemplate)
+            {
+                attribute.StoredValue = attribute.Template == null ? null : attribute.Template.StoredValue;
+                return;
+            }
+            double number;
+            attribute.StoredValue = double.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out number) ? (object)number : text;
+        }
+
+        private static object Owner(AFObject obj)
+        {
+            if (obj is AFAttribute)
+                return obj.Parent is AFAttribute ? ((AFAttribute)obj.Parent).Attributes : ((AFBaseElement)obj.Parent).Attributes;
+            if (obj is AFElementTemplate)
+                return obj.Database.ElementTemplates;
+            if (obj is AFEnumerationSet)
+                return obj.Database.EnumerationSets;
+            if (obj is AFEventFrame)
+                return obj.Parent is AFEventFrame ? ((AFEventFrame)obj.Parent).EventFrames : obj.Database.EventFrames;
+            return obj.Parent is AFElement ? ((AFElement)obj.Parent).Elements : obj.Database.Elements;
+        }
+
+        private static AFObject Create(AFDatabase database, string parent, string name, string identity)
+        {
+            AFIdentity kind;
+            Enum.TryParse(identity, true, out kind);
+            AFObject owner = string.IsNullOrEmpty(parent) ? database : FindObject(database.GetPath() + "\\" + parent);
+            switch (kind)
+            {
+                case AFIdentity.ElementTemplate: return database.ElementTemplates.Add(name);
+                case AFIdentity.EnumerationSet: return database.EnumerationSets.Add(name);
+                case AFIdentity.Attribute: return owner is AFBaseElement ? ((AFBaseElement)owner).Attributes.Add(name) : null;
+                case AFIdentity.EventFrame: return owner == database ? database.EventFrames.Add(name) : null;
+                default: return owner is AFElement ? ((AFElement)owner).Elements.Add(name) : owner == database ? database.Elements.Add(name) : null;
+            }
+        }
+    }
+}
+
+namespace OSIsoft.AF.Support { internal static class NamespaceHolder { } }

@@ -1,0 +1,72 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using OSIsoft.Sql;
+using OSIsoft.Sql.Ui;
+using Xunit;
+
+namespace BackEnd.Tests.P001
+{
+    [Collection("WinForms")]
+    public class ServerTests : IDisposable
+    {
+        private readonly string store = Path.Combine(Path.GetTempPath(), "P001Store" + Guid.NewGuid().ToString("N"));
+
+        public ServerTests()
+        {
+            Environment.SetEnvironmentVariable("AF_STORE", store);
+        }
+
+        public void Dispose()
+        {
+            Environment.SetEnvironmentVariable("AF_STORE", null);
+            Directory.Delete(store, true);
+        }
+
+        [Fact]
+        public void RegistriesListAddAndRemoveServersOfTheirDataSource()
+        {
+            foreach (IRelationalDataSource dataSource in new IRelationalDataSource[] { new AfDatasource(), new PiDatasource() })
+            {
+                IServerRegistry registry = dataSource.GetServerRegistry();
+                string first = registry.GetDefault();
+                Assert.Equal(new[] { first }, registry.Get());
+                registry.Add("plant2");
+                Assert.Equal(new[] { first, "plant2" }, registry.Get());
+                registry.Remove(first);
+                Assert.Equal(new[] { "plant2" }, registry.Get());
+                Assert.Equal("plant2", registry.GetDefault());
+            }
+        }
+
+        [Fact]
+        public void PIConnectionDialogBuildsTheConnectionStringFromItsFields()
+        {
+            var piDatasource = new PiDatasource();
+            piDatasource.GetServerRegistry().Add("plant2");
+            string shownServer = null;
+            var timer = new Timer { Interval = 200 };
+            timer.Tick += (sender, e) =>
+            {
+                Form dialog = Application.OpenForms.OfType<PIConnectionDialog>().FirstOrDefault();
+                if (dialog == null)
+                    return;
+                timer.Stop();
+                shownServer = dialog.Controls.OfType<ComboBox>().First().Text;
+                dialog.Controls.OfType<CheckBox>().First().Checked = false;
+                TextBox[] login = dialog.Controls.OfType<TextBox>().ToArray();
+                login[0].Text = "piadmin";
+                login[1].Text = "a;b";
+                ((Button)dialog.AcceptButton).PerformClick();
+            };
+            timer.Start();
+
+            string connectionString = piDatasource.CreateConnectionString(null, null);
+
+            Assert.Equal("plant2", shownServer);
+            Assert.StartsWith("Provider=PIOLEDB;Data Source=plant2;Connect Timeout=60;User ID=piadmin;Password=\"a;b\";", connectionString);
+            Assert.Contains("Support PI Wildcards = True;", connectionString);
+        }
+    }
+}

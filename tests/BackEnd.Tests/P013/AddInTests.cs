@@ -1,0 +1,116 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using OSIsoft.AF;
+using OSIsoft.AF.Asset;
+using PIAFBuilder;
+using PIAFBuilder.Properties;
+using Xunit;
+using static BackEnd.Tests.P006.FormAccess;
+
+namespace BackEnd.Tests.P013
+{
+    [Collection("WinForms")]
+    public class AddInTests
+    {
+        [Fact]
+        public void SelectDatabaseNamesItAndEnablesTheCommands()
+        {
+            var host = new AddInHost();
+            host.SelectDatabase();
+            Assert.Contains("Plant", host.Ribbon.DatabaseLabel.Label);
+            Assert.True(host.Ribbon.ExportBtn.Enabled);
+        }
+
+        [Fact]
+        public void ImportAllElementsWritesARowPerElement()
+        {
+            var host = new AddInHost();
+            host.SelectDatabase();
+            host.Run(host.Ribbon.ImportAllElementsBtn, csd => Click(csd, "colSelectOKBtn"));
+            Assert.Equal(new[] { "Parent", "Name", "ObjectType" }, Enumerable.Range(1, 3).Select(c => host.Cell(1, c)));
+            Assert.Equal(new[] { "Area1", "Pump1", "Element" }, Enumerable.Range(1, 3).Select(c => host.Cell(3, c)));
+        }
+
+        [Fact]
+        public void AnEditedRowIsExportedAndRefreshedFromTheStore()
+        {
+            var host = new AddInHost();
+            host.SelectDatabase();
+            host.Fill(new[] { "Parent", "Name", "ObjectType", "Description" }, new[] { "Area1", "Pump1", "Element", "Edited" });
+            host.Run(host.Ribbon.ExportBtn, options => Click(options, "editOptionsOkBtn"));
+            Assert.Contains("Description=\"Edited\"", File.ReadAllText(Directory.GetFiles(Environment.GetEnvironmentVariable("AF_STORE"), "*.xml").First(f => !f.EndsWith("PISystems.xml"))));
+
+            AFDatabase db = new PISystems().DefaultPISystem.Databases["Plant"];
+            db.Elements["Area1"].Elements["Pump1"].Description = "Changed in the store";
+            db.ApplyChanges();
+            host.Run(host.Ribbon.RefreshBtn);
+            Assert.Equal("Changed in the store", host.Cell(2, 4));
+        }
+
+        [Fact]
+        public void SelectAllMarksEveryRowAndDeselectAllClearsThem()
+        {
+            var host = new AddInHost();
+            host.SelectDatabase();
+            host.Fill(new[] { "Selected(x)", "Parent", "Name" }, new[] { "", "", "Area1" }, new[] { "", "Area1", "Pump1" });
+            host.Ribbon.SelectAllBtn.PerformClick();
+            Assert.Equal(new[] { "x", "x" }, new[] { host.Cell(2, 1), host.Cell(3, 1) });
+            host.Ribbon.DeselectAllBtn.PerformClick();
+            Assert.Equal(new[] { "", "" }, new[] { host.Cell(2, 1), host.Cell(3, 1) });
+        }
+
+        [Fact]
+        public void ResetToTemplateMarksTheSelectedValueCells()
+        {
+            var host = new AddInHost();
+            host.Fill(new[] { "Name", "AttributeValue" }, new[] { "Flow", "12" });
+            host.Sheet.get_Range("A2", "B2").Select();
+            host.Ribbon.ResetToTemplateBtn.PerformClick();
+            Assert.Equal(new[] { "Flow", NonTranslatable.TEXT_ResetToTemplateCommand }, new[] { host.Cell(2, 1), host.Cell(2, 2) });
+        }
+
+        [Fact]
+        public void AnOperationWhileACellIsEditedIsRefused()
+        {
+            var host = new AddInHost();
+            host.Application.EditMode = true;
+            string caption = null;
+            Answer(f => { caption = f.Text; f.Close(); });
+            host.Ribbon.ExportBtn.PerformClick();
+            Assert.Equal(Resources.LABEL_Cell_Being_Edited, caption);
+        }
+
+        [Fact]
+        public void AboutShowsTheLastDuration()
+        {
+            var host = new AddInHost();
+            string text = null;
+            Answer(f => { text = string.Join(" ", f.Controls.Cast<Control>().Select(c => c.Text)); f.Close(); });
+            host.Ribbon.AboutButton.PerformClick();
+            Assert.Contains("0 ms", text);
+        }
+    
+        [Fact]
+        public void DeleteRemovesTheSelectedRowsObjectsFromTheStore()
+        {
+            var host = new AddInHost();
+            host.SelectDatabase();
+            host.AddIn.ExportOpts.EnableDeletion = true;
+            host.Fill(new[] { "Selected(x)", "Parent", "Name", "ObjectType" }, new[] { "x", "Area1", "Pump1", "Element" });
+            host.Run(host.Ribbon.DeleteBtn, box => box.Controls.OfType<Button>().First(b => b.Text.Contains("Yes")).PerformClick());
+            Assert.Null(new PISystems().DefaultPISystem.Databases["Plant"].Elements["Area1"].Elements["Pump1"]);
+        }
+
+        [Fact]
+        public void SettingsAreKeptUnderTheUsersKey()
+        {
+            var host = new AddInHost();
+            Answer(f => { ((CheckBox)Get(f, "ShadeNACellsCheckBox")).Checked = true; Click(f, "btnOK"); });
+            host.Ribbon.SettingsBtn.PerformClick();
+            Assert.True(host.AddIn.ImportOpts.ShadeNonApplicableCells);
+            Assert.True(OSIsoft.AF.UI.UserSettings.GetBool(NonTranslatable.LABEL_ExcelImportOptionsRegKey, NonTranslatable.LABEL_ShadeNonApplicableCellsRegValue, false));
+        }
+    }
+}
