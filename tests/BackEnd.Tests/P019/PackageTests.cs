@@ -1,0 +1,97 @@
+using System;
+using System.ComponentModel.Design;
+using System.IO;
+using System.Reflection;
+using System.Runtime.Serialization;
+using OSIsoft.PISQLPackage;
+using OSIsoft.Sql;
+using Xunit;
+
+namespace BackEnd.Tests.P019
+{
+    public class PackageTests
+    {
+        [Fact]
+        public void ConstructorLoadsTheStoredQueriesOfBothDataSources()
+        {
+            // The stored queries lie beside the assembly that reads them, which the runner may shadow-copy.
+            string dir = Path.GetDirectoryName(typeof(XmlAFPredefinedQueryStorage).Assembly.Location);
+            foreach (string file in new[] { "AFTableConstraints.xml", "PITableConstraints.xml" })
+            {
+                if (!File.Exists(Path.Combine(dir, file)))
+                {
+                    File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, file), Path.Combine(dir, file));
+                }
+            }
+            PISQLPackagePackage package = new PISQLPackagePackage();
+
+            Assert.Same(package.afPredefinedQueries, package.DataSourcePredefineQueries[package.afDatasource]);
+            Assert.Same(package.piPredefinedQueries, package.DataSourcePredefineQueries[package.piDatasource]);
+            Assert.Equal("SELECT *\r\nFROM [db].[Asset].[Element]", package.afPredefinedQueries.GetQuery(null, "srv", "db", "Asset", "Element").ToString());
+            Assert.IsType<OSIsoft.Sql.PIRelationalSearches.PISearchFactory>(package.searchFactory);
+        }
+
+        [Fact]
+        public void CommandsFollowTheEditorsConnectionState()
+        {
+            PISQLPackagePackage package = new PISQLPackagePackage();
+            MenuCommand[] menus = new MenuCommand[9];
+            for (int i = 0; i < menus.Length; i++)
+            {
+                menus[i] = new MenuCommand(null, new CommandID(Guid.Empty, i));
+            }
+            package.menuConnectToAF = menus[0]; package.menuConnectToPI = menus[1];
+            package.menuReconnectToAF = menus[2]; package.menuReconnectToPI = menus[3];
+            package.menuExecute = menus[4]; package.menuCancelExecution = menus[5];
+            package.menuResultToText = menus[6]; package.menuResultToGrid = menus[7]; package.menuResultToFile = menus[8];
+
+            package.SetDynamicCommand(true);
+            Assert.True(package.menuConnectToAF.Visible && package.menuConnectToAF.Enabled);
+            Assert.False(package.menuExecute.Enabled || package.menuReconnectToAF.Visible);
+
+            package.SetDynamicCommand(ConnectionStatus.csExecution);
+            Assert.True(package.menuCancelExecution.Enabled);
+            Assert.False(package.menuExecute.Enabled || package.menuResultToText.Enabled || package.menuReconnectToPI.Enabled);
+
+            foreach (ConnectionStatus finished in new[] { ConnectionStatus.csSuccessful, ConnectionStatus.csUnsuccessful, ConnectionStatus.csCancelled })
+            {
+                package.SetDynamicCommand(finished);
+                Assert.True(package.menuExecute.Enabled && package.menuReconnectToAF.Enabled && package.menuReconnectToAF.Visible && package.menuResultToFile.Enabled);
+                Assert.False(package.menuCancelExecution.Enabled || package.menuConnectToPI.Visible);
+            }
+
+            package.SetDynamicCommand(false);
+            Assert.False(package.menuExecute.Enabled || package.menuResultToGrid.Enabled || package.menuReconnectToAF.Enabled);
+
+            package.HighlightResultType(OutputType.otText);
+            Assert.True(package.menuResultToText.Checked);
+            Assert.False(package.menuResultToGrid.Checked || package.menuResultToFile.Checked);
+        }
+
+        [Fact]
+        public void NewFilesOpenInTheDesignerView()
+        {
+            Guid designer = Microsoft.VisualStudio.VSConstants.LOGVIEWID_Designer, code = Microsoft.VisualStudio.VSConstants.LOGVIEWID_Code;
+            string physicalView;
+
+            Assert.Equal(0, new EditorFactory(null).MapLogicalView(ref designer, out physicalView));
+            Assert.NotEqual(0, new EditorFactory(null).MapLogicalView(ref code, out physicalView));
+        }
+
+        [Fact]
+        public void QueryOptionsPageWritesTheChosenValuesBack()
+        {
+            // The IDE's dialog page base needs the IDE's threads: the page's own fields are enough here.
+            QueryOptions options = (QueryOptions)FormatterServices.GetUninitializedObject(typeof(QueryOptions));
+            QueryOptionsControl control = new QueryOptionsControl(options);
+            FieldInfo timeout = typeof(QueryOptionsControl).GetField("nudCommandTimeout", BindingFlags.NonPublic | BindingFlags.Instance);
+            FieldInfo destination = typeof(QueryOptionsControl).GetField("cbDefaultDestination", BindingFlags.NonPublic | BindingFlags.Instance);
+
+            ((System.Windows.Forms.NumericUpDown)timeout.GetValue(control)).Value = 30;
+            ((System.Windows.Forms.ComboBox)destination.GetValue(control)).SelectedIndex = 2;
+
+            Assert.Equal(30, options.CommandTimeout);
+            Assert.Equal(2, options.OutputType);
+        }
+    }
+}
