@@ -46,11 +46,8 @@ namespace AFPlugInAssets
                 readOnly = value;
                 afBrowser.ReadOnly = value;
                 afViewer.ReadOnly = value;
-                foreach (ToolStripItem item in fileToolStripMenuItem.DropDownItems)
+                foreach (ToolStripItem item in newItems)    // also while merged into the explorer's menu and toolbar
                     item.Enabled = !value;
-                foreach (ToolStripItem item in toolStrip1.Items)
-                    if (item.Name.StartsWith("btnNew", StringComparison.Ordinal))
-                        item.Enabled = !value;
             }
         }
 
@@ -321,6 +318,7 @@ namespace AFPlugInAssets
         private ToolStripMenuItem btnSearchTransfers;
         private ToolStripMenuItem btnEventFrameAttributeSearch;
         private ToolStripMenuItem advancedSearchToolStripMenuItem;
+        private ToolStripItem[] newItems;
 
         private ToolStripMenuItem MenuItem(string name, string text, int mergeIndex, EventHandler click)
         {
@@ -351,7 +349,7 @@ namespace AFPlugInAssets
             this.afViewer.ItemDoubleClick += new ItemDoubleClickEventHandler(this.afViewer_ItemDoubleClick);
 
             this.fileToolStripMenuItem = new ToolStripMenuItem("&File") { Name = "fileToolStripMenuItem", MergeAction = MergeAction.MatchOnly, MergeIndex = 100 };
-            this.fileToolStripMenuItem.DropDownItems.AddRange(new ToolStripItem[] {
+            this.fileToolStripMenuItem.DropDownItems.AddRange(this.newItems = new ToolStripItem[] {
                 MenuItem("menuItemNewElement", "New &Element", 140, New_Click),
                 MenuItem("menuItemNewModel", "New &Model", 140, New_Click),
                 MenuItem("menuItemNewCategory", "New &Category", 140, New_Click),
@@ -414,8 +412,9 @@ namespace AFPlugInAssets
                 if (item is ToolStripMenuItem && !((ToolStripMenuItem)item).CheckOnClick && item != this.advancedSearchToolStripMenuItem)
                     item.Click += RunSearch;
             this.btnSearch.ButtonClick += RunSearch;
-            this.txtSearch = new ToolStripTextBox { Name = "txtSearch", Alignment = ToolStripItemAlignment.Right, MergeAction = MergeAction.Insert, MergeIndex = 900 };
+            this.txtSearch = new SearchTextBox { Name = "txtSearch", Width = 150, Alignment = ToolStripItemAlignment.Right, MergeAction = MergeAction.Insert, MergeIndex = 900 };
             this.txtSearch.KeyDown += new KeyEventHandler(this.txtSearch_KeyDown);
+            this.newItems = this.newItems.Concat(new[] { this.btnNewElement, this.btnNewLibrary, this.btnNewTransfer, this.btnNewEventFrame }).ToArray();
             this.toolStrip1 = new ToolStrip { Name = "toolStrip1", Visible = false };
             this.toolStrip1.Items.AddRange(new ToolStripItem[] { this.btnNewElement, this.btnNewLibrary, this.btnNewTransfer, this.btnNewEventFrame, this.btnSearch, this.txtSearch });
 
@@ -427,5 +426,14 @@ namespace AFPlugInAssets
         }
 
         #endregion
+
+        /// <summary>Keeps its set width: Mono lays a ToolStripTextBox out at its text box's preferred width, which is 0.</summary>
+        private class SearchTextBox : ToolStripTextBox
+        {
+            public override System.Drawing.Size GetPreferredSize(System.Drawing.Size constrainingSize)
+            {
+                return new System.Drawing.Size(Width, base.GetPreferredSize(constrainingSize).Height);
+            }
+        }
     }
 }

@@ -700,7 +700,8 @@ namespace OSIsoft.AF.UI.AFExplorer
                     // The Tag marks the item as this plug-in's, and MyRevertMergeMenu uses it to
                     // find items to return. Any Tag the plug-in had set on the item is replaced.
                     mergeItem.Tag = this;
-                    hostItems.Add(mergeItem);
+                    // Inserted at the end rather than added: Mono's Add leaves the item in mergeItems too.
+                    hostItems.Insert(hostItems.Count, mergeItem);
                     // i moves past the appended item so the next one lands after it. j stays put
                     // because the append removed mergeItems[j].
                     i++;
@@ -773,7 +774,7 @@ namespace OSIsoft.AF.UI.AFExplorer
                     {
                         // With no plug-in item left to compare with, the returned item is
                         // appended.
-                        mergeItems.Add(hostItem);
+                        mergeItems.Insert(mergeItems.Count, hostItem);
                         mergeIndex++;
                     }
                     else

@@ -95,6 +95,7 @@ namespace AFPlugInUOM
             base.OnSelected(sender, e);
             if (IsActive)
                 Load();
+            DesignerForm.UpdateStatusSoon();   // the base set the header to the navigator's name
         }
     }
 }

@@ -873,7 +873,7 @@ namespace PIAFBuilder
             if (this.txtOperationsCompleted.InvokeRequired)
             {
                 OperationsCompletedCallback cb = new OperationsCompletedCallback(OperationsCompleted);
-                this.Invoke(cb, new object[] { operations });
+                this.txtOperationsCompleted.Invoke(cb, new object[] { operations });
             }
             else
             {
@@ -897,7 +897,7 @@ namespace PIAFBuilder
             if (txtLog.InvokeRequired)
             {
                 AddTextCallback xyz = AddText;
-                this.Invoke(xyz, new object[] { text });
+                txtLog.Invoke(xyz, new object[] { text });
             }
             else
             {
@@ -962,7 +962,7 @@ namespace PIAFBuilder
             if (this.btnCancel.InvokeRequired)
             {
                 FinishedCallback cb = Finished;
-                this.Invoke(cb);
+                this.btnCancel.Invoke(cb);
             }
             else
             {

@@ -347,6 +347,7 @@ namespace OSIsoft.PISQLPackage
 
                 CommandID executeTestCommandID = new CommandID(GuidList.guidPISQLPackageCmdSet, (int)PkgCmdIDList.cmdidExecuteTest);
                 menuExecuteTest = new OleMenuCommand(ExecuteTest, executeTestCommandID);
+                ((OleMenuCommand)menuExecuteTest).BeforeQueryStatus += queryMenuItem_BeforeQueryStatus;
                 mcs.AddCommand(menuExecuteTest);
 
                 GetIVsRunningDocumentTable();

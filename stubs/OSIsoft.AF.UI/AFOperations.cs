@@ -77,6 +77,7 @@ namespace OSIsoft.AF.UI
                 if ((confirm || showDialog) && !Confirm(owner, AFMenu.GetMenuText(AFMenu.MenuCommand.UndoCheckOut, true), "Discard the changes to these objects?", database.GetCheckedOutPaths()))
                     return false;
                 database.UndoCheckOut();
+                Done();
             }
             needsCheckIn = false;
             return true;
@@ -89,6 +90,7 @@ namespace OSIsoft.AF.UI
                 if (confirm && !Confirm(owner, AFMenu.GetMenuText(AFMenu.MenuCommand.UndoCheckOut, true), "Discard the changes to " + system.Name + "?", new string[0]))
                     return false;
                 system.UndoCheckOut();
+                Done();
             }
             needsCheckIn = false;
             return true;
@@ -112,6 +114,7 @@ namespace OSIsoft.AF.UI
         {
             if (database != null)
                 database.Refresh();
+            Done();
         }
 
         /// <summary>Imports a library file (templates, categories, enumeration sets, tables) into the database.</summary>

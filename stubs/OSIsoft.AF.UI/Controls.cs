@@ -3,6 +3,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Drawing;
 using System.Globalization;
 using System.Windows.Forms;
 using System.Windows.Forms.VisualStyles;
@@ -183,6 +184,29 @@ namespace OSIsoft.AF.UI
                     return item;
             }
             return null;
+        }
+
+        // When the caller sets OwnerDraw: an item tagged AFDisabledListViewItem shows its check box in
+        // the tag's state, greyed when disabled; everything else draws as usual.
+        protected override void OnDrawColumnHeader(DrawListViewColumnHeaderEventArgs e)
+        {
+            e.DrawDefault = true;
+            base.OnDrawColumnHeader(e);
+        }
+
+        protected override void OnDrawItem(DrawListViewItemEventArgs e)
+        {
+            var disabled = e.Item.Tag as AFDisabledListViewItem;
+            if (disabled == null)
+                e.DrawDefault = true;
+            else
+            {
+                Size box = CheckBoxRenderer.GetGlyphSize(e.Graphics, disabled.State);
+                CheckBoxRenderer.DrawCheckBox(e.Graphics, new Point(e.Bounds.Left + 3, e.Bounds.Top + (e.Bounds.Height - box.Height) / 2), disabled.State);
+                var text = new Rectangle(e.Bounds.Left + box.Width + 6, e.Bounds.Top, e.Bounds.Width - box.Width - 6, e.Bounds.Height);
+                TextRenderer.DrawText(e.Graphics, e.Item.Text, Font, text, disabled.Enabled ? ForeColor : SystemColors.GrayText, TextFormatFlags.VerticalCenter);
+            }
+            base.OnDrawItem(e);
         }
     }
 

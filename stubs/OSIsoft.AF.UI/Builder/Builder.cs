@@ -123,9 +123,15 @@ namespace OSIsoft.AF.UI
             SaveRegistryString(@"\" + subKey, name, value.ToString());
         }
 
+        /// <summary>Deletes a key and its subkeys one by one, deepest first: Mono's registry forgets only
+        /// the key it deletes, and could not write a subkey of a tree deleted at once again.</summary>
         public static void DeleteKey(string subKey)
         {
-            Registry.CurrentUser.DeleteSubKeyTree(AFCommonRegPath + @"\" + subKey, false);
+            string path = AFCommonRegPath + @"\" + subKey;
+            using (RegistryKey key = Registry.CurrentUser.OpenSubKey(path))
+                foreach (string child in key == null ? new string[0] : key.GetSubKeyNames())
+                    DeleteKey(subKey + @"\" + child);
+            Registry.CurrentUser.DeleteSubKey(path, false);
         }
 
         public static List<string> GetRegistrySubKeys(RegistryKey key)
@@ -133,9 +139,11 @@ namespace OSIsoft.AF.UI
             return key.GetSubKeyNames().ToList();
         }
 
-        /// <summary>The titles recorded for a kind of saved searches.</summary>
+        /// <summary>The titles recorded for the saved searches of a kind of object (event frames, transfers).</summary>
         public static List<string> GetSearchCollectionNames(AFIdentity identity)
         {
+            if (identity == AFIdentity.EventFrame || identity == AFIdentity.Transfer)
+                identity = identity == AFIdentity.EventFrame ? AFIdentity.EventFrameSearches : AFIdentity.TransferSearches;
             using (RegistryKey key = Registry.CurrentUser.OpenSubKey(SearchCollectionsKey))
             {
                 string name = key == null ? null : key.GetValue(identity.ToString()) as string;

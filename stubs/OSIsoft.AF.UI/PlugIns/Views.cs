@@ -175,6 +175,40 @@ namespace OSIsoft.AF.UI
             ShowElements = true;
             HideSelection = false;
             ImageList = new ImageList();
+            Application.Idle += RefreshWhenChanged;
+        }
+
+        private DateTime shown = AFOperations.LastOperation;
+
+        /// <summary>Brings the opened nodes up to the model once an operation (undo, refresh) has changed it.</summary>
+        private void RefreshWhenChanged(object sender, EventArgs e)
+        {
+            if (IsDisposed || AFOperations.LastOperation <= shown)
+                return;
+            shown = AFOperations.LastOperation;
+            foreach (TreeNode node in Nodes)
+                Resync(node);
+        }
+
+        private void Resync(TreeNode node)
+        {
+            var afNode = node as AFTreeNode;
+            if (afNode == null || !afNode.Filled)
+                return;
+            List<object> children = AFViewItems.Children(afNode.AFObject, this).Cast<object>().ToList();
+            foreach (TreeNode child in node.Nodes.Cast<TreeNode>().ToList())
+                if (!children.Contains(child.Tag))
+                    node.Nodes.Remove(child);
+            foreach (object child in children.Where(c => !node.Nodes.Cast<TreeNode>().Any(n => n.Tag == c)))
+                node.Nodes.Add(new AFTreeNode(child));
+            foreach (TreeNode child in node.Nodes)
+                Resync(child);
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            Application.Idle -= RefreshWhenChanged;
+            base.Dispose(disposing);
         }
 
         public bool ReadOnly { get; set; }

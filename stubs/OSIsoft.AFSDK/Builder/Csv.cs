@@ -11,6 +11,7 @@ using System.Text;
 using OSIsoft.AF.Asset;
 using OSIsoft.AF.EventFrame;
 using OSIsoft.AF.Modeling;
+using OSIsoft.AF.UnitsOfMeasure;
 
 namespace OSIsoft.AF
 {
@@ -124,7 +125,19 @@ namespace OSIsoft.AF
             { AFIdentity.Category, typeof(AFCategory) }, { AFIdentity.EnumerationSet, typeof(AFEnumerationSet) },
             { AFIdentity.ReferenceType, typeof(AFReferenceType) }, { AFIdentity.EventFrame, typeof(AFEventFrame) },
             { AFIdentity.Transfer, typeof(AFTransfer) }, { AFIdentity.Model, typeof(AFModel) }, { AFIdentity.Table, typeof(AFTable) },
+            { AFIdentity.UnitsOfMeasure, typeof(UOMDatabase) }, { AFIdentity.UOMClass, typeof(UOMClass) }, { AFIdentity.UOM, typeof(UnitsOfMeasure.UOM) },
         };
+
+        /// <summary>The database's category lists, by kind.</summary>
+        public static Dictionary<AFIdentity, AFCategories> CategoryLists(AFDatabase database)
+        {
+            return new Dictionary<AFIdentity, AFCategories>
+            {
+                { AFIdentity.ElementCategory, database.ElementCategories }, { AFIdentity.AttributeCategory, database.AttributeCategories },
+                { AFIdentity.AnalysisCategory, database.AnalysisCategories }, { AFIdentity.ReferenceTypeCategory, database.ReferenceTypeCategories },
+                { AFIdentity.TableCategory, database.TableCategories },
+            };
+        }
 
         public static Type TypeOf(AFIdentity identity)
         {
@@ -134,6 +147,8 @@ namespace OSIsoft.AF
 
         public static AFIdentity IdentityOf(AFObject obj)
         {
+            if (obj is AFCategory && obj.Database != null)
+                return CategoryLists(obj.Database).Where(p => p.Value.Contains((AFCategory)obj)).Select(p => p.Key).DefaultIfEmpty(AFIdentity.Category).First();
             foreach (var pair in types.Reverse())
                 if (pair.Value.IsInstanceOfType(obj))
                     return pair.Key;
@@ -165,7 +180,7 @@ namespace OSIsoft.AF
             var attribute = obj as AFAttribute;
             switch (column)
             {
-                case Parent: return obj.Parent == null || obj.Parent is AFDatabase ? "" : obj.Parent.GetPath().Substring(obj.Database.GetPath().Length + 1);
+                case Parent: return obj.Parent == null || obj.Parent is AFDatabase || obj.Parent is UOMDatabase ? "" : obj.Database == null ? obj.Parent.Name : obj.Parent.GetPath().Substring(obj.Database.GetPath().Length + 1);
                 case Name: return obj.Name;
                 case ObjectType: return IdentityOf(obj).ToString();
                 case NewName: return "";
@@ -328,6 +343,10 @@ namespace OSIsoft.AF
         private static IEnumerable<AFObject> Walk(AFObject obj, bool hierarchy, IList<Type> types)
         {
             yield return obj;
+            IEnumerable<AFObject> units = obj is UOMDatabase ? ((UOMDatabase)obj).UOMClasses : obj is UOMClass ? ((UOMClass)obj).UOMs : null;
+            foreach (AFObject unit in hierarchy && units != null ? units : Enumerable.Empty<AFObject>())
+                foreach (AFObject o in Walk(unit, true, types))
+                    yield return o;
             var element = obj as AFBaseElement;
             if (element == null)
                 yield break;
@@ -345,9 +364,14 @@ namespace OSIsoft.AF
         {
             AFIdentity kind;
             Enum.TryParse(identity, true, out kind);
+            AFCategories categories;
+            if (AFCsv.CategoryLists(database).TryGetValue(kind, out categories))
+                return categories[name];
             switch (kind)
             {
                 case AFIdentity.ElementTemplate: return database.ElementTemplates[name];
+                case AFIdentity.UOMClass: return database.PISystem.UOMDatabase.UOMClasses[name];
+                case AFIdentity.UOM: return database.PISystem.UOMDatabase.UOMs[name];
                 case AFIdentity.Category: return (AFObject)database.ElementCategories[name] ?? database.AttributeCategories[name];
                 case AFIdentity.EnumerationSet: return database.EnumerationSets[name];
                 case AFIdentity.ReferenceType: return database.ReferenceTypes[name];
@@ -449,6 +473,10 @@ namespace OSIsoft.AF
                 return obj.Database.ElementTemplates;
             if (obj is AFEnumerationSet)
                 return obj.Database.EnumerationSets;
+            if (obj is AFReferenceType)
+                return obj.Database.ReferenceTypes;
+            if (obj is AFCategory)
+                return obj.Parent is AFDatabase ? AFCsv.CategoryLists(obj.Database)[AFCsv.IdentityOf(obj)] : null;
             if (obj is AFEventFrame)
                 return obj.Parent is AFEventFrame ? ((AFEventFrame)obj.Parent).EventFrames : obj.Database.EventFrames;
             return obj.Parent is AFElement ? ((AFElement)obj.Parent).Elements : obj.Database.Elements;
@@ -459,13 +487,19 @@ namespace OSIsoft.AF
             AFIdentity kind;
             Enum.TryParse(identity, true, out kind);
             AFObject owner = string.IsNullOrEmpty(parent) ? database : FindObject(database.GetPath() + "\\" + parent);
+            AFCategories categories;
+            if (AFCsv.CategoryLists(database).TryGetValue(kind == AFIdentity.Category ? AFIdentity.ElementCategory : kind, out categories))
+                return categories.Add(name);
             switch (kind)
             {
                 case AFIdentity.ElementTemplate: return database.ElementTemplates.Add(name);
+                case AFIdentity.ReferenceType: return database.ReferenceTypes.Add(name);
                 case AFIdentity.EnumerationSet: return database.EnumerationSets.Add(name);
                 case AFIdentity.Attribute: return owner is AFBaseElement ? ((AFBaseElement)owner).Attributes.Add(name) : null;
                 case AFIdentity.EventFrame: return owner == database ? database.EventFrames.Add(name) : null;
-                default: return owner is AFElement ? ((AFElement)owner).Elements.Add(name) : owner == database ? database.Elements.Add(name) : null;
+                case AFIdentity.None:
+                case AFIdentity.Element: return owner is AFElement ? ((AFElement)owner).Elements.Add(name) : owner == database ? database.Elements.Add(name) : null;
+                default: return null;
             }
         }
     }

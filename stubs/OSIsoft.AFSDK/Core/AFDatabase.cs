@@ -43,7 +43,8 @@ namespace OSIsoft.AF
         public void CheckIn()
         {
             AFXmlExport.ForEachObject(this, o => o.IsCheckedOut = false);
-            ApplyChanges();
+            if (PISystem != null)
+                PISystem.Save(true);
         }
 
         internal override AFObject FindChild(string childName, char separator)

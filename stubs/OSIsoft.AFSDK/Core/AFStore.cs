@@ -2,6 +2,7 @@
 // The folder is named by the environment variable AF_STORE (default: AFStore under the user's home).
 // PISystems.xml lists the PI systems and the PI servers (with their PI points); each PI system's
 // databases are kept in "<name>.xml", in the same plain XML format that ImportXml/ExportXml use.
+// While changes are applied but not checked in, "<name>.checkedin.xml" keeps the state last checked in.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -122,18 +123,47 @@ namespace OSIsoft.AF
             import.Run(system, doc.DocumentElement);
         }
 
-        public static void SaveSystem(PISystem system)
+        private static string CheckedInFile(string name)
         {
-            using (XmlWriter w = XmlWriter.Create(SystemFile(system.Name), new XmlWriterSettings { Indent = true }))
+            return Path.ChangeExtension(SystemFile(name), ".checkedin.xml");
+        }
+
+        /// <summary>Writes the system. Applied changes keep the state checked in before them apart until checkIn.</summary>
+        public static void SaveSystem(PISystem system, bool checkIn)
+        {
+            string file = SystemFile(system.Name), checkedIn = CheckedInFile(system.Name);
+            if (!checkIn && File.Exists(file) && !File.Exists(checkedIn))
+                File.Copy(file, checkedIn);
+            using (XmlWriter w = XmlWriter.Create(file, new XmlWriterSettings { Indent = true }))
             {
                 var export = new AFXmlExport(system, AFXmlExport.StoreMode, null, null, null) { Saving = true };
                 export.Run(system, w);
+            }
+            if (checkIn || (File.Exists(checkedIn) && File.ReadAllBytes(checkedIn).SequenceEqual(File.ReadAllBytes(file))))
+                File.Delete(checkedIn);
+        }
+
+        /// <summary>True while changes are applied to the system but not checked in.</summary>
+        public static bool HasAppliedChanges(PISystem system)
+        {
+            return File.Exists(CheckedInFile(system.Name));
+        }
+
+        /// <summary>Drops the changes applied since the last check-in: the store holds the checked-in state again.</summary>
+        public static void UndoAppliedChanges(PISystem system)
+        {
+            string checkedIn = CheckedInFile(system.Name);
+            if (File.Exists(checkedIn))
+            {
+                File.Copy(checkedIn, SystemFile(system.Name), true);
+                File.Delete(checkedIn);
             }
         }
 
         public static void DeleteSystem(string name)
         {
             File.Delete(SystemFile(name));
+            File.Delete(CheckedInFile(name));
             loadedSystems.Remove(Path.Combine(Folder, name));
         }
     }

@@ -48,7 +48,7 @@ namespace OSIsoft.AF
                 return;
             foreach (AFObject o in touched)
                 o.IsCheckedOut = !Has(PIImportMode.AutoCheckIn);
-            system.Save();
+            system.Save(Has(PIImportMode.AutoCheckIn));
             if (index != null)
                 AFStore.SaveIndex(index);
         }
@@ -109,7 +109,7 @@ namespace OSIsoft.AF
                 string unique = name;
                 for (int i = 1; collection.Find(unique) != null; i++)
                     unique = name + i.ToString(CultureInfo.InvariantCulture);
-                obj = collection.CreateAndAdd(unique);
+                obj = collection.CreateAndAdd(unique, node.Name);
                 if (id != Guid.Empty && existing == null)
                     obj.ID = id;
                 action = "Created";
@@ -194,7 +194,7 @@ namespace OSIsoft.AF
                     found = db == null ? null : db.ElementTemplates;
                     break;
                 default:
-                    found = AFXmlExport.Collections(owner).FirstOrDefault(c => c.ItemType.Name == node.Name && !(c is AFCategories));
+                    found = AFXmlExport.Collections(owner).FirstOrDefault(c => c.Holds(node.Name) && !(c is AFCategories));
                     break;
             }
             if (found == null)

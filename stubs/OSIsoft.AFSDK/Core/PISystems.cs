@@ -118,15 +118,16 @@ namespace OSIsoft.AF
         /// <summary>When on, an import checks that a PI point data reference names a known PI server and point.</summary>
         public bool ConfigStringValidationEnabled { get; set; }
 
-        /// <summary>Drops what is in memory and reads the databases from the store again.</summary>
+        /// <summary>Reads the databases from the store again; the database objects held so far keep their identity.</summary>
         public void Refresh()
         {
-            AFStore.LoadSystem(this);
+            Reload();
         }
 
-        internal void Save()
+        /// <summary>Writes the system to the store: applied, or checked in.</summary>
+        internal void Save(bool checkIn = false)
         {
-            AFStore.SaveSystem(this);
+            AFStore.SaveSystem(this, checkIn);
         }
 
         internal override AFObject FindChild(string childName, char separator)

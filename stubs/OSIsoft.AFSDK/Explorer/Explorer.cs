@@ -1,7 +1,8 @@
 // Stand-in parts of the OSIsoft.AF library that only the desktop explorer (017) uses: connection
 // state and change events, check-out state, check in and undo check out, query dates, lookups by
 // ID, the default database and the change event arguments. Undo check out and refresh read the
-// database again from the store (AFStore.cs) and move its contents into the object the program holds.
+// database again from the store (AFStore.cs) and move its contents into the object the program holds;
+// undo check out first puts back the state last checked in.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -79,11 +80,18 @@ namespace OSIsoft.AF
             IsCheckedOut = false;
             foreach (AFDatabase db in Databases)
                 db.IsCheckedOut = false;
-            Save();
+            Save(true);
+        }
+
+        /// <summary>Discards the changes, applied ones too: the system is read again as last checked in.</summary>
+        public void UndoCheckOut()
+        {
+            AFStore.UndoAppliedChanges(this);
+            Reload();
         }
 
         /// <summary>Reads the system again from the store; the database objects held so far keep their identity.</summary>
-        public void UndoCheckOut()
+        internal void Reload()
         {
             List<AFDatabase> held = databases == null ? new List<AFDatabase>() : databases.ToList();
             AFStore.LoadSystem(this);
@@ -151,8 +159,8 @@ namespace OSIsoft.AF
             return found;
         }
 
-        /// <summary>True while objects are checked out or changes are not yet written to the store.</summary>
-        public bool HasItemsCheckedOutToMe { get { return IsDirty || CheckedOut().Any(); } }
+        /// <summary>True while objects are checked out or changes are not yet checked in.</summary>
+        public bool HasItemsCheckedOutToMe { get { return IsDirty || CheckedOut().Any() || (PISystem != null && AFStore.HasAppliedChanges(PISystem)); } }
 
         /// <summary>True when the PI system in memory differs from what the store holds.</summary>
         public bool IsDirty
@@ -174,48 +182,53 @@ namespace OSIsoft.AF
             return CheckedOut().Select(o => o.GetPath()).ToArray();
         }
 
-        /// <summary>Discards the changes: the database is read again from the store.</summary>
+        /// <summary>Discards the changes, applied ones too: the database is read again as last checked in.</summary>
         public void UndoCheckOut()
         {
-            PISystem.UndoCheckOut();
-            if (Changed != null)
-                Changed(this, new AFChangedEventArgs(AFChangeAction.Update, ID));
+            AFStore.UndoAppliedChanges(PISystem);
+            Reload();
         }
 
         /// <summary>Reads the database again from the store, unless the user has objects of it checked out.</summary>
         public void Refresh()
         {
             if (!CheckedOut().Any())
-                UndoCheckOut();
+                Reload();
         }
 
-        /// <summary>Takes over the collections of a copy read from the store.</summary>
+        private void Reload()
+        {
+            PISystem.Reload();
+            if (Changed != null)
+                Changed(this, new AFChangedEventArgs(AFChangeAction.Update, ID));
+        }
+
+        /// <summary>Takes over the contents of a copy read from the store; its collection objects stay the same.</summary>
         internal void TakeContentsOf(AFDatabase fresh)
         {
             foreach (PropertyInfo p in typeof(AFDatabase).GetProperties())
                 if (typeof(IAFCollection).IsAssignableFrom(p.PropertyType) && p.CanWrite)
-                {
-                    var collection = (IAFCollection)p.GetValue(fresh, null);
-                    collection.MoveTo(this);
-                    p.SetValue(this, collection, null);
-                }
+                    ((IAFCollection)p.GetValue(this, null)).TakeItemsOf((IAFCollection)p.GetValue(fresh, null));
         }
     }
 
     public abstract partial class AFNamedCollection<T>
     {
-        void IAFCollection.MoveTo(AFObject owner)
+        void IAFCollection.TakeItemsOf(IAFCollection fresh)
         {
-            Owner = owner;
-            foreach (T item in items)
+            items.Clear();
+            foreach (T item in ((AFNamedCollection<T>)fresh).items)
+            {
+                items.Add(item);
                 if (item.Parent == null || item.Parent is AFDatabase)
-                    item.Parent = owner;
+                    item.Parent = Owner;
+            }
         }
     }
 
     internal partial interface IAFCollection
     {
-        void MoveTo(AFObject owner);
+        void TakeItemsOf(IAFCollection fresh);
     }
 
     public abstract partial class AFObject

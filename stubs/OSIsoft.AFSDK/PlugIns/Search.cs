@@ -208,6 +208,8 @@ namespace OSIsoft.AF.Asset
 
         public AFNamedCollectionList<AFAttribute> FindAttributes()
         {
+            foreach (AFSearchCriteria inner in new AFSearchCriteria[] { EventFrameCriteria, TransferCriteria }.Where(c => c != null))
+                inner.Database = Database;    // the owners are searched in this criteria's database
             IEnumerable<AFBaseElement> owners = EventFrameCriteria != null ? EventFrameCriteria.FindEventFrames().Cast<AFBaseElement>()
                 : TransferCriteria != null ? TransferCriteria.FindTransfers().Cast<AFBaseElement>() : Enumerable.Empty<AFBaseElement>();
             return AFSearch.Find(owners.SelectMany(o => o.Attributes), Database, AFIdentity.Attribute, NameFilter, TextSearchField, SortOrder, MaximumQueryCount);

@@ -26,7 +26,8 @@ namespace OSIsoft.AF
         public void CheckIn()
         {
             IsCheckedOut = false;
-            ApplyChanges();
+            if (PISystem != null)
+                PISystem.Save(true);
         }
     }
 

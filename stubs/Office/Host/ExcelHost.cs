@@ -90,12 +90,7 @@ namespace ExcelHost
                 var menu = new ContextMenuStrip();
                 if (button != null)
                     menu.Items.Add(control.Label, null, (s, e) => Run(button.PerformClick));
-                foreach (RibbonControl item in items)
-                {
-                    var itemButton = item as RibbonButton;
-                    if (itemButton != null)
-                        menu.Items.Add(item.Label, null, (s, e) => Run(itemButton.PerformClick)).Tag = item;
-                }
+                AddItems(menu.Items, items);
                 Button open = Button(control.Label + " \u25be", null);
                 open.Click += (s, e) => menu.Show(open, new Point(0, open.Height));
                 open.Tag = control;
@@ -104,6 +99,26 @@ namespace ExcelHost
             if (button != null)
                 return Button(control.Label, (s, e) => Run(button.PerformClick), control);
             return new Label { Text = control.Label, AutoSize = true, Tag = control };
+        }
+
+        /// <summary>Menu entries for the items of a menu or split button; a nested one opens its own items.</summary>
+        private void AddItems(ToolStripItemCollection entries, System.Collections.Generic.IEnumerable<RibbonControl> items)
+        {
+            foreach (RibbonControl item in items)
+            {
+                var itemButton = item as RibbonButton;
+                var nested = item is RibbonMenu ? ((RibbonMenu)item).Items : item is RibbonSplitButton ? ((RibbonSplitButton)item).Items : null;
+                var entry = new ToolStripMenuItem(item.Label) { Tag = item };
+                if (nested != null && nested.Count > 0)
+                {
+                    if (itemButton != null)
+                        entry.DropDownItems.Add(item.Label, null, (s, e) => Run(itemButton.PerformClick));
+                    AddItems(entry.DropDownItems, nested);
+                }
+                else if (itemButton != null)
+                    entry.Click += (s, e) => Run(itemButton.PerformClick);
+                entries.Add(entry);
+            }
         }
 
         private static Button Button(string text, EventHandler click, object tag = null)

@@ -20,6 +20,7 @@ namespace BackEnd.Tests.P001
         {
             string path = Path.Combine(Path.GetDirectoryName(typeof(Query).Assembly.Location), fileName);
             string shipped = File.Exists(path) ? File.ReadAllText(path) : null;
+            File.Delete(path); // the loaders leave their reader open: a new file, not a rewrite of the open one
             File.WriteAllText(path, xml);
             try
             {
@@ -27,11 +28,8 @@ namespace BackEnd.Tests.P001
             }
             finally
             {
-                GC.Collect(); // the loaders leave their reader open: let it go before the file is put back
-                GC.WaitForPendingFinalizers();
-                if (shipped == null)
-                    File.Delete(path);
-                else
+                File.Delete(path);
+                if (shipped != null)
                     File.WriteAllText(path, shipped);
             }
         }

@@ -79,6 +79,17 @@ namespace BackEnd.Tests.P008
             Pump();
         }
 
+        /// <summary>Picks the kind of search (an item of the search button's list) if given, types the text and clicks the button.</summary>
+        public static void Search(Form designer, string text, string kind = null)
+        {
+            var button = (ToolStripSplitButton)Get(designer, "btnSearch");
+            if (kind != null)
+                button.DropDownItems[kind].PerformClick();
+            ((ToolStripTextBox)Get(designer, "txtSearch")).Text = text;
+            button.PerformButtonClick();
+            Pump();
+        }
+
         /// <summary>Answers the next dialog by typing into its first text boxes and pressing OK.</summary>
         public static void Type(params string[] texts)
         {

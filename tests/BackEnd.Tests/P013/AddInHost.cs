@@ -27,7 +27,9 @@ namespace BackEnd.Tests.P013
         {
             string store = Path.Combine(Path.GetTempPath(), "p013-" + Guid.NewGuid().ToString("N"));
             Environment.SetEnvironmentVariable("AF_STORE", store);
-            Registry.CurrentUser.DeleteSubKeyTree(UserSettings.AFUICommonRegPath, false);
+            using (RegistryKey settings = Registry.CurrentUser.OpenSubKey(UserSettings.AFUICommonRegPath))
+                foreach (string name in settings == null ? new string[0] : settings.GetSubKeyNames())
+                    UserSettings.DeleteKey(name);
             Db = new PISystems().DefaultPISystem.Databases.Add("Plant");
             AFElementTemplate pump = Db.ElementTemplates.Add("Pump");
             pump.AttributeTemplates.Add("Flow");
@@ -36,6 +38,7 @@ namespace BackEnd.Tests.P013
             element.Template = pump;
             element.Attributes.Add("Flow");
             Db.ApplyChanges();
+
             AddIn = new ThisAddIn(new Microsoft.Office.Tools.Excel.ApplicationFactory(), this);
             Ribbon = (PIAFBuilderRibbon)AddIn.Load().Single();
             Ribbon.PerformLoad();
@@ -63,15 +66,41 @@ namespace BackEnd.Tests.P013
             Ribbon.selectDatabaseBtn.PerformClick();
         }
 
-        /// <summary>Clicks a ribbon button whose operation shows a dialog (answered by then) and the progress dialog (closed when done).</summary>
-        public void Run(RibbonButton button, Action<Form> then = null)
+        /// <summary>Clicks a ribbon button whose operation shows dialogs (answered in turn) and the progress dialog (closed when done).</summary>
+        public void Run(RibbonButton button, params Action<Form>[] answers)
         {
-            Action closeProgress = () => Answer(p => Click(p, "btnCancel"));
-            if (then == null)
-                closeProgress();
-            else
-                Answer(f => { then(f); closeProgress(); });
+            Action next = () => Answer(p => Click(p, "btnCancel"));
+            foreach (Action<Form> answer in Enumerable.Reverse(answers))
+            {
+                Action then = next;
+                next = () => Answer(f => { answer(f); then(); });
+            }
+            next();
             button.PerformClick();
+        }
+
+        /// <summary>Answers the column dialog with its offered columns, or a question with Yes.</summary>
+        public static void Columns(Form dialog) { Click(dialog, "colSelectOKBtn"); }
+
+        public static void Yes(Form box) { box.Controls.OfType<Button>().First(b => b.Text.Contains("Yes")).PerformClick(); }
+
+        /// <summary>Chooses, in a stand-in picker, the objects of those names.</summary>
+        public static Action<Form> Choose(params string[] names)
+        {
+            return picker =>
+            {
+                ListBox list = picker.Controls.OfType<ListBox>().Single();
+                for (int i = 0; i < list.Items.Count; i++)
+                    list.SetSelected(i, names.Any(n => list.GetItemText(list.Items[i]).EndsWith(n)));
+                ((Button)picker.AcceptButton).PerformClick();
+            };
+        }
+
+        /// <summary>The non-empty cells below a header of row 1.</summary>
+        public string[] Column(string header)
+        {
+            int rows = Sheet.UsedRange.Rows.Count, column = Enumerable.Range(1, Sheet.UsedRange.Columns.Count).First(c => Cell(1, c) == header);
+            return Enumerable.Range(2, rows - 1).Select(r => Cell(r, column)).Where(v => v.Length > 0).ToArray();
         }
     }
 }

@@ -28,7 +28,7 @@ namespace BackEnd.Tests.P013
         {
             var host = new AddInHost();
             host.SelectDatabase();
-            host.Run(host.Ribbon.ImportAllElementsBtn, csd => Click(csd, "colSelectOKBtn"));
+            host.Run(host.Ribbon.ImportAllElementsBtn, AddInHost.Columns);
             Assert.Equal(new[] { "Parent", "Name", "ObjectType" }, Enumerable.Range(1, 3).Select(c => host.Cell(1, c)));
             Assert.Equal(new[] { "Area1", "Pump1", "Element" }, Enumerable.Range(1, 3).Select(c => host.Cell(3, c)));
         }
@@ -40,7 +40,7 @@ namespace BackEnd.Tests.P013
             host.SelectDatabase();
             host.Fill(new[] { "Parent", "Name", "ObjectType", "Description" }, new[] { "Area1", "Pump1", "Element", "Edited" });
             host.Run(host.Ribbon.ExportBtn, options => Click(options, "editOptionsOkBtn"));
-            Assert.Contains("Description=\"Edited\"", File.ReadAllText(Directory.GetFiles(Environment.GetEnvironmentVariable("AF_STORE"), "*.xml").First(f => !f.EndsWith("PISystems.xml"))));
+            Assert.Contains("Description=\"Edited\"", File.ReadAllText(Path.Combine(Environment.GetEnvironmentVariable("AF_STORE"), host.Db.PISystem.Name + ".xml")));
 
             AFDatabase db = new PISystems().DefaultPISystem.Databases["Plant"];
             db.Elements["Area1"].Elements["Pump1"].Description = "Changed in the store";
@@ -99,7 +99,7 @@ namespace BackEnd.Tests.P013
             host.SelectDatabase();
             host.AddIn.ExportOpts.EnableDeletion = true;
             host.Fill(new[] { "Selected(x)", "Parent", "Name", "ObjectType" }, new[] { "x", "Area1", "Pump1", "Element" });
-            host.Run(host.Ribbon.DeleteBtn, box => box.Controls.OfType<Button>().First(b => b.Text.Contains("Yes")).PerformClick());
+            host.Run(host.Ribbon.DeleteBtn, AddInHost.Yes);
             Assert.Null(new PISystems().DefaultPISystem.Databases["Plant"].Elements["Area1"].Elements["Pump1"]);
         }
 

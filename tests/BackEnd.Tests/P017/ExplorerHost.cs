@@ -21,6 +21,7 @@ namespace BackEnd.Tests.P017
         {
             base.Initialize(owner);
             new TestNavigator(this);
+            new TestNavigator(this, "Second", TestNavigator.NavigationMergeIndexLibrary);
             new TestPalette(this);
         }
     }
@@ -35,8 +36,19 @@ namespace BackEnd.Tests.P017
     public class TestNavigator : AFNavigatorPlugIn
     {
         AFHistoryItem shown;
+        readonly MenuStrip menu = new MenuStrip();
+        readonly ToolStrip tools = new ToolStrip();
 
-        public TestNavigator(AFExplorerPlugIn host) : base(host, "Test", "Test", null, NavigationMergeIndexElements) { }
+        /// <summary>Its menu adds "#name menu" after Go and "#name view" at the end of View; its toolbar "#name tool".</summary>
+        public TestNavigator(AFExplorerPlugIn host, string name = "Test", int index = NavigationMergeIndexElements) : base(host, name, name, null, index)
+        {
+            var view = new ToolStripMenuItem("View") { MergeIndex = MenuMergeIndexView };
+            view.DropDownItems.Add(new ToolStripMenuItem("#" + name + " view") { MergeIndex = 390 });
+            menu.Items.AddRange(new ToolStripItem[] { view, new ToolStripMenuItem("#" + name + " menu") { MergeIndex = 450 } });
+            tools.Items.Add("#" + name + " tool");
+        }
+        public override MenuStrip GetMergeMenu() { return menu; }
+        public override ToolStrip GetMergeToolStrip() { return tools; }
         public override Control GetBrowserControl() { return new Panel(); }
         public override Control GetViewerControl() { return new Panel(); }
 

@@ -29,6 +29,32 @@ namespace BackEnd.Tests.P017
         }
 
         [Fact]
+        public void SwitchingNavigatorsMovesTheirMenuAndToolbarItems()
+        {
+            using (var host = new ExplorerHost())
+            {
+                AFNavigatorPlugIn first = host.Navigator, second = first.HostPlugIn.GetNavigatorPlugIn("Second");
+                Assert.Equal("#Test menu,#Test view,#Test tool", Merged(host));
+                foreach (AFNavigatorPlugIn nav in new[] { second, first, second })
+                {
+                    nav.NavigationButton.PerformClick();
+                    Application.DoEvents();
+                    Assert.Same(nav, host.Navigator);
+                    Assert.Equal(string.Format("#{0} menu,#{0} view,#{0} tool", nav.Name), Merged(host));
+                }
+            }
+        }
+
+        static string Merged(ExplorerHost host)
+        {
+            var menu = (MenuStrip)Get(host.Form, "menuStrip1");
+            var items = menu.Items.Cast<ToolStripItem>()
+                .Concat(menu.Items.OfType<ToolStripMenuItem>().SelectMany(m => m.DropDownItems.Cast<ToolStripItem>()))
+                .Concat(((ToolStrip)Get(host.Form, "toolStrip")).Items.Cast<ToolStripItem>());
+            return string.Join(",", items.Select(i => i.Text).Where(t => t.StartsWith("#")));
+        }
+
+        [Fact]
         public void StartsWithoutADatabase()
         {
             using (var host = new ExplorerHost(withDatabase: false))
@@ -121,6 +147,7 @@ namespace BackEnd.Tests.P017
                 Assert.DoesNotContain("Pump", host.StoredSystem);
                 host.Click("btnApplyChanges");
                 Assert.Contains("<AFElement Name=\"Pump\"", host.StoredSystem);
+                Assert.True(host.Db.HasItemsCheckedOutToMe);
 
                 host.Import("<AFElement Name='Fan' />");
                 Assert.Contains("CheckedOut=\"true\"", host.StoredSystem);
@@ -132,13 +159,17 @@ namespace BackEnd.Tests.P017
         }
 
         [Fact]
-        public void UndoCheckOutDiscardsWhatWasNotApplied()
+        public void UndoCheckOutDiscardsTheChangesAppliedOrNot()
         {
             using (var host = new ExplorerHost())
             {
+                host.Db.Elements.Add("Fan");
+                host.Click("btnApplyChanges");
                 host.Db.Elements.Add("Pump");
                 host.Click("btnUndoCheckOut", dlg => Press(dlg, "Yes"));
                 Assert.Null(host.Db.Elements["Pump"]);
+                Assert.Null(host.Db.Elements["Fan"]);
+                Assert.DoesNotContain("Fan", host.StoredSystem);
                 Assert.NotNull(host.Db.Elements["Plant"]);
                 Assert.Same(host.Db, host.Navigator.Database);
                 Assert.False(host.Db.HasItemsCheckedOutToMe);

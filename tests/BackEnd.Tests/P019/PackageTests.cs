@@ -93,5 +93,32 @@ namespace BackEnd.Tests.P019
             Assert.Equal(30, options.CommandTimeout);
             Assert.Equal(2, options.OutputType);
         }
+
+        private static object CallToolWindow(string method, params object[] args)
+        {
+            // The tool window's base needs the IDE: its query builders use none of its state.
+            object window = FormatterServices.GetUninitializedObject(typeof(SchemaExplorerToolWindow));
+            return typeof(SchemaExplorerToolWindow).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(window, args);
+        }
+
+        [Fact]
+        public void FunctionQueryAppliesTheFunctionToElementsOrEventFrames()
+        {
+            Query elements = (Query)CallToolWindow("GetFunctionQuery", new Query("DB1", "dbo", "Levels", ""), new[] { "ElementID", "Time" }, NodeType.CustomFunction, null);
+            Assert.Contains("CROSS APPLY [DB1].[dbo].[Levels](eh.ElementID, t.Time) tc", elements.Stmt);
+
+            Query frames = (Query)CallToolWindow("GetFunctionQuery", new Query("DB1", "", "Batches", ""), new[] { "EventFrameID" }, NodeType.CustomTVFTable, "Bob's");
+            Assert.Contains("WHERE Name = 'Bob''s'", frames.Stmt);
+            Assert.Contains("INNER JOIN [DB1]..[Batches] tc ON\r\n\ttc.EventFrameID = ef.ID", frames.Stmt);
+        }
+
+        [Fact]
+        public void AlterViewListsTheViewsColumnsInBrackets()
+        {
+            string columns = (string)CallToolWindow("GetColumnsInBrackets", (object)new[] { "Name", "Value" });
+            Assert.StartsWith("(", columns);
+            Assert.EndsWith("\t[Name],\r\n\t[Value]\r\n)\r\n", columns);
+            Assert.Equal("", (string)CallToolWindow("GetColumnsInBrackets", (object)new string[0]));
+        }
     }
 }

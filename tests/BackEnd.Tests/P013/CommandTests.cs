@@ -1,0 +1,58 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using OSIsoft.AF.UI;
+using PIAFBuilder.Properties;
+using Xunit;
+using static BackEnd.Tests.P006.FormAccess;
+using static BackEnd.Tests.P013.AddInHost;
+
+namespace BackEnd.Tests.P013
+{
+    /// <summary>The ribbon's other commands: headers, help, the import options, and a database deleted meanwhile.</summary>
+    [Collection("WinForms")]
+    public class CommandTests
+    {
+        [Fact]
+        public void HeadersAreWrittenFromTheColumnDialog()
+        {
+            var host = new AddInHost();
+            host.SelectDatabase();
+            Answer(Columns);
+            host.Ribbon.HeadersBtn.PerformClick();
+            Assert.Equal(new[] { "Parent", "Name", "ObjectType" }, Enumerable.Range(1, 3).Select(c => host.Cell(1, c)));
+        }
+
+        [Fact]
+        public void HelpOpensTheUserGuide()
+        {
+            var host = new AddInHost();
+            Assert.EndsWith("PIAFBuilderUserGuide.chm", Assert.Throws<FileNotFoundException>(() => host.Ribbon.HelpButton.PerformClick()).FileName);
+        }
+
+        [Fact]
+        public void DataOptionsEnableTheTimeWhosePresetIsKeptAsItsAbbreviation()
+        {
+            var host = new AddInHost();
+            host.SelectDatabase();
+            host.Ribbon.ImportReferencedDataCheckBox.Checked = true;
+            host.Ribbon.ImportReferencedDataCheckBox.PerformClick();
+            host.Ribbon.timeContextCombo.PerformTextChanged(Resources.LABEL_ValuesAtYesterdayMidnight);
+            Assert.True(host.AddIn.ImportOpts.ImportReferencedData && host.Ribbon.timeContextCombo.Enabled);
+            Assert.Equal("y", host.AddIn.ImportOpts.ImportDataTimeContext);
+        }
+
+        [Fact]
+        public void AnOperationOnADeletedDatabaseGivesItsMessage()
+        {
+            var host = new AddInHost();
+            host.SelectDatabase();
+            File.WriteAllText(Path.Combine(Environment.GetEnvironmentVariable("AF_STORE"), host.Db.PISystem.Name + ".xml"), "<AF />");
+            string caption = null;
+            Answer(box => { caption = box.Text; box.Controls.OfType<Button>().First(b => b.Text.Contains("No")).PerformClick(); });
+            host.Ribbon.ExportBtn.PerformClick();
+            Assert.Equal(Resources.LABEL_Export_Error, caption);
+        }
+    }
+}
