@@ -1,6 +1,6 @@
 // Stand-in parts of the OSIsoft.AF library that only the spreadsheet add-in (013) uses: the further
 // category lists and reference types of a database, template filters, model lists and the relative
-// time words of AFTime, on the AF stand-in's model (kept in memory).
+// time words of AFTime, on the AF stand-in's model.
 using System;
 using System.Collections.Generic;
 using System.Globalization;

@@ -180,9 +180,13 @@ namespace OSIsoft.AF
             {
                 yield return db.ElementCategories;
                 yield return db.AttributeCategories;
+                yield return db.AnalysisCategories;
+                yield return db.ReferenceTypeCategories;
+                yield return db.TableCategories;
                 yield return db.EnumerationSets;
                 yield return db.Tables;
                 yield return db.ElementTemplates;
+                yield return db.ReferenceTypes;
                 yield return db.Elements;
                 yield return db.EventFrames;
             }
@@ -254,6 +258,19 @@ namespace OSIsoft.AF
                 WriteObject(o, null);
         }
 
+        /// <summary>A database's category list of the kind the store names (element categories when none).</summary>
+        internal static AFCategories CategoriesOfKind(AFDatabase db, string kind)
+        {
+            switch (kind)
+            {
+                case "Attribute": return db.AttributeCategories;
+                case "Analysis": return db.AnalysisCategories;
+                case "ReferenceType": return db.ReferenceTypeCategories;
+                case "Table": return db.TableCategories;
+                default: return db.ElementCategories;
+            }
+        }
+
         internal static AFCategories CategoriesOf(AFObject o)
         {
             if (o is AFBaseElement) return ((AFBaseElement)o).Categories;
@@ -321,8 +338,10 @@ namespace OSIsoft.AF
         private void WriteProperties(AFObject o)
         {
             var category = o as AFCategory;
-            if (category != null && category.Parent is AFDatabase && ((AFDatabase)category.Parent).AttributeCategories.Contains(category))
-                w.WriteAttributeString("Kind", "Attribute");
+            string kind = category == null || !(category.Parent is AFDatabase) ? null
+                : new[] { "Attribute", "Analysis", "ReferenceType", "Table" }.FirstOrDefault(k => CategoriesOfKind((AFDatabase)category.Parent, k).Contains(category));
+            if (kind != null)
+                w.WriteAttributeString("Kind", kind);
             AFCategories categories = CategoriesOf(o);
             if (categories != null && categories.Count > 0 && !Has(PIExportMode.NoReferences))
                 w.WriteAttributeString("Categories", string.Join(";", categories.Select(c => c.Name)));
@@ -332,6 +351,8 @@ namespace OSIsoft.AF
             var template = o as AFElementTemplate;
             if (template != null && template.BaseTemplate != null)
                 w.WriteAttributeString("BaseTemplate", template.BaseTemplate.Name);
+            if (template != null && template.InstanceType != typeof(AFElement))
+                w.WriteAttributeString("InstanceType", template.InstanceType.FullName);
             var eventFrame = o as AFEventFrame;
             if (eventFrame != null)
             {

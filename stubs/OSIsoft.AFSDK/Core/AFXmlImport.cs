@@ -182,7 +182,7 @@ namespace OSIsoft.AF
                     found = owner is PISystem ? ((PISystem)owner).Databases : owner is AFDatabase ? owner.PISystem.Databases : null;
                     break;
                 case "AFCategory":
-                    found = db == null ? null : node.GetAttribute("Kind") == "Attribute" ? db.AttributeCategories : db.ElementCategories;
+                    found = db == null ? null : AFXmlExport.CategoriesOfKind(db, node.GetAttribute("Kind"));
                     break;
                 case "AFEnumerationSet":
                     found = db == null ? null : db.EnumerationSets;
@@ -211,6 +211,8 @@ namespace OSIsoft.AF
             var template = obj as AFElementTemplate;
             if (template != null && node.HasAttribute("BaseTemplate"))
                 template.BaseTemplate = FindTemplate(db, node.GetAttribute("BaseTemplate"));
+            if (template != null && node.HasAttribute("InstanceType"))
+                template.InstanceType = typeof(AFObject).Assembly.GetType(node.GetAttribute("InstanceType"));
             if (node.HasAttribute("Categories"))
             {
                 bool attributeCategory = obj is AFAttribute || obj is AFAttributeTemplate;

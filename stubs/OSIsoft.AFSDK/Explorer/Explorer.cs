@@ -207,7 +207,7 @@ namespace OSIsoft.AF
         internal void TakeContentsOf(AFDatabase fresh)
         {
             foreach (PropertyInfo p in typeof(AFDatabase).GetProperties())
-                if (typeof(IAFCollection).IsAssignableFrom(p.PropertyType) && p.CanWrite)
+                if (typeof(IAFCollection).IsAssignableFrom(p.PropertyType) && (p.CanWrite || AFXmlExport.Collections(this).Contains(p.GetValue(this, null))))
                     ((IAFCollection)p.GetValue(this, null)).TakeItemsOf((IAFCollection)p.GetValue(fresh, null));
         }
     }

@@ -68,7 +68,7 @@ namespace OSIsoft.AF.Asset
     {
         private Type instanceType;
 
-        /// <summary>The kind of object the template makes; the store keeps element templates only.</summary>
+        /// <summary>The kind of object the template makes.</summary>
         public Type InstanceType
         {
             get { return instanceType ?? typeof(AFElement); }

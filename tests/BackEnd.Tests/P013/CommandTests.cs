@@ -54,5 +54,28 @@ namespace BackEnd.Tests.P013
             host.Ribbon.ExportBtn.PerformClick();
             Assert.Equal(Resources.LABEL_Export_Error, caption);
         }
+
+        [Fact]
+        public void ErrorsListsTheRowsTheLastExportCouldNotWrite()
+        {
+            var host = new AddInHost();
+            host.SelectDatabase();
+            host.Fill(new[] { "Parent", "Name", "ObjectType" }, new[] { "NoSuchArea", "Pump9", "Element" });
+            // the progress dialog asks whether to go on after the error: Yes keeps it for the list
+            host.Run(host.Ribbon.ExportBtn, options => Click(options, "editOptionsOkBtn"), progress => Yes(Application.OpenForms.Cast<Form>().Last()));
+            Assert.True(host.Ribbon.ErrorsBtn.Enabled);
+
+            host.Ribbon.ErrorsBtn.PerformClick();
+            Form list = Application.OpenForms.OfType<PIAFBuilder.StringListDialog>().Single();
+            try
+            {
+                Assert.Contains(Resources.LABEL_ExportToPIAF, list.Text);
+                Assert.Contains("'Pump9' cannot be created", ((ListView)Get(list, "afListView")).Items[0].Text);
+            }
+            finally
+            {
+                list.Close();
+            }
+        }
     }
 }

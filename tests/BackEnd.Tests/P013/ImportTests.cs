@@ -29,6 +29,7 @@ namespace BackEnd.Tests.P013
         {
             var host = new AddInHost();
             host.Db.ReferenceTypes.Add("Feeds");
+            host.Db.ApplyChanges();
             host.SelectDatabase();
             host.Run(host.Ribbon.ImportReferenceTypesBtn, Columns);
             Assert.Equal(new[] { "Feeds" }, host.Column("Name"));
