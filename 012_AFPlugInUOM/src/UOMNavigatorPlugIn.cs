@@ -26,7 +26,12 @@ namespace AFPlugInUOM
             get
             {
                 if (designerForm == null)
+                {
                     designerForm = new UOMDesignerForm(this);
+                    // Mono lays a tool-strip text box out at its text box's preferred width, which is 0
+                    ToolStripControlHost search = (ToolStripControlHost)designerForm.UOMToolStrip.Items["txtSearch"];
+                    search.Control.MinimumSize = new System.Drawing.Size(150, 0);
+                }
                 return designerForm;
             }
         }

@@ -113,7 +113,9 @@ namespace BackEnd.Tests.P012
                 foreach (string name in new[] { "inch", "pint", "tin" })
                     misc.UOMs.Add(name, name, misc.CanonicalUOM, 1, 0);
                 Form designer = host.Select("UOM");
-                ((ToolStripTextBox)Get(designer, "txtSearch")).Text = "in";
+                var box = (ToolStripTextBox)Get(designer, "txtSearch");
+                Assert.NotEqual(0, box.GetPreferredSize(System.Drawing.Size.Empty).Width); // laid out wide enough to type in
+                box.Text = "in";
                 var expected = new[] { ("ExactMatch", "in"), ("StartsWith", "in inch"), ("EndsWith", "in tin"), ("Contains", "in inch pint tin") };
                 foreach (var (option, found) in expected)
                 {
