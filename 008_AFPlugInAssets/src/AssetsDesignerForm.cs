@@ -412,7 +412,8 @@ namespace AFPlugInAssets
                 if (item is ToolStripMenuItem && !((ToolStripMenuItem)item).CheckOnClick && item != this.advancedSearchToolStripMenuItem)
                     item.Click += RunSearch;
             this.btnSearch.ButtonClick += RunSearch;
-            this.txtSearch = new SearchTextBox { Name = "txtSearch", Width = 150, Alignment = ToolStripItemAlignment.Right, MergeAction = MergeAction.Insert, MergeIndex = 900 };
+            this.txtSearch = new ToolStripTextBox { Name = "txtSearch", Alignment = ToolStripItemAlignment.Right, MergeAction = MergeAction.Insert, MergeIndex = 900 };
+            this.txtSearch.Control.MinimumSize = new System.Drawing.Size(150, 0);   // Mono lays it out at its text box's preferred width, 0
             this.txtSearch.KeyDown += new KeyEventHandler(this.txtSearch_KeyDown);
             this.newItems = this.newItems.Concat(new[] { this.btnNewElement, this.btnNewLibrary, this.btnNewTransfer, this.btnNewEventFrame }).ToArray();
             this.toolStrip1 = new ToolStrip { Name = "toolStrip1", Visible = false };
@@ -426,14 +427,5 @@ namespace AFPlugInAssets
         }
 
         #endregion
-
-        /// <summary>Keeps its set width: Mono lays a ToolStripTextBox out at its text box's preferred width, which is 0.</summary>
-        private class SearchTextBox : ToolStripTextBox
-        {
-            public override System.Drawing.Size GetPreferredSize(System.Drawing.Size constrainingSize)
-            {
-                return new System.Drawing.Size(Width, base.GetPreferredSize(constrainingSize).Height);
-            }
-        }
     }
 }

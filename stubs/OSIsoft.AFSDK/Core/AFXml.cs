@@ -261,14 +261,9 @@ namespace OSIsoft.AF
         /// <summary>A database's category list of the kind the store names (element categories when none).</summary>
         internal static AFCategories CategoriesOfKind(AFDatabase db, string kind)
         {
-            switch (kind)
-            {
-                case "Attribute": return db.AttributeCategories;
-                case "Analysis": return db.AnalysisCategories;
-                case "ReferenceType": return db.ReferenceTypeCategories;
-                case "Table": return db.TableCategories;
-                default: return db.ElementCategories;
-            }
+            AFIdentity identity;
+            AFCategories categories;
+            return Enum.TryParse(kind + "Category", out identity) && AFCsv.CategoryLists(db).TryGetValue(identity, out categories) ? categories : db.ElementCategories;
         }
 
         internal static AFCategories CategoriesOf(AFObject o)

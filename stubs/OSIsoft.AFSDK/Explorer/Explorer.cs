@@ -7,7 +7,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Xml;
 using OSIsoft.AF.Asset;
 
@@ -206,9 +205,8 @@ namespace OSIsoft.AF
         /// <summary>Takes over the contents of a copy read from the store; its collection objects stay the same.</summary>
         internal void TakeContentsOf(AFDatabase fresh)
         {
-            foreach (PropertyInfo p in typeof(AFDatabase).GetProperties())
-                if (typeof(IAFCollection).IsAssignableFrom(p.PropertyType) && (p.CanWrite || AFXmlExport.Collections(this).Contains(p.GetValue(this, null))))
-                    ((IAFCollection)p.GetValue(this, null)).TakeItemsOf((IAFCollection)p.GetValue(fresh, null));
+            foreach (var pair in AFXmlExport.Collections(this).Zip(AFXmlExport.Collections(fresh), Tuple.Create))
+                pair.Item1.TakeItemsOf(pair.Item2);
         }
     }
 
