@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -332,6 +333,37 @@ namespace BackEnd.Tests.P017
                 Assert.Equal("Plant", state.Path);
                 Assert.Null(state.Filter);
                 Assert.Same(host.Db.Elements["Plant"], state.Object);
+            }
+        }
+
+        // the program reads its own process's command line, so it runs as a process and the box is answered through X
+        [Fact]
+        public void HelpShowsItsBoxAndEndsTheProgram()
+        {
+            string X(string args)
+            {
+                var info = new ProcessStartInfo("timeout", "60 xdotool " + args) { UseShellExecute = false, RedirectStandardOutput = true };
+                using (Process xdotool = Process.Start(info))
+                {
+                    string output = xdotool.StandardOutput.ReadToEnd().Trim();
+                    xdotool.WaitForExit();
+                    return output;
+                }
+            }
+            using (Process explorer = Process.Start(new ProcessStartInfo("mono", "\"" + typeof(frmAFExplorer).Assembly.Location + "\" /?") { UseShellExecute = false }))
+            {
+                try
+                {
+                    string box = X("search --sync --name \"^Command Line Help$\"");
+                    Assert.NotEqual("", box);
+                    X("windowfocus " + box + " key Return");
+                    Assert.True(explorer.WaitForExit(30000));
+                    Assert.Equal(0, explorer.ExitCode);
+                }
+                finally
+                {
+                    if (!explorer.HasExited) explorer.Kill();
+                }
             }
         }
     }
