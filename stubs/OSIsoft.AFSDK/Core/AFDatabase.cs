@@ -77,33 +77,13 @@ namespace OSIsoft.AF
     /// <summary>A database's categories, or the categories an object refers to (a reference list leaves Parent alone).</summary>
     public partial class AFCategories : AFNamedCollection<AFCategory>
     {
-        private readonly bool references;
-
-        internal AFCategories(AFObject owner, bool references) : base(owner)
+        internal AFCategories(AFObject owner, bool references) : base(owner, references)
         {
-            this.references = references;
         }
 
         internal override AFCategory CreateItem(string name)
         {
             return new AFCategory(name);
-        }
-
-        public override void Add(AFCategory item)
-        {
-            AFObject parent = item.Parent;
-            base.Add(item);
-            if (references)
-                item.Parent = parent;
-        }
-
-        public override bool Remove(AFCategory item)
-        {
-            AFObject parent = item.Parent;
-            bool removed = base.Remove(item);
-            if (references)
-                item.Parent = parent;
-            return removed;
         }
     }
 }

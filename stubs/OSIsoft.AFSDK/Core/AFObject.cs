@@ -109,12 +109,16 @@ namespace OSIsoft.AF
     {
         private readonly List<T> items = new List<T>();
 
-        protected AFNamedCollection(AFObject owner)
+        protected AFNamedCollection(AFObject owner, bool references = false)
         {
             Owner = owner;
+            References = references;
         }
 
         public AFObject Owner { get; private set; }
+
+        /// <summary>True for a list of items owned elsewhere: adding or removing one leaves its Parent alone.</summary>
+        protected bool References { get; private set; }
 
         public int Count { get { return items.Count; } }
 
@@ -152,7 +156,8 @@ namespace OSIsoft.AF
             if (Contains(item.Name))
                 throw new InvalidOperationException(string.Format("'{0}' already exists in {1}.", item.Name, Owner == null ? "the list" : Owner.GetPath()));
             items.Add(item);
-            item.Parent = Owner;
+            if (!References)
+                item.Parent = Owner;
         }
 
         public virtual bool Remove(string name)
@@ -165,7 +170,8 @@ namespace OSIsoft.AF
         {
             if (!items.Remove(item))
                 return false;
-            item.Parent = null;
+            if (!References)
+                item.Parent = null;
             return true;
         }
 

@@ -184,11 +184,8 @@ namespace OSIsoft.AF.UnitsOfMeasure
     /// <summary>The units of a class, or (a list that leaves each unit in its class) all units of the database.</summary>
     public partial class UOMs : AFNamedCollection<UOM>
     {
-        private readonly bool references;
-
-        internal UOMs(AFObject owner, bool references) : base(owner)
+        internal UOMs(AFObject owner, bool references) : base(owner, references)
         {
-            this.references = references;
         }
 
         internal override UOM CreateItem(string name)
@@ -196,18 +193,10 @@ namespace OSIsoft.AF.UnitsOfMeasure
             return new UOM(name);
         }
 
-        public override void Add(UOM item)
-        {
-            AFObject parent = item.Parent;
-            base.Add(item);
-            if (references)
-                item.Parent = parent;
-        }
-
         /// <summary>Adds a unit to the class of refUOM, defined by its factor and offset to refUOM.</summary>
         public UOM Add(string name, string abbreviation, UOM refUOM, double factor, double offset)
         {
-            UOMClass target = references ? refUOM.Class : (UOMClass)Owner;
+            UOMClass target = References ? refUOM.Class : (UOMClass)Owner;
             var db = target.Parent as UOMDatabase;
             if ((db != null ? db.UOMs : target.UOMs).Contains(name))
                 throw new InvalidOperationException(string.Format("The unit '{0}' already exists.", name));
