@@ -1,8 +1,18 @@
 using System;
 using System.Data.OleDb;
+using System.Threading;
 
 public partial class CmdWorker
 {
+    // the command that the workers share in SHARE command mode, made by the runner's start on the shared connection
+    public static OleDbCommand SharedCommand;
+    private Thread t;
+
+    public void Join()
+    {
+        t.Join();
+    }
+
     // thread body started by Start(): runs cmd on _dbc, once or until CancelLoop when repeat is set
     private void Run()
     {
@@ -17,7 +27,9 @@ public partial class CmdWorker
                     _dbc.Close();
                     _dbc.Open();
                 }
-                if (command == null || _CmdMode == modes.RECREATE)
+                if (_CmdMode == modes.SHARE)
+                    command = SharedCommand;
+                else if (command == null || _CmdMode == modes.RECREATE)
                     command = new OleDbCommand(cmd, _dbc);
                 using (OleDbDataReader reader = command.ExecuteReader())
                 {

@@ -51,7 +51,6 @@ public partial class CmdWorker
     }
     public void Start()
     {
-        System.Threading.Thread t = null;
         CancelLoop = false;
         t = new Thread(new ThreadStart(this.Run));
         t.Start();

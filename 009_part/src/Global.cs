@@ -22,7 +22,7 @@ class Global
 		if(Counters==null)
 			return true;
 		foreach(int i in Counters)
-			if(i>0 && i<max)
+			if(i<max)
 				return false;
 		return SumCounters()>0;
 	}

@@ -24,6 +24,8 @@ static class Program
         {
             OleDbConnection dbc = new OleDbConnection(args[0]);
             dbc.Open();
+            if (cmdMode == modes.SHARE)
+                CmdWorker.SharedCommand = new OleDbCommand(args[1], dbc);
             for (int i = 0; i < threads; i++)
             {
                 workers[i] = new CmdWorker(dbc, args[1], i, cnxMode, cmdMode);
@@ -42,6 +44,8 @@ static class Program
             Thread.Sleep(100);
         foreach (CmdWorker worker in workers)
             worker.CancelLoop = true;
+        foreach (CmdWorker worker in workers)
+            worker.Join();
 
         for (int i = 0; i < threads; i++)
             Console.WriteLine(i + ": " + workers[i].Result);

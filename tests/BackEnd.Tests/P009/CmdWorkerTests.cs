@@ -23,9 +23,9 @@ namespace BackEnd.Tests.P009
             }
         }
 
-        // the runner waits until every started worker has run its count
+        // the runner waits until every worker has run its count, one that has not run yet included
         [Fact]
-        public void FinishedWaitsForEveryStartedWorker()
+        public void FinishedWaitsForEveryWorker()
         {
             System.Type global = typeof(CmdWorker).Assembly.GetType("Global");
             bool Finished(params int[] counters)
@@ -35,7 +35,8 @@ namespace BackEnd.Tests.P009
             }
             Assert.False(Finished(0, 0));
             Assert.False(Finished(0, 3, 5));
-            Assert.True(Finished(0, 5, 6));
+            Assert.False(Finished(0, 5, 6));
+            Assert.True(Finished(5, 6));
         }
     }
 }
