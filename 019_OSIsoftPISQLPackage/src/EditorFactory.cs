@@ -30,7 +30,7 @@ namespace OSIsoft.PISQLPackage
         public int MapLogicalView(ref Guid rguidLogicalView, out string pbstrPhysicalView)
         {
             pbstrPhysicalView = null;
-            return rguidLogicalView == VSConstants.LOGVIEWID_Primary || rguidLogicalView == VSConstants.LOGVIEWID_Designer ? VSConstants.S_OK : VSConstants.E_NOTIMPL;
+            return rguidLogicalView == VSConstants.LOGVIEWID_Primary || rguidLogicalView == VSConstants.LOGVIEWID_Designer || rguidLogicalView == VSConstants.LOGVIEWID_TextView ? VSConstants.S_OK : VSConstants.E_NOTIMPL;
         }
 
         public int Close()

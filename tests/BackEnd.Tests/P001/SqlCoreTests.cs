@@ -16,7 +16,7 @@ namespace BackEnd.Tests.P001
     public class SqlCoreTests
     {
         /// <summary>Writes a store file beside the (shadow-copied) assembly, where the loaders read it, and puts back what was there.</summary>
-        private static PredefinedQueries LoadWith(string fileName, string xml, Func<PredefinedQueries> load)
+        internal static PredefinedQueries LoadWith(string fileName, string xml, Func<PredefinedQueries> load)
         {
             string path = Path.Combine(Path.GetDirectoryName(typeof(Query).Assembly.Location), fileName);
             string shipped = File.Exists(path) ? File.ReadAllText(path) : null;

@@ -23,11 +23,14 @@ namespace BackEnd.Tests.P019
                     File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, file), Path.Combine(dir, file));
                 }
             }
-            PISQLPackagePackage package = new PISQLPackagePackage();
+            PISQLPackagePackage package = null;
+            P001.SqlCoreTests.LoadWith("AFTableConstraints.xml",
+                "<Root><Default><Catalog Type='AFDatabase'><Schema Name='Asset'><Tables><Table Name='Element'><Query Value='SELECT Name FROM [{Catalog}].[{Schema}].[Element]'/></Table></Tables></Schema></Catalog></Default><Custom/></Root>",
+                () => (package = new PISQLPackagePackage()).afPredefinedQueries);
 
             Assert.Same(package.afPredefinedQueries, package.DataSourcePredefineQueries[package.afDatasource]);
             Assert.Same(package.piPredefinedQueries, package.DataSourcePredefineQueries[package.piDatasource]);
-            Assert.Equal("SELECT *\r\nFROM [db].[Asset].[Element]", package.afPredefinedQueries.GetQuery(null, "srv", "db", "Asset", "Element").ToString());
+            Assert.Equal("SELECT Name FROM [db].[Asset].[Element]", package.afPredefinedQueries.GetQuery("AFDatabase", "srv", "db", "Asset", "Element").ToString());
             Assert.IsType<OSIsoft.Sql.PIRelationalSearches.PISearchFactory>(package.searchFactory);
         }
 
@@ -69,12 +72,14 @@ namespace BackEnd.Tests.P019
         }
 
         [Fact]
-        public void NewFilesOpenInTheDesignerView()
+        public void NewFilesOpenInTheRegisteredLogicalView()
         {
-            Guid designer = Microsoft.VisualStudio.VSConstants.LOGVIEWID_Designer, code = Microsoft.VisualStudio.VSConstants.LOGVIEWID_Code;
+            // New Query and the other new windows ask the editor for the view that the package registers.
+            Guid registered = ((Microsoft.VisualStudio.Shell.ProvideEditorLogicalViewAttribute)Attribute.GetCustomAttribute(typeof(PISQLPackagePackage), typeof(Microsoft.VisualStudio.Shell.ProvideEditorLogicalViewAttribute))).LogicalView;
+            Guid code = Microsoft.VisualStudio.VSConstants.LOGVIEWID_Code;
             string physicalView;
 
-            Assert.Equal(0, new EditorFactory(null).MapLogicalView(ref designer, out physicalView));
+            Assert.Equal(0, new EditorFactory(null).MapLogicalView(ref registered, out physicalView));
             Assert.NotEqual(0, new EditorFactory(null).MapLogicalView(ref code, out physicalView));
         }
 
