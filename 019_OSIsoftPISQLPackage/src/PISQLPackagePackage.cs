@@ -457,6 +457,12 @@ namespace OSIsoft.PISQLPackage
                 if (piSqlPackagePackage.schemaExplorerToolWindows != null)
                 {
                     PkgQueryBuilderPane pkgQueryBuilderEditor = newWindow.Object as PkgQueryBuilderPane;
+                    WpfSchemaExplorer explorer = piSqlPackagePackage.schemaExplorerToolWindows.wpfSchemaExplorer;
+                    ConnectionWrapper connectionWrapper = explorer.Connection == null ? null : ConnectionWrapper.Get(ConnectionSourceType.cstObjectExplorer, explorer.Connection.DataSource, explorer.RelationalDataSource);
+                    if (connectionWrapper != null && ConnectionList.Contains(connectionWrapper))
+                    {
+                        pkgQueryBuilderEditor.pkgQueryBuilderEditor.QueryBuilder.SetConnectionWrapper(ConnectionList[ConnectionList.IndexOf(connectionWrapper)]);
+                    }
 
                 };
 
