@@ -242,6 +242,7 @@ namespace OSIsoft.Sql.Ui
                 InitializeComponent();
 
                 this.Connection = new System.Data.OleDb.OleDbConnection();
+                this.ConnectionStatus = ConnectionStatus.csInitial;
 
                 foreach (UIElement element in gridQueryEditorBase.Children)
                 {
