@@ -65,7 +65,7 @@ namespace OSIsoft.Sql.Ui
         {
             return string.Format("Provider={0};Data Source={1};Connect Timeout={2};{3}Unique ID={4};",
                 RelationalDataSource.GetProgId(),
-                GetEnclosedInitParameter(cbServers.SelectedItem.ToString()),
+                GetEnclosedInitParameter(cbServers.Text),
                 60,
                 cbSSPI.Checked ? "Integrated Security=SSPI;"
                     : string.Format("User ID={0};Password={1};", GetEnclosedInitParameter(tbUserID.Text), GetEnclosedInitParameter(tbPassword.Text)),

@@ -64,7 +64,7 @@ namespace OSIsoft.Sql.Ui
         /// <returns>Returns connection string from dialog fields.</returns>
         internal override string GetConnectionString()
         {
-            string server = GetEnclosedInitParameter(cbServers.SelectedItem.ToString());
+            string server = GetEnclosedInitParameter(cbServers.Text);
             string user = GetEnclosedInitParameter(tbUserID.Text);
             string password = GetEnclosedInitParameter(tbPassword.Text);
             string logFile = GetEnclosedInitParameter(tbLogFile.Text);

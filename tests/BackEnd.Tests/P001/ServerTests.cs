@@ -53,7 +53,9 @@ namespace BackEnd.Tests.P001
                 if (dialog == null)
                     return;
                 timer.Stop();
-                shownServer = dialog.Controls.OfType<ComboBox>().First().Text;
+                ComboBox server = dialog.Controls.OfType<ComboBox>().First();
+                shownServer = server.Text;
+                server.Text = "typed-server";
                 dialog.Controls.OfType<CheckBox>().First().Checked = false;
                 TextBox[] login = dialog.Controls.OfType<TextBox>().ToArray();
                 login[0].Text = "piadmin";
@@ -65,7 +67,7 @@ namespace BackEnd.Tests.P001
             string connectionString = piDatasource.CreateConnectionString(null, null);
 
             Assert.Equal("plant2", shownServer);
-            Assert.StartsWith("Provider=PIOLEDB;Data Source=plant2;Connect Timeout=60;User ID=piadmin;Password=\"a;b\";", connectionString);
+            Assert.StartsWith("Provider=PIOLEDB;Data Source=typed-server;Connect Timeout=60;User ID=piadmin;Password=\"a;b\";", connectionString);
             Assert.Contains("Support PI Wildcards = True;", connectionString);
         }
     }
