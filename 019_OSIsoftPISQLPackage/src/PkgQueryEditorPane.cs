@@ -20,8 +20,9 @@ namespace OSIsoft.PISQLPackage
             queryEditor.SetConnectionList(package.ConnectionList);
             queryEditor.SetFontOptions(package.FontOptions.QueryEditorFont, package.FontOptions.GridResultFont, package.FontOptions.TextResultFont);
             queryEditor.SetQueryOptions(package.QueryOptions.OutputType, package.QueryOptions.DefaultLocation, package.QueryOptions.CommandTimeout);
-            queryEditor.ConnectionStatusChanged += (sender, e) => package.SetDynamicCommand(e.ConnectionStatus);
-            queryEditor.ResultTypeChanged += (sender, e) => package.HighlightResultType(e.ResultType);
+            // Only the active document's editor drives the package's commands.
+            queryEditor.ConnectionStatusChanged += (sender, e) => { if (package.GetQueryEditor(false, false, false) == this) package.SetDynamicCommand(e.ConnectionStatus); };
+            queryEditor.ResultTypeChanged += (sender, e) => { if (package.GetQueryEditor(false, false, false) == this) package.HighlightResultType(e.ResultType); };
             Content = queryEditor;
         }
 
