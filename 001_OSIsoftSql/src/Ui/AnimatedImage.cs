@@ -55,10 +55,26 @@ namespace OSIsoft.Sql.Ui
             }));
         }
 
+        [System.Runtime.InteropServices.DllImport("gdi32.dll")]
+        private static extern bool DeleteObject(IntPtr hObject);
+
         private void ShowCurrentFrame()
         {
-            Source = animatedBitmap == null ? null : Imaging.CreateBitmapSourceFromHBitmap(
-                animatedBitmap.GetHbitmap(), IntPtr.Zero, System.Windows.Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+            if (animatedBitmap == null)
+            {
+                Source = null;
+                return;
+            }
+            // The image source copies the frame: the GDI bitmap made for it is freed at once.
+            IntPtr hBitmap = animatedBitmap.GetHbitmap();
+            try
+            {
+                Source = Imaging.CreateBitmapSourceFromHBitmap(hBitmap, IntPtr.Zero, System.Windows.Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+            }
+            finally
+            {
+                DeleteObject(hBitmap);
+            }
         }
     }
 }
