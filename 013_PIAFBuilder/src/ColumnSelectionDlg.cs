@@ -284,15 +284,15 @@ namespace PIAFBuilder
 
             identities.Add(new IdentityWrapper(AFIdentity.ElementTemplate,
                                                typeof(AFCase)));
-            identities.Add(new IdentityWrapper(AFIdentity.CategoryAttribute,
+            identities.Add(new IdentityWrapper(AFIdentity.AttributeCategory,
                                                typeof(AFCategory)));
-            identities.Add(new IdentityWrapper(AFIdentity.CategoryElement,
+            identities.Add(new IdentityWrapper(AFIdentity.ElementCategory,
                                                typeof(AFCategory)));
             identities.Add(new IdentityWrapper(AFIdentity.CategoryEventFrame,
                                                typeof(AFCategory)));
             identities.Add(new IdentityWrapper(AFIdentity.CategoryUOM,
                                                typeof(AFCategory)));
-            identities.Add(new IdentityWrapper(AFIdentity.CategoryTable,
+            identities.Add(new IdentityWrapper(AFIdentity.TableCategory,
                                                typeof(AFCategory)));
             identities.Add(new IdentityWrapper(AFIdentity.Element,
                                                typeof(AFElement)));
@@ -312,7 +312,7 @@ namespace PIAFBuilder
                                                typeof(AFModel)));
             identities.Add(new IdentityWrapper(AFIdentity.ReferenceType,
                                                typeof(AFReferenceType)));
-            identities.Add(new IdentityWrapper(AFIdentity.TransferTemplate,
+            identities.Add(new IdentityWrapper(AFIdentity.Transfer,
                                                typeof(AFTransfer)));
             identities.Add(new IdentityWrapper(AFIdentity.ElementTemplate,
                                                typeof(AFTransfer)));
@@ -1531,14 +1531,14 @@ namespace PIAFBuilder
                                 recursiveExpansion = true;
                                 break;
                             case AFIdentity.Category:
-                            case AFIdentity.CategoryAttribute:
-                            case AFIdentity.CategoryElement:
+                            case AFIdentity.AttributeCategory:
+                            case AFIdentity.ElementCategory:
                             case AFIdentity.CategoryEventFrame:
                             case AFIdentity.CategoryUOM:
-                            case AFIdentity.CategoryTable:
+                            case AFIdentity.TableCategory:
                             case AFIdentity.ReferenceTypeCategory:
                             case AFIdentity.CategoryAnyModelSupport:
-                            case AFIdentity.CategoryAnalysisObject:
+                            case AFIdentity.AnalysisCategory:
                             case AFIdentity.CategoryNotificationContact:
                             case AFIdentity.CategoryNotificationTemplate:
                                 this.selectedObjType = typeof(AFCategory);
@@ -1572,7 +1572,7 @@ namespace PIAFBuilder
                                 this.selectedObjType = typeof(AFReferenceType);
                                 recursiveExpansion = true;
                                 break;
-                            case AFIdentity.TransferTemplate:
+                            case AFIdentity.Transfer:
                                 saveExpandedState = true;
                                 this.selectedObjType = typeof(AFTransfer);
                                 recursiveExpansion = true;
@@ -2422,7 +2422,7 @@ namespace PIAFBuilder
             if (selectedIdentity == AFIdentity.Element || 
                 selectedIdentity == AFIdentity.EventFrame ||
                 selectedIdentity == AFIdentity.Model ||
-                selectedIdentity == AFIdentity.TransferTemplate ||
+                selectedIdentity == AFIdentity.Transfer ||
                 selectedIdentity == AFIdentity.Case)
             {
                 if (t == typeof(IDictionary))
@@ -2445,7 +2445,7 @@ namespace PIAFBuilder
                         nodeName = PIAFBuilder.Properties.Resources.LABEL_ChildElements;
                         nodeDesc = PIAFBuilder.Properties.Resources.TOOLTIP_TEXT_ChildElements;
                     }
-                    else if (selectedIdentity != AFIdentity.TransferTemplate)
+                    else if (selectedIdentity != AFIdentity.Transfer)
                     {
                         nodeName = PIAFBuilder.Properties.Resources.LABEL_ElementReferences;
                         nodeDesc = PIAFBuilder.Properties.Resources.TOOLTIP_TEXT_ElementReferences;
@@ -2460,7 +2460,7 @@ namespace PIAFBuilder
                         nodeName = PIAFBuilder.Properties.Resources.LABEL_ElementReferences;
                         nodeDesc = PIAFBuilder.Properties.Resources.TOOLTIP_TEXT_ElementReferences;
                     }
-                    else if (selectedIdentity != AFIdentity.TransferTemplate)
+                    else if (selectedIdentity != AFIdentity.Transfer)
                     {
                         nodeName = PIAFBuilder.Properties.Resources.LABEL_EventFrameReferences;
                         nodeDesc = PIAFBuilder.Properties.Resources.TOOLTIP_TEXT_EventFrameReferences;

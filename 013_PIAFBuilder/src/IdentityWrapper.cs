@@ -31,7 +31,7 @@ namespace PIAFBuilder
         internal IdentityWrapper(AFIdentity identity, Type typeQual)
         {
             baseIdentity = identity;
-            if (baseIdentity == AFIdentity.AFClassTemplate)
+            if (baseIdentity == AFIdentity.ElementTemplate)
             {
                 derivedIdentity = AFHelper.GetTemplateTypeIdentity(typeQual);
             }
@@ -81,7 +81,7 @@ namespace PIAFBuilder
                 //the derived identity is not in the enumerated AFIdentity, so need to check if the 
                 //the base identity is actually a ClassTemplate identity and we were not able to map it,
                 //or it's an unknown identity
-                if (baseIdentity == AFIdentity.AFClassTemplate)
+                if (baseIdentity == AFIdentity.ElementTemplate)
                 {
                     if (typeQualifier == typeof(AFCase))
                     {

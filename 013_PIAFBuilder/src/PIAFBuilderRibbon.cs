@@ -2124,7 +2124,7 @@ namespace PIAFBuilder
                         identityFilter.Add(AFIdentity.EventFrame);
                     }
                     identityFilter.Add(AFIdentity.Model);
-                    identityFilter.Add(AFIdentity.EventPath);
+                    identityFilter.Add(AFIdentity.Transfer);
                 }
                 
                 IAFList result = null;
@@ -2298,7 +2298,7 @@ namespace PIAFBuilder
                 importTypeList = null;
 
                 IdentityWrapper selectedIdentity = null;
-                bool gotOptions = GetImportOptions(AFIdentity.EnumerationSets, typeof(AFEnumerationSet), false, null, null, out importTypeList, out importColHeaderList, out selectedIdentity);
+                bool gotOptions = GetImportOptions(AFIdentity.EnumerationSet, typeof(AFEnumerationSet), false, null, null, out importTypeList, out importColHeaderList, out selectedIdentity);
                 if (gotOptions == true && importTypeList != null && importColHeaderList != null && ps != null && db != null)
                 {
                     ImportObject(db.EnumerationSets);
@@ -2320,13 +2320,13 @@ namespace PIAFBuilder
             if (InitializeOperation(BuilderOperation.Find) == true)
             {
                 IAFList result = null;
-                if (AFOperations.ShowCollectionPickerDialog(null, db, AFIdentity.EnumerationSets, null, ref result, "Excel"))
+                if (AFOperations.ShowCollectionPickerDialog(null, db, AFIdentity.EnumerationSet, null, ref result, "Excel"))
                 {
                     importColHeaderList = null;
                     importTypeList = null;
 
                     IdentityWrapper selectedIdentity = null;
-                    bool gotOptions = GetImportOptions(AFIdentity.EnumerationSets, typeof(AFEnumerationSet), false, null, null,
+                    bool gotOptions = GetImportOptions(AFIdentity.EnumerationSet, typeof(AFEnumerationSet), false, null, null,
                         out importTypeList, out importColHeaderList, out selectedIdentity);
                     if (gotOptions == true && importTypeList != null && importColHeaderList != null)
                     {
@@ -2607,7 +2607,7 @@ namespace PIAFBuilder
         }
 
         /// <summary>
-        /// Transfers use the EventPath identity with AFTransfer as the row type for the column
+        /// Transfers use the Transfer identity with AFTransfer as the row type for the column
         /// options.
         /// </summary>
         private void FindTransfersBtn_Click(object sender, RibbonControlEventArgs e)
@@ -2623,7 +2623,7 @@ namespace PIAFBuilder
                     importTypeList = null;
 
                     IdentityWrapper selectedIdentity = null;
-                    bool gotOptions = GetImportOptions(AFIdentity.EventPath, typeof(AFTransfer), false, null, transfers, out importTypeList, out importColHeaderList, out selectedIdentity);
+                    bool gotOptions = GetImportOptions(AFIdentity.Transfer, typeof(AFTransfer), false, null, transfers, out importTypeList, out importColHeaderList, out selectedIdentity);
                     if (gotOptions == true && importTypeList != null && importColHeaderList != null)
                     {
                         ImportObject(transfers);
@@ -2659,7 +2659,7 @@ namespace PIAFBuilder
         }
 
         /// <summary>
-        /// Runs a saved EventPath search chosen in the dialog and imports its results as AFTransfer
+        /// Runs a saved transfer search chosen in the dialog and imports its results as AFTransfer
         /// rows.
         /// </summary>
         private void persistedTransferSearchesBtn_Click(object sender, RibbonControlEventArgs e)
@@ -2667,7 +2667,7 @@ namespace PIAFBuilder
             if (InitializeOperation(BuilderOperation.Find) == true)
             {
                 SavedSearchDialog savedSearchesDialog = new SavedSearchDialog(db,
-                    AFIdentity.EventPath);
+                    AFIdentity.Transfer);
                 if (savedSearchesDialog != null)
                 {
                     try
@@ -2680,7 +2680,7 @@ namespace PIAFBuilder
                             importTypeList = null;
 
                             IdentityWrapper selectedIdentity = null;
-                            bool gotOptions = GetImportOptions(AFIdentity.EventPath, typeof(AFTransfer), false,
+                            bool gotOptions = GetImportOptions(AFIdentity.Transfer, typeof(AFTransfer), false,
                                 null, searchList, out importTypeList, out importColHeaderList, out selectedIdentity);
                             if (gotOptions == true && importTypeList != null && importColHeaderList != null)
                             {
@@ -2773,7 +2773,7 @@ namespace PIAFBuilder
                 importTypeList = null;
 
                 IdentityWrapper selectedIdentity = null;
-                bool gotOptions = GetImportOptions(AFIdentity.UnitsOfMeasureDatabase, typeof(UOMDatabase), false, null, 
+                bool gotOptions = GetImportOptions(AFIdentity.UOM, typeof(UOMDatabase), false, null, 
                     null, out importTypeList, out importColHeaderList, out selectedIdentity);
 
                 if (gotOptions == true && importTypeList != null && importColHeaderList != null && ps != null && db != null)
@@ -2791,14 +2791,14 @@ namespace PIAFBuilder
             if (InitializeOperation(BuilderOperation.Find) == true)
             {
                 IAFList result = null;
-                if (AFOperations.ShowCollectionPickerDialog(null, db, AFIdentity.UnitsOfMeasureClass, 
+                if (AFOperations.ShowCollectionPickerDialog(null, db, AFIdentity.UOMClass, 
                     null, ref result, "Excel"))
                 {
                     importColHeaderList = null;
                     importTypeList = null;
 
                     IdentityWrapper selectedIdentity = null;
-                    bool gotOptions = GetImportOptions(AFIdentity.UnitsOfMeasureClass, typeof(UOMClass), 
+                    bool gotOptions = GetImportOptions(AFIdentity.UOMClass, typeof(UOMClass), 
                         false, null, null, out importTypeList, out importColHeaderList, out selectedIdentity);
                     if (gotOptions == true && importTypeList != null && importColHeaderList != null)
                     {

@@ -125,12 +125,14 @@ namespace OSIsoft.AF.UI
             ShowHelpTopic(DefaultHelpFile, null);
         }
 
+        /// <summary>Opens the topic of a help file; a missing file is reported to the user.</summary>
         public static void ShowHelpTopic(string helpFile, string topic)
         {
             string path = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, helpFile);
             if (!File.Exists(path))
-                throw new FileNotFoundException("Help file not found: " + path, path);
-            Help.ShowHelp(null, path, HelpNavigator.Topic, topic);
+                DrawingHelper.ShowErrorMessage(null, "Help", null, "Help file not found: " + path);
+            else
+                Help.ShowHelp(null, path, HelpNavigator.Topic, topic);
         }
     }
 

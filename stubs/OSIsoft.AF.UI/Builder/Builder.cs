@@ -115,12 +115,12 @@ namespace OSIsoft.AF.UI
         public static bool GetBool(string subKey, string name, bool defaultValue)
         {
             bool value;
-            return bool.TryParse(GetRegistryString(@"\" + subKey, name, null), out value) ? value : defaultValue;
+            return bool.TryParse(GetRegistryString(subKey, name, null), out value) ? value : defaultValue;
         }
 
         public static void SaveBool(string subKey, string name, bool value)
         {
-            SaveRegistryString(@"\" + subKey, name, value.ToString());
+            SaveRegistryString(subKey, name, value.ToString());
         }
 
         /// <summary>Deletes a key and its subkeys one by one, deepest first: Mono's registry forgets only
@@ -270,7 +270,7 @@ namespace OSIsoft.AF.UI
 
         private static DialogResult Find<T>(IWin32Window owner, AFDatabase database, AFIdentity identity, AFNamedCollectionList<T> results) where T : AFObject
         {
-            List<T> chosen = Pick(owner, "Find " + identity, ObjectsOf(database, identity).OfType<T>(), true);
+            List<T> chosen = Pick(owner, "Find " + AFHelper.GetIdentityString(identity), ObjectsOf(database, identity).OfType<T>(), true);
             if (chosen == null)
                 return DialogResult.Cancel;
             results.AddRange(chosen);
@@ -290,12 +290,15 @@ namespace OSIsoft.AF.UI
 
         public static bool ShowCollectionPickerDialog(IWin32Window owner, AFDatabase database, AFIdentity identity, List<AFIdentity> filter, bool multiSelect, bool showSearch, ref IAFList result, string context)
         {
-            List<AFObject> chosen = Pick(owner, "Select " + identity, ObjectsOf(database, identity), multiSelect);
+            List<AFObject> chosen = Pick(owner, "Select " + AFHelper.GetIdentityString(identity), ObjectsOf(database, identity), multiSelect);
             if (chosen == null || chosen.Count == 0)
                 return false;
-            var list = new AFNamedCollectionList<AFObject>(identity, database);
-            list.AddRange(chosen);
-            result = list;
+            // a list of the chosen objects' own type (element templates, categories, ...), as the callers cast it
+            Type type = chosen.Select(o => o.GetType()).Aggregate((a, b) => a.IsAssignableFrom(b) ? a : b.IsAssignableFrom(a) ? b : typeof(AFObject));
+            var list = (IList)Activator.CreateInstance(typeof(AFNamedCollectionList<>).MakeGenericType(type), identity, database);
+            foreach (AFObject obj in chosen)
+                list.Add(obj);
+            result = (IAFList)list;
             return true;
         }
 

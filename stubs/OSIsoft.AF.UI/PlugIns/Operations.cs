@@ -18,28 +18,34 @@ namespace OSIsoft.AF.UI
     {
         private const string SearchCollectionsKey = AFCommonRegPath + @"\SearchCollections";
 
-        /// <summary>Reads a value under the AF client key plus subKey (such as \AFExplorer).</summary>
+        /// <summary>The key below the AF client key: subKey with or without its leading \ (\AFExplorer, PIAFBuilder\ExportOptions).</summary>
+        private static string KeyPath(string subKey)
+        {
+            return AFCommonRegPath + @"\" + subKey.TrimStart('\\');
+        }
+
+        /// <summary>Reads a value under the AF client key plus subKey.</summary>
         public static string GetRegistryString(string subKey, string name, string defaultValue)
         {
-            using (RegistryKey key = Registry.CurrentUser.OpenSubKey(AFCommonRegPath + subKey))
+            using (RegistryKey key = Registry.CurrentUser.OpenSubKey(KeyPath(subKey)))
                 return key == null ? defaultValue : Convert.ToString(key.GetValue(name, defaultValue), CultureInfo.InvariantCulture);
         }
 
         public static void SaveRegistryString(string subKey, string name, string value)
         {
-            using (RegistryKey key = Registry.CurrentUser.CreateSubKey(AFCommonRegPath + subKey))
+            using (RegistryKey key = Registry.CurrentUser.CreateSubKey(KeyPath(subKey)))
                 key.SetValue(name, value ?? "");
         }
 
         public static int GetInt(string subKey, string name, int defaultValue)
         {
             int value;
-            return int.TryParse(GetRegistryString(@"\" + subKey, name, null), NumberStyles.Integer, CultureInfo.InvariantCulture, out value) ? value : defaultValue;
+            return int.TryParse(GetRegistryString(subKey, name, null), NumberStyles.Integer, CultureInfo.InvariantCulture, out value) ? value : defaultValue;
         }
 
         public static void SaveInt(string subKey, string name, int value)
         {
-            SaveRegistryString(@"\" + subKey, name, value.ToString(CultureInfo.InvariantCulture));
+            SaveRegistryString(subKey, name, value.ToString(CultureInfo.InvariantCulture));
         }
 
         /// <summary>The most objects a search returns.</summary>
@@ -96,9 +102,11 @@ namespace OSIsoft.AF.UI
             if (obj is UOMClass) return AFIdentity.UOMClass;
             if (obj is UnitsOfMeasure.UOM) return AFIdentity.UOM;
             if (obj is UOMDatabase) return AFIdentity.UnitsOfMeasure;
+            if (obj is AFCategoriesCollection) return UICategories;
             return AFIdentity.None;
         }
 
+        /// <summary>The kind's name in a user's words: "Element Template", "UOM Class", "Units of Measure".</summary>
         public static string GetIdentityString(AFIdentity identity)
         {
             switch (identity)
@@ -106,7 +114,7 @@ namespace OSIsoft.AF.UI
                 case AFIdentity.UnitsOfMeasure: return "Units of Measure";
                 case AFIdentity.EventFrameSearches: return "Event Frames";
                 case AFIdentity.TransferSearches: return "Transfers";
-                default: return identity.ToString();
+                default: return System.Text.RegularExpressions.Regex.Replace(identity.ToString(), "(?<=[a-z])(?=[A-Z])|(?<=[A-Z])(?=[A-Z][a-z])", " ");
             }
         }
 

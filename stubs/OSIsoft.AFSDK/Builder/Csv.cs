@@ -1,7 +1,8 @@
 // Stand-in parts of the OSIsoft.AF library that only the spreadsheet add-in (013) uses: CSV columns
 // and the CSV export and import of a PI system, run on the AF stand-in's model. A row is one object:
-// its parent's path, name, object type (AFIdentity name), description, template, categories and,
-// for attributes, value and data reference. Rows are matched by parent path and name.
+// its selection mark, parent's path, name, object type (AFIdentity name), description, template (or
+// base template), categories and, for attributes, value, data reference and config string. Rows are
+// matched by parent path and name.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -11,6 +12,7 @@ using System.Text;
 using OSIsoft.AF.Asset;
 using OSIsoft.AF.EventFrame;
 using OSIsoft.AF.Modeling;
+using OSIsoft.AF.Time;
 using OSIsoft.AF.UnitsOfMeasure;
 
 namespace OSIsoft.AF
@@ -95,9 +97,10 @@ namespace OSIsoft.AF
             get { return this.Select(c => c.Name).ToList(); }
         }
 
+        /// <summary>The columns of that type: a column of all objects when it applies to the type, else a column of the type or of one it derives from.</summary>
         public AFCsvColumns FindCsvColumnsByType(Type type)
         {
-            return new AFCsvColumns(this.Where(c => c.ObjType == typeof(AFObject) || (type != null && c.ObjType.IsAssignableFrom(type))));
+            return new AFCsvColumns(this.Where(c => c.ObjType == typeof(AFObject) ? AFCsv.Applies(c.Name, type) : type != null && c.ObjType.IsAssignableFrom(type)));
         }
 
         public AFCsvColumns FindCsvColumnsByIdentity(AFIdentity identity)
@@ -115,8 +118,31 @@ namespace OSIsoft.AF
     internal static class AFCsv
     {
         public const string Selected = "Selected(x)", Parent = "Parent", Name = "Name", ObjectType = "ObjectType", NewName = "NewName",
-            Description = "Description", Template = "Template", Categories = "Categories", UniqueID = "UniqueID",
-            Value = "AttributeValue", DataReference = "AttributeDataReference", ResetToTemplate = "<Reset to template>";
+            Description = "Description", Template = "Template", BaseTemplate = "BaseTemplate", Categories = "Categories", UniqueID = "UniqueID",
+            Value = "AttributeValue", DataReference = "AttributeDataReference", ConfigString = "AttributeConfigString", ResetToTemplate = "<Reset to template>";
+
+        private static readonly Type[] Any = { typeof(AFObject) }, Valued = { typeof(AFAttribute), typeof(AFAttributeTemplate) };
+
+        /// <summary>The columns in order, each with the object types it applies to; the first four are required.</summary>
+        private static readonly KeyValuePair<string, Type[]>[] columns =
+        {
+            Column(Selected, Any), Column(Parent, Any), Column(Name, Any), Column(ObjectType, Any),
+            Column(NewName, Any), Column(Description, Any), Column(UniqueID, Any),
+            Column(Template, typeof(AFBaseElement)), Column(BaseTemplate, typeof(AFElementTemplate)),
+            Column(Categories, typeof(AFBaseElement), typeof(AFElementTemplate), typeof(AFAttribute), typeof(AFAttributeTemplate)),
+            Column(Value, Valued), Column(DataReference, Valued), Column(ConfigString, Valued),
+        };
+
+        private static KeyValuePair<string, Type[]> Column(string name, params Type[] types)
+        {
+            return new KeyValuePair<string, Type[]>(name, types);
+        }
+
+        /// <summary>Whether a column applies to objects of a type; a column the stand-in does not know applies to all.</summary>
+        public static bool Applies(string column, Type type)
+        {
+            return columns.Where(c => c.Key == column).Select(c => c.Value.Any(t => t.IsAssignableFrom(type ?? typeof(AFObject)))).DefaultIfEmpty(true).First();
+        }
 
         private static readonly Dictionary<AFIdentity, Type> types = new Dictionary<AFIdentity, Type>
         {
@@ -155,29 +181,28 @@ namespace OSIsoft.AF
             return AFIdentity.None;
         }
 
+        /// <summary>The columns that apply to a type, as columns of that type (of all objects for AFObject);
+        /// the selection column comes first, so that it stays in column A.</summary>
         public static AFCsvColumns Columns(Type type)
         {
-            var columns = new AFCsvColumns();
-            Func<bool, string, Type, Type, AFCsvColumn> col = (required, name, objType, valueType) => new AFCsvColumn(required, "", name, name, objType, valueType);
-            columns.Add(col(false, Selected, typeof(AFObject), typeof(string)));
-            columns.Add(col(true, Parent, typeof(AFObject), typeof(string)));
-            columns.Add(col(true, Name, typeof(AFObject), typeof(string)));
-            columns.Add(col(true, ObjectType, typeof(AFObject), typeof(string)));
-            columns.Add(col(false, NewName, typeof(AFObject), typeof(string)));
-            columns.Add(col(false, Description, typeof(AFObject), typeof(string)));
-            columns.Add(col(false, UniqueID, typeof(AFObject), typeof(string)));
-            columns.Add(col(false, Template, typeof(AFBaseElement), typeof(string)));
-            columns.Add(col(false, Categories, typeof(AFBaseElement), typeof(string)));
-            columns.Add(col(false, Value, typeof(AFAttribute), typeof(object)));
-            columns.Add(col(false, DataReference, typeof(AFAttribute), typeof(string)));
-            return type == null || type == typeof(AFObject) ? columns : columns.FindCsvColumnsByType(type);
+            type = type ?? typeof(AFObject);
+            return new AFCsvColumns(columns.Where(c => Applies(c.Key, type)).Select(c =>
+                new AFCsvColumn(Array.IndexOf(columns, c) < 4, "", c.Key, c.Key, type, c.Key == Value ? typeof(object) : typeof(string))));
         }
 
-        /// <summary>The object's value in a column, or null when the column does not apply to it.</summary>
-        public static string Cell(AFObject obj, string column)
+        /// <summary>The object's value in a column, or null when the column does not apply to it. A value
+        /// read through a data reference is written with IncludeReferenced only, as of the time: the store
+        /// keeps one value an attribute, which exists up to now. General leaves out the config string's
+        /// options; AppendUOMs adds the unit to a value.</summary>
+        public static string Cell(AFObject obj, string column, PIExportMode mode, object time)
         {
             var element = obj as AFBaseElement;
             var attribute = obj as AFAttribute;
+            var attributeTemplate = obj as AFAttributeTemplate;
+            var template = obj as AFElementTemplate;
+            AFCategories categories = AFXmlExport.CategoriesOf(obj);
+            string dataReference = attribute != null ? attribute.DataReferenceName : attributeTemplate != null ? attributeTemplate.DataReferenceName : null;
+            string config = attribute != null ? attribute.ConfigString : attributeTemplate != null ? attributeTemplate.ConfigString : null;
             switch (column)
             {
                 case Parent: return obj.Parent == null || obj.Parent is AFDatabase || obj.Parent is UOMDatabase ? "" : obj.Database == null ? obj.Parent.Name : obj.Parent.GetPath().Substring(obj.Database.GetPath().Length + 1);
@@ -187,17 +212,32 @@ namespace OSIsoft.AF
                 case Description: return obj.Description;
                 case UniqueID: return obj.ID.ToString();
                 case Template: return element == null ? null : element.Template == null ? "" : element.Template.Name;
-                case Categories: return element == null ? null : string.Join(";", element.Categories.Select(c => c.Name));
-                case Value: return attribute == null ? null : Convert.ToString(attribute.StoredValue, CultureInfo.InvariantCulture);
-                case DataReference: return attribute == null ? null : attribute.DataReferenceName;
+                case BaseTemplate: return template == null ? null : template.BaseTemplate == null ? "" : template.BaseTemplate.Name;
+                case Categories: return categories == null ? null : string.Join(";", categories.Select(c => c.Name));
+                case Value: return attribute != null ? ValueText(attribute, mode, time) : attributeTemplate == null ? null : Text(attributeTemplate.StoredValue, attributeTemplate.DefaultUOM, mode);
+                case DataReference: return dataReference;
+                case ConfigString: return config == null || (mode & PIExportMode.General) == 0 ? config : config.Split(';')[0];
                 default:
                     if (column.StartsWith("|", StringComparison.Ordinal) && element != null)
                     {
                         AFAttribute transposed = element.Attributes[column.Substring(1)];
-                        return transposed == null ? null : Convert.ToString(transposed.StoredValue, CultureInfo.InvariantCulture);
+                        return transposed == null ? null : ValueText(transposed, mode, time);
                     }
                     return column == Selected ? "" : null;
             }
+        }
+
+        private static string ValueText(AFAttribute attribute, PIExportMode mode, object time)
+        {
+            if (attribute.DataReferenceName.Length > 0 && ((mode & PIExportMode.IncludeReferenced) == 0 || (time is AFTime && (AFTime)time > AFTime.Now)))
+                return "";
+            return Text(attribute.StoredValue, attribute.DefaultUOM, mode);
+        }
+
+        private static string Text(object value, UnitsOfMeasure.UOM uom, PIExportMode mode)
+        {
+            string text = Convert.ToString(value, CultureInfo.InvariantCulture);
+            return (mode & PIExportMode.AppendUOMs) != 0 && uom != null && text.Length > 0 ? text + " " + uom.Abbreviation : text;
         }
 
         public static string Quote(string value, string separator)
@@ -275,12 +315,14 @@ namespace OSIsoft.AF
         }
 
         /// <summary>Writes the objects of source (an object, a collection, or a CSV file whose rows name
-        /// them) as CSV rows under the headers, raising one event per line and a Done event.</summary>
+        /// them) as CSV rows under the headers, raising one event per line and a Done event. An object
+        /// is written once; the rows of a CSV file keep their lines and selection marks, and a row that
+        /// is not selected (a lone separator) is left as it is.</summary>
         public void ExportCsv(object source, IList<Type> types, IList<string> headers, PIExportMode mode, CultureInfo culture,
             string path, object timeContext, object extra, EventHandler<AFProgressEventArgs> handler)
         {
             string separator = culture.TextInfo.ListSeparator;
-            var objects = new List<AFObject>();
+            var rows = new List<Tuple<int, AFObject, string>>();    // sheet line, object, selection mark
             if (source is string)
             {
                 string[] lines = File.ReadAllLines((string)source);
@@ -295,19 +337,21 @@ namespace OSIsoft.AF
                         // the database line: its PI system as parent, its name, and the Database type
                         PISystem system = new PISystems()[get(AFCsv.Parent)];
                         database = system == null ? null : system.Databases[get(AFCsv.Name)];
-                        continue;
                     }
-                    objects.Add(database == null ? null : FindRowObject(database, get(AFCsv.Parent), get(AFCsv.Name), get(AFCsv.ObjectType)));
+                    else if (lines[i] != separator)
+                        rows.Add(Tuple.Create(i, database == null ? null : FindRowObject(database, get(AFCsv.Parent), get(AFCsv.Name), get(AFCsv.ObjectType)), get(AFCsv.Selected)));
                 }
                 if (headers == null || headers.Count == 0)
                     headers = head;
             }
-            else if (source is AFObject)
-                objects.Add((AFObject)source);
-            else if (source is System.Collections.IEnumerable)
-                objects.AddRange(((System.Collections.IEnumerable)source).OfType<AFObject>());
-            if ((mode & PIExportMode.IncludeHierarchy) != 0 || (types != null && types.Contains(typeof(AFAttribute))))
-                objects = objects.SelectMany(o => Walk(o, (mode & PIExportMode.IncludeHierarchy) != 0, types)).ToList();
+            else
+            {
+                var objects = source is AFObject ? new List<AFObject> { (AFObject)source } : ((System.Collections.IEnumerable)source).OfType<AFObject>().ToList();
+                bool hierarchy = (mode & PIExportMode.IncludeHierarchy) != 0;
+                if (hierarchy || (types != null && types.Contains(typeof(AFAttribute))))
+                    objects = objects.SelectMany(o => Walk(o, hierarchy, types)).ToList();
+                rows.AddRange(objects.Distinct().Select((o, i) => Tuple.Create(i + 2, o, "")));
+            }
             if (headers == null || headers.Count == 0)
                 headers = AFCsv.Columns(typeof(AFObject)).Headers;
 
@@ -317,27 +361,31 @@ namespace OSIsoft.AF
                 if (!Report(handler, new AFProgressEventArgs(AFProgressStatus.InProgress, 0, string.Join(separator, headers), true)
                     { CurrentLineNumber = 1, Tag = new object[] { headers.ToArray(), headers.Select(h => TypeCode.String).ToArray(), new int[0] } }))
                     return;
-                int line = 1;
-                foreach (AFObject obj in objects)
+                int done = 0;
+                foreach (var row in rows)
                 {
-                    line++;
-                    string[] values = headers.Select(h => obj == null ? null : AFCsv.Cell(obj, h)).ToArray();
-                    int[] empty = Enumerable.Range(0, values.Length).Where(i => values[i] == null).ToArray();
-                    string[] cells = values.Select(v => v ?? "").ToArray();
-                    writer.WriteLine(string.Join(separator, cells.Select(v => AFCsv.Quote(v, separator))));
-                    var e = new AFProgressEventArgs(obj == null ? AFProgressStatus.Error : AFProgressStatus.InProgress, line - 1,
-                        obj == null ? "Line " + line + ": the object was not found." : obj.GetPath(), true)
+                    AFObject obj = row.Item2;
+                    AFProgressEventArgs e;
+                    if (obj == null)
+                        e = new AFProgressEventArgs(AFProgressStatus.Error, ++done, "Line " + row.Item1 + ": the object was not found.", true) { CurrentLineNumber = row.Item1, CurrentPosition = 1 };
+                    else
                     {
-                        CurrentLineNumber = line,
-                        CurrentPosition = obj == null ? 1 : 0,
-                        Identity = obj == null ? AFIdentity.None : AFCsv.IdentityOf(obj),
-                        Tag = new object[] { cells, cells.Select(v => TypeCode.String).ToArray(), empty },
-                    };
+                        string[] values = headers.Select(h => h == AFCsv.Selected ? row.Item3 : AFCsv.Cell(obj, h, mode, timeContext)).ToArray();
+                        int[] empty = Enumerable.Range(0, values.Length).Where(i => values[i] == null).ToArray();
+                        string[] cells = values.Select(v => v ?? "").ToArray();
+                        writer.WriteLine(string.Join(separator, cells.Select(v => AFCsv.Quote(v, separator))));
+                        e = new AFProgressEventArgs(AFProgressStatus.InProgress, ++done, obj.GetPath(), true)
+                        {
+                            CurrentLineNumber = row.Item1,
+                            Identity = AFCsv.IdentityOf(obj),
+                            Tag = new object[] { cells, cells.Select(v => TypeCode.String).ToArray(), empty },
+                        };
+                    }
                     if (!Report(handler, e))
                         return;
                 }
             }
-            Report(handler, new AFProgressEventArgs(AFProgressStatus.Done, objects.Count, "Done", false));
+            Report(handler, new AFProgressEventArgs(AFProgressStatus.Done, rows.Count, "Done", false));
         }
 
         private static IEnumerable<AFObject> Walk(AFObject obj, bool hierarchy, IList<Type> types)
@@ -386,25 +434,27 @@ namespace OSIsoft.AF
             return owner is AFDatabase ? (AFObject)database.Elements[name] ?? database.EventFrames[name] : null;
         }
 
-        /// <summary>Applies the rows of a CSV file to a database: with Delete, removes the selected
-        /// rows' objects; otherwise creates (AllowCreate) or updates (AllowUpdate) them. A row whose
-        /// selection cell is empty while others are marked is skipped.</summary>
+        /// <summary>Applies the rows of a CSV file to a database: with Delete, removes the rows' objects;
+        /// otherwise creates (AllowCreate) or updates (AllowUpdate) them, creating missing categories
+        /// (AddMissingCategories) and PI points (CreateOrUpdatePIPoints) as the XML import does. A row
+        /// that is not selected (a lone separator) is skipped, and an empty cell leaves what is stored.</summary>
         public void ImportCsv(AFDatabase database, PIImportMode mode, CultureInfo culture, string path, EventHandler<AFProgressEventArgs> handler)
         {
             string separator = culture.TextInfo.ListSeparator;
             string[] lines = File.ReadAllLines(path);
             List<string> head = AFCsv.Split(lines.Length > 0 ? lines[0] : "", separator);
+            var points = new AFXmlImport(this, mode, handler);
             int done = 0;
             for (int i = 1; i < lines.Length; i++)
             {
                 List<string> row = AFCsv.Split(lines[i], separator);
                 Func<string, string> get = h => head.IndexOf(h) >= 0 && head.IndexOf(h) < row.Count ? row[head.IndexOf(h)] : "";
-                if (lines[i] == separator || (head.Contains(AFCsv.Selected) && get(AFCsv.Selected).Length == 0))
+                if (lines[i] == separator)
                     continue;
                 string error = null;
                 try
                 {
-                    error = ImportRow(database, mode, head, get);
+                    error = ImportRow(database, mode, head, get, points);
                 }
                 catch (Exception ex)
                 {
@@ -418,7 +468,7 @@ namespace OSIsoft.AF
             Report(handler, new AFProgressEventArgs(AFProgressStatus.Done, done, "Done", false));
         }
 
-        private static string ImportRow(AFDatabase database, PIImportMode mode, List<string> head, Func<string, string> get)
+        private static string ImportRow(AFDatabase database, PIImportMode mode, List<string> head, Func<string, string> get, AFXmlImport points)
         {
             string name = get(AFCsv.Name), type = get(AFCsv.ObjectType);
             AFObject obj = FindRowObject(database, get(AFCsv.Parent), name, type);
@@ -439,21 +489,44 @@ namespace OSIsoft.AF
             }
             else if ((mode & PIImportMode.AllowUpdate) == 0)
                 return "'" + name + "' already exists.";
-            if (head.Contains(AFCsv.Description))
+            Func<string, bool> has = h => get(h).Length > 0;
+            if (has(AFCsv.Description))
                 obj.Description = get(AFCsv.Description);
             var element = obj as AFBaseElement;
-            if (element != null && get(AFCsv.Template).Length > 0)
+            if (element != null && has(AFCsv.Template))
                 element.Template = database.ElementTemplates[get(AFCsv.Template)];
+            if (obj is AFElementTemplate && has(AFCsv.BaseTemplate))
+                ((AFElementTemplate)obj).BaseTemplate = database.ElementTemplates[get(AFCsv.BaseTemplate)];
+            AFCategories categories = AFXmlExport.CategoriesOf(obj);
+            foreach (string category in categories != null && has(AFCsv.Categories) ? get(AFCsv.Categories).Split(';') : new string[0])
+            {
+                AFCategories defined = obj is AFAttribute || obj is AFAttributeTemplate ? database.AttributeCategories : database.ElementCategories;
+                AFCategory found = defined[category] ?? ((mode & PIImportMode.AddMissingCategories) != 0 ? defined.Add(category) : null);
+                if (found == null)
+                    return "Category '" + category + "' not found.";
+                if (!categories.Contains(found.Name))
+                    categories.Add(found);
+            }
             if (element != null)
                 foreach (string header in head.Where(h => h.StartsWith("|", StringComparison.Ordinal) && get(h).Length > 0))
                     SetValue(element.Attributes[header.Substring(1)] ?? element.Attributes.Add(header.Substring(1)), get(header));
-            if (obj is AFAttribute && head.Contains(AFCsv.Value))
-                SetValue((AFAttribute)obj, get(AFCsv.Value));
-            if (get(AFCsv.NewName).Length > 0)
+            var attribute = obj as AFAttribute;
+            if (attribute != null)
+            {
+                bool reset = get(AFCsv.DataReference) == AFCsv.ResetToTemplate;
+                if (has(AFCsv.DataReference))
+                    attribute.DataReferenceName = !reset ? get(AFCsv.DataReference) : attribute.Template == null ? "" : attribute.Template.DataReferenceName;
+                if (reset || has(AFCsv.ConfigString))
+                    attribute.ConfigString = !reset ? get(AFCsv.ConfigString) : attribute.Template == null ? "" : attribute.Template.ConfigString;
+                if (has(AFCsv.Value))
+                    SetValue(attribute, get(AFCsv.Value));
+            }
+            if (has(AFCsv.NewName))
                 obj.Name = get(AFCsv.NewName);
-            return null;
+            return attribute == null ? null : points.CheckPIPoint(attribute);
         }
 
+        /// <summary>Sets a value from its cell: the template's value on reset, else a number or text (without the attribute's unit, which AppendUOMs adds).</summary>
         private static void SetValue(AFAttribute attribute, string text)
         {
             if (text == AFCsv.ResetToTemplate)
@@ -461,6 +534,8 @@ namespace OSIsoft.AF
                 attribute.StoredValue = attribute.Template == null ? null : attribute.Template.StoredValue;
                 return;
             }
+            if (attribute.DefaultUOM != null && text.EndsWith(" " + attribute.DefaultUOM.Abbreviation, StringComparison.Ordinal))
+                text = text.Substring(0, text.Length - attribute.DefaultUOM.Abbreviation.Length - 1);
             double number;
             attribute.StoredValue = double.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out number) ? (object)number : text;
         }
@@ -501,6 +576,25 @@ namespace OSIsoft.AF
                 case AFIdentity.Element: return owner is AFElement ? ((AFElement)owner).Elements.Add(name) : owner == database ? database.Elements.Add(name) : null;
                 default: return null;
             }
+        }
+    }
+
+    internal partial class AFXmlImport
+    {
+        /// <summary>The XML import's PI point check for an attribute that the CSV import wrote: null, or the error.</summary>
+        internal string CheckPIPoint(AFAttribute attribute)
+        {
+            try
+            {
+                CheckPIPoint(attribute.DataReferenceName, attribute.ConfigString);
+            }
+            catch (ImportError e)
+            {
+                return e.Message;
+            }
+            if (index != null)
+                AFStore.SaveIndex(index);
+            return null;
         }
     }
 }

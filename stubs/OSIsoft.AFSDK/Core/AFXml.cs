@@ -360,6 +360,8 @@ namespace OSIsoft.AF
                 object templateValue = attribute.Template == null ? null : attribute.Template.StoredValue;
                 bool writeValue = attribute.Template == null || Has(PIExportMode.DefaultValues) || !Equals(attribute.StoredValue, templateValue);
                 WriteValue(attribute.Type, writeValue ? attribute.StoredValue : null, attribute.DataReferenceName, attribute.ConfigString);
+                if (attribute.DefaultUOM != null)
+                    w.WriteAttributeString("UOM", attribute.DefaultUOM.Name);
             }
             var attributeTemplate = o as AFAttributeTemplate;
             if (attributeTemplate != null)

@@ -246,6 +246,8 @@ namespace OSIsoft.AF
                     attribute.StoredValue = ReadValue(node.GetAttribute("Value"), attribute.Type);
                 attribute.DataReferenceName = node.GetAttribute("DataReference");
                 attribute.ConfigString = node.GetAttribute("ConfigString");
+                if (node.HasAttribute("UOM"))
+                    attribute.DefaultUOM = system.UOMDatabase.UOMs[node.GetAttribute("UOM")];
                 CheckPIPoint(attribute.DataReferenceName, attribute.ConfigString);
             }
             var attributeTemplate = obj as AFAttributeTemplate;

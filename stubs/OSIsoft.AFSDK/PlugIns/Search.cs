@@ -13,12 +13,16 @@ using OSIsoft.AF.EventFrame;
 
 namespace OSIsoft.AF
 {
+    /// <summary>The kinds of objects; each name has a value of its own.</summary>
     public enum AFIdentity
     {
         None, Database, Element, ElementTemplate, Attribute, AttributeTemplate, Category, Categories, EnumerationSet, Table,
         ReferenceType, EventFrame, Transfer, Model, AnalysisTemplate, UnitsOfMeasure, UOMClass, UOM,
         EventFrameSearches, TransferSearches, SearchResults,
-        AFClassTemplate = ElementTemplate, EventPath = Transfer, TransferTemplate = Transfer, EnumerationSets = EnumerationSet, UnitsOfMeasureDatabase = UOM, UnitsOfMeasureClass = UOMClass, CategoryAnalysisObject = 100, CategoryAttribute, CategoryElement, CategoryTable, CategoryEventFrame, CategoryUOM, CategoryAnyModelSupport, CategoryNotificationContact, CategoryNotificationTemplate, ReferenceTypeCategory, AnalysisCategory = CategoryAnalysisObject, AttributeCategory = CategoryAttribute, ElementCategory = CategoryElement, TableCategory = CategoryTable, AnalysisCategories = 120, AttributeCategories, ElementCategories, ReferenceTypeCategories, TableCategories, Case, Layer, Notification, NotificationTemplate, NotificationContactTemplate,
+        AnalysisCategory, AttributeCategory, ElementCategory, ReferenceTypeCategory, TableCategory, CategoryEventFrame, CategoryUOM,
+        CategoryAnyModelSupport, CategoryNotificationContact, CategoryNotificationTemplate,
+        AnalysisCategories, AttributeCategories, ElementCategories, ReferenceTypeCategories, TableCategories,
+        Case, Layer, Notification, NotificationTemplate, NotificationContactTemplate,
     }
 
     public enum AFSearchField { Name, Description }

@@ -129,9 +129,17 @@ namespace ExcelHost
             return button;
         }
 
+        /// <summary>Runs a ribbon callback; an exception it lets out is shown, as the spreadsheet program does, and the host goes on.</summary>
         private void Run(Action action)
         {
-            action();
+            try
+            {
+                action();
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(this, ex.ToString(), Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+            }
             ShowSheet();
         }
 

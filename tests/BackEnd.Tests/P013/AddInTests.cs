@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using Microsoft.Win32;
 using OSIsoft.AF;
 using OSIsoft.AF.Asset;
 using PIAFBuilder;
@@ -24,13 +25,13 @@ namespace BackEnd.Tests.P013
         }
 
         [Fact]
-        public void ImportAllElementsWritesARowPerElement()
+        public void ImportAllElementsWritesARowPerElementUnderTheElementsColumns()
         {
             var host = new AddInHost();
             host.SelectDatabase();
             host.Run(host.Ribbon.ImportAllElementsBtn, AddInHost.Columns);
-            Assert.Equal(new[] { "Parent", "Name", "ObjectType" }, Enumerable.Range(1, 3).Select(c => host.Cell(1, c)));
-            Assert.Equal(new[] { "Area1", "Pump1", "Element" }, Enumerable.Range(1, 3).Select(c => host.Cell(3, c)));
+            Assert.Equal(new[] { "Selected(x)", "Parent", "Name", "ObjectType", "Description", "Template", "Categories" }, Enumerable.Range(1, 7).Select(c => host.Cell(1, c)));
+            Assert.Equal(new[] { "", "Area1", "Pump1", "Element", "", "Pump" }, Enumerable.Range(1, 6).Select(c => host.Cell(3, c)));
         }
 
         [Fact]
@@ -110,7 +111,33 @@ namespace BackEnd.Tests.P013
             Answer(f => { ((CheckBox)Get(f, "ShadeNACellsCheckBox")).Checked = true; Click(f, "btnOK"); });
             host.Ribbon.SettingsBtn.PerformClick();
             Assert.True(host.AddIn.ImportOpts.ShadeNonApplicableCells);
-            Assert.True(OSIsoft.AF.UI.UserSettings.GetBool(NonTranslatable.LABEL_ExcelImportOptionsRegKey, NonTranslatable.LABEL_ShadeNonApplicableCellsRegValue, false));
+            host.SelectDatabase();
+            using (RegistryKey key = Registry.CurrentUser.OpenSubKey(@"Software\PISystem\AF Client\PIAFBuilder"))
+            {
+                Assert.Equal("Plant", key.GetValue(NonTranslatable.LABEL_DatabaseRegValue));
+                Assert.Equal("True", key.OpenSubKey("ImportOptions").GetValue(NonTranslatable.LABEL_ShadeNonApplicableCellsRegValue));
+            }
+        }
+
+        [Fact]
+        public void AnExportLeavesWhatEmptyCellsDoNotSayAndCreatesTheMissingCategoriesAndPIPoints()
+        {
+            var host = new AddInHost();
+            host.Db.Elements["Area1"].Elements["Pump1"].Description = "Main pump";
+            host.Db.ApplyChanges();
+            host.SelectDatabase();
+            // a selection column outside column A selects nothing
+            host.Fill(new[] { "Parent", "Name", "ObjectType", "Description", "Categories", "AttributeDataReference", "AttributeConfigString", "Selected(x)" },
+                new[] { "Area1", "Pump1", "Element", "", "Rotating" }, new[] { "Area1\\Pump1", "Flow", "Attribute", "", "", "PI Point", "Pump1.Flow" });
+            host.Run(host.Ribbon.ExportBtn, options =>
+            {
+                ((CheckBox)Get(options, "AutomaticallyCreateCategoriesCheckBox")).Checked = true;
+                ((CheckBox)Get(options, "EditOrCreatePITagsCheckBox")).Checked = true;
+                Click(options, "editOptionsOkBtn");
+            });
+            AFElement pump = new PISystems().DefaultPISystem.Databases["Plant"].Elements["Area1"].Elements["Pump1"];
+            Assert.Equal(new[] { "Main pump", "Rotating" }, new[] { pump.Description, pump.Categories.Single().Name });
+            Assert.Contains("Pump1.Flow", File.ReadAllText(Path.Combine(Environment.GetEnvironmentVariable("AF_STORE"), "PISystems.xml")));
         }
     }
 }

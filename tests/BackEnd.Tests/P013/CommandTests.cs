@@ -15,20 +15,24 @@ namespace BackEnd.Tests.P013
     public class CommandTests
     {
         [Fact]
-        public void HeadersAreWrittenFromTheColumnDialog()
+        public void HeadersAreWrittenFromTheColumnDialogWithTheSelectionInColumnA()
         {
             var host = new AddInHost();
             host.SelectDatabase();
             Answer(Columns);
             host.Ribbon.HeadersBtn.PerformClick();
-            Assert.Equal(new[] { "Parent", "Name", "ObjectType" }, Enumerable.Range(1, 3).Select(c => host.Cell(1, c)));
+            Assert.Equal(new[] { "Selected(x)", "Parent", "Name", "ObjectType" }, Enumerable.Range(1, 4).Select(c => host.Cell(1, c)));
+            Assert.Equal(new[] { "x", "" }, new[] { host.Cell(2, 1), host.Cell(2, 2) });
         }
 
         [Fact]
-        public void HelpOpensTheUserGuide()
+        public void HelpReportsAMissingUserGuide()
         {
             var host = new AddInHost();
-            Assert.EndsWith("PIAFBuilderUserGuide.chm", Assert.Throws<FileNotFoundException>(() => host.Ribbon.HelpButton.PerformClick()).FileName);
+            string message = null;
+            Answer(box => { message = (string)Get(box, "msgbox_text"); box.Close(); });
+            host.Ribbon.HelpButton.PerformClick();
+            Assert.EndsWith("PIAFBuilderUserGuide.chm", message);
         }
 
         [Fact]

@@ -1,4 +1,8 @@
+using System;
+using System.IO;
 using System.Linq;
+using System.Windows.Forms;
+using System.Xml;
 using OSIsoft.AF;
 using OSIsoft.AF.EventFrame;
 using OSIsoft.AF.Modeling;
@@ -22,6 +26,80 @@ namespace BackEnd.Tests.P013
             host.SelectDatabase();
             host.Run(host.Ribbon.ImportAttributeCategoriesBtn, Columns);
             Assert.Equal(new[] { "Process" }, host.Column("Name"));
+        }
+
+        [Fact]
+        public void AllCategoriesAreImportedUnderTheCategoriesColumns()
+        {
+            var host = new AddInHost();
+            host.Db.AttributeCategories.Add("Process");
+            host.Db.ApplyChanges();
+            host.SelectDatabase();
+            host.Run(host.Ribbon.ImportAllCategoriesBtn, Columns);
+            Assert.Equal(new[] { "Selected(x)", "Parent", "Name", "ObjectType", "Description", "" }, Enumerable.Range(1, 6).Select(c => host.Cell(1, c)));
+            Assert.Equal(new[] { "AttributeCategory", "ElementCategory" }, host.Column("ObjectType"));
+        }
+
+        [Fact]
+        public void EachKindHasOneNameInTheColumnDialog()
+        {
+            var host = new AddInHost();
+            host.SelectDatabase();
+            string[] kinds = null;
+            Answer(dialog => { kinds = ((ComboBox)Get(dialog, "objectTypeComboBox")).Items.Cast<object>().Select(k => k.ToString()).ToArray(); Click(dialog, "colSelectCancelBtn"); });
+            host.Ribbon.HeadersBtn.PerformClick();
+            Assert.Equal(kinds.Length, kinds.Distinct().Count());
+            Assert.Contains("Transfer", kinds);
+            Assert.Contains("ElementTemplate", kinds);
+            Assert.Contains("AttributeCategory", kinds);
+        }
+
+        [Fact]
+        public void TemplatesFoundAreHandedToTheColumnDialog()
+        {
+            var host = new AddInHost();
+            host.SelectDatabase();
+            int templates = 0;
+            host.Run(host.Ribbon.FindTemplatesBtn, Choose("Pump"), dialog => { templates = ((IAFList)Get(dialog, "templates")).Count; Columns(dialog); });
+            Assert.Equal(1, templates);
+            Assert.Equal(new[] { "Pump" }, host.Column("Name"));
+        }
+
+        [Fact]
+        public void ARefreshRewritesTheSelectedRowsInPlaceAndAnObjectIsListedOnce()
+        {
+            var host = new AddInHost();
+            host.SelectDatabase();
+            host.Run(host.Ribbon.FindElementsBtn, Choose("Area1", "Pump1"), Columns);
+            Assert.Equal(new[] { "Area1", "Pump1" }, host.Column("Name"));
+            host.Ribbon.SelectAllBtn.PerformClick();
+            host.Run(host.Ribbon.RefreshBtn);
+            Assert.Equal(new[] { "Area1", "Pump1" }, host.Column("Name"));
+            Assert.Equal(new[] { "x", "x" }, host.Column("Selected(x)"));
+        }
+
+        [Fact]
+        public void ReferencedValuesFollowTheDataOptionsAndTheTime()
+        {
+            var host = new AddInHost();
+            host.Db.PISystem.UOMDatabase.UOMClasses.Add("Length", "meter", "m");
+            host.Db.PISystem.ImportXml(host.Db, PIImportMode.AllowCreate | PIImportMode.CreateUpdatePIPoint, XmlReader.Create(new StringReader(
+                "<AF><AFElement Name='Tank'><AFAttribute Name='Level' Type='System.Double' Value='3' UOM='meter' DataReference='PI Point' ConfigString='Tank.Level;ReadOnly=True' /></AFElement></AF>")), null);
+            host.SelectDatabase();
+            host.AddIn.ImportOpts.PromptForOverwrite = host.AddIn.ImportOpts.ShowSimplifiedConfigStrings = false;
+            Func<string[]> cells = () => new[] { host.Column("AttributeValue").SingleOrDefault(), host.Column("AttributeConfigString").Single() };
+            host.Run(host.Ribbon.FindElementAttributesBtn, Choose("Level"), Columns);
+            Assert.Equal(new[] { null, "Tank.Level;ReadOnly=True" }, cells());
+
+            host.AddIn.ImportOpts.ShowSimplifiedConfigStrings = host.AddIn.ImportOpts.AppendUOMsToValues = true;
+            host.Ribbon.ImportReferencedDataCheckBox.Checked = true;
+            host.Ribbon.ImportReferencedDataCheckBox.PerformClick();
+            host.Run(host.Ribbon.FindElementAttributesBtn, Choose("Level"), Columns);
+            Assert.Equal(new[] { "3 m", "Tank.Level" }, cells());
+
+            host.Ribbon.timeContextCombo.PerformTextChanged(DateTime.Now.AddDays(1).ToString());
+            host.Run(host.Ribbon.FindElementAttributesBtn, Choose("Level"), Columns);
+            Assert.Equal(new[] { null, "Tank.Level" }, cells());
         }
 
         [Fact]
