@@ -18,10 +18,11 @@ namespace OSIsoft.AF.UI
     {
         private const string SearchCollectionsKey = AFCommonRegPath + @"\SearchCollections";
 
-        /// <summary>The key below the AF client key: subKey with or without its leading \ (\AFExplorer, PIAFBuilder\ExportOptions).</summary>
+        /// <summary>The key below the AF client key: subKey with or without its leading \ (\AFExplorer, PIAFBuilder\ExportOptions), or that key itself.</summary>
         private static string KeyPath(string subKey)
         {
-            return AFCommonRegPath + @"\" + subKey.TrimStart('\\');
+            string path = (subKey ?? "").TrimStart('\\');
+            return path.Length == 0 ? AFCommonRegPath : AFCommonRegPath + @"\" + path;
         }
 
         /// <summary>Reads a value under the AF client key plus subKey.</summary>

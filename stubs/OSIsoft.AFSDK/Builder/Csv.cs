@@ -516,7 +516,8 @@ namespace OSIsoft.AF
                 bool reset = get(AFCsv.DataReference) == AFCsv.ResetToTemplate;
                 if (has(AFCsv.DataReference))
                     attribute.DataReferenceName = !reset ? get(AFCsv.DataReference) : attribute.Template == null ? "" : attribute.Template.DataReferenceName;
-                if (reset || has(AFCsv.ConfigString))
+                // a config string as General showed it (without its options) leaves the stored one as it is
+                if (reset || (has(AFCsv.ConfigString) && get(AFCsv.ConfigString) != attribute.ConfigString.Split(';')[0]))
                     attribute.ConfigString = !reset ? get(AFCsv.ConfigString) : attribute.Template == null ? "" : attribute.Template.ConfigString;
                 if (has(AFCsv.Value))
                     SetValue(attribute, get(AFCsv.Value));
