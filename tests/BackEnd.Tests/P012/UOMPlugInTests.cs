@@ -171,15 +171,20 @@ namespace BackEnd.Tests.P012
         }
 
         [Fact]
-        public void SecurityDialogCanDenyWriting()
+        public void SecurityDialogCanDenyWritingAndTheUnitsTurnReadOnly()
         {
             using (var host = new P008.PlugInHost())
             {
-                Form designer = Units(host);
+                host.Db.PISystem.Databases.Add("Other");
+                host.Db.PISystem.CheckIn();
+                Form designer = host.Select("UOM");
                 Answer(f => { Find<CheckBox>(f).Checked = false; ((Button)f.AcceptButton).PerformClick(); });
                 Press(designer, "btnSecurity");
                 Idle();
-                Assert.False(host.Db.PISystem.UOMDatabase.Security.CanWrite);
+                Call(host.Form, "ProcessCopyData", "/Database=Other");    // the units load again with the explorer's next database
+                Idle();
+                Assert.False(((ToolStripItem)Get(designer, "btnNewUOMClass")).Enabled);
+                Assert.True(((AFListPage)Get(designer, "afBrowser")).ReadOnly);
             }
         }
 
