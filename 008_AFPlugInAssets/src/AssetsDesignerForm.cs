@@ -52,34 +52,51 @@ namespace AFPlugInAssets
         }
 
         /// <summary>
-        /// The navigator's state for the explorer's history: the tree's root and selection.
+        /// The navigator's state for the explorer's history: the selected object and its path (an AF
+        /// object's own path, else the node's path in the tree).
         /// </summary>
         public AFHistoryItem AFCurrentState
         {
             get
             {
                 TreeNode node = afBrowser.SelectedNode;
-                return new AFHistoryItem(plugin, afBrowser.AFRoot, null, node == null ? null : node.FullPath, null, afBrowser.AFSelection);
+                object selection = afBrowser.AFSelection;
+                string path = selection is AFObject ? ((AFObject)selection).GetPath() : node == null ? null : node.FullPath;
+                return new AFHistoryItem(plugin, selection, null, path, null);
             }
             set
             {
-                if (value == null || value.Selection == null)
+                if (value == null || (value.Object == null && value.Path == null))
                     return;
-                TreeNode node = FindNode(afBrowser.Nodes, value.Selection);
+                object obj = value.Object ?? AFObject.FindObject(value.Path, plugin.Database);
+                string path = obj is AFObject ? ((AFObject)obj).GetPath() : value.Path;
+                TreeNode node = FindNode(afBrowser.Nodes, obj, path);
                 if (node != null)
                     afBrowser.SelectedNode = node;
             }
         }
 
-        private static TreeNode FindNode(TreeNodeCollection nodes, object tag)
+        /// <summary>
+        /// The node of the object, or of the path, filling the nodes on the way to it: those that hold
+        /// no AF object (collections, folders, searches) and those whose object's path begins the path.
+        /// </summary>
+        private static TreeNode FindNode(TreeNodeCollection nodes, object obj, string path)
         {
             foreach (TreeNode node in nodes)
             {
-                if (node.Tag == tag)
+                AFObject named = node.Tag as AFObject;
+                string nodePath = named != null ? named.GetPath() : node.FullPath;
+                if ((obj != null && node.Tag == obj) || string.Equals(nodePath, path, StringComparison.OrdinalIgnoreCase))
                     return node;
-                TreeNode found = FindNode(node.Nodes, tag);
+                if (named != null && (path == null || !path.StartsWith(nodePath, StringComparison.OrdinalIgnoreCase)))
+                    continue;
+                bool expanded = node.IsExpanded;
+                node.Expand();
+                TreeNode found = FindNode(node.Nodes, obj, path);
                 if (found != null)
                     return found;
+                if (!expanded)
+                    node.Collapse();
             }
             return null;
         }

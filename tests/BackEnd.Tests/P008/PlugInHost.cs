@@ -59,6 +59,15 @@ namespace BackEnd.Tests.P008
             return (Form)Get(navigator, "designerForm");
         }
 
+        /// <summary>The designer's tree, once the element tree is filled (after a background count).</summary>
+        public static AFTreeView Tree(Form designer)
+        {
+            var tree = (AFTreeView)Get(designer, "afBrowser");
+            for (int i = 0; i < 100 && !(tree.AFRoot is OSIsoft.AF.Asset.AFElements) && tree.Nodes.Count > 0 && tree.Nodes[0].Tag == null; i++)
+                Pump();
+            return tree;
+        }
+
         public static TreeNode Node(TreeNodeCollection nodes, string text)
         {
             foreach (TreeNode node in nodes)

@@ -13,7 +13,7 @@ using static BackEnd.Tests.P006.FormAccess;
 
 namespace BackEnd.Tests.P017
 {
-    /// <summary>A plug-in with one navigator that remembers the object it shows, loaded as AFPlugInTest.dll.</summary>
+    /// <summary>A plug-in with two navigators and a palette, loaded as AFPlugInTest.dll.</summary>
     [Description("Test")]
     public class TestExplorerPlugIn : AFExplorerPlugIn
     {
@@ -35,7 +35,6 @@ namespace BackEnd.Tests.P017
     [AFDisplaysType("OSIsoft.AF.Asset.AFElement")]
     public class TestNavigator : AFNavigatorPlugIn
     {
-        AFHistoryItem shown;
         readonly MenuStrip menu = new MenuStrip();
         readonly ToolStrip tools = new ToolStrip();
 
@@ -51,12 +50,6 @@ namespace BackEnd.Tests.P017
         public override ToolStrip GetMergeToolStrip() { return tools; }
         public override Control GetBrowserControl() { return new Panel(); }
         public override Control GetViewerControl() { return new Panel(); }
-
-        public override AFHistoryItem AFCurrentState
-        {
-            get { return shown ?? new AFHistoryItem(this, null); }
-            set { base.AFCurrentState = value; shown = value; }
-        }
     }
 
     /// <summary>A fresh store holding \\System\Db, the explorer's plug-ins found in a folder of their own, and its main window.</summary>

@@ -245,20 +245,20 @@ namespace BackEnd.Tests.P017
         }
 
         [Fact]
-        public void BackAndForwardWalkTheHistory()
+        public void BackAndForwardWalkTheHistoryOfTheElementNavigator()
         {
-            using (var host = new ExplorerHost())
+            using (var host = new P008.PlugInHost())
             {
-                AFNavigatorPlugIn nav = host.Navigator;
-                foreach (string shown in new[] { "A", "B" })
+                AFTreeView tree = P008.PlugInHost.Tree(host.Select("Elements"));
+                foreach (string shown in new[] { "Area", "Pump" })
                 {
-                    nav.AFCurrentState = new AFHistoryItem(nav, shown);
-                    nav.RaiseHistoryAdded();
+                    tree.SelectedNode = P008.PlugInHost.Node(tree.Nodes, shown);
+                    P008.PlugInHost.Pump();
                 }
-                host.Click("btnBack");
-                Assert.Equal("A", nav.AFCurrentState.Object);
-                host.Click("btnForward");
-                Assert.Equal("B", nav.AFCurrentState.Object);
+                P008.PlugInHost.Press(host.Form, "btnBack");
+                Assert.Equal("Area", tree.SelectedNode.Text);
+                P008.PlugInHost.Press(host.Form, "btnForward");
+                Assert.Equal("Pump", tree.SelectedNode.Text);
                 Assert.False(((ToolStripItem)Get(host.Form, "btnForward")).Enabled);
             }
         }
@@ -324,15 +324,13 @@ namespace BackEnd.Tests.P017
         }
 
         [Fact]
-        public void CommandFromAnotherProcessSelectsThePath()
+        public void CommandFromAnotherProcessSelectsThePathInTheElementNavigator()
         {
-            using (var host = new ExplorerHost())
+            using (var host = new P008.PlugInHost())
             {
-                Call(host.Form, "ProcessCopyData", "/Path=\"Plant\" /Selection=\"x\"");
-                AFHistoryItem state = host.Navigator.AFCurrentState;
-                Assert.Equal("Plant", state.Path);
-                Assert.Null(state.Filter);
-                Assert.Same(host.Db.Elements["Plant"], state.Object);
+                AFTreeView tree = P008.PlugInHost.Tree(host.Select("Elements"));
+                Call(host.Form, "ProcessCopyData", "/Path=\"Area\\Pump\"");
+                Assert.Same(host.Db.Elements["Area"].Elements["Pump"], tree.AFSelection);
             }
         }
 
