@@ -5,6 +5,7 @@ using OSIsoft.AF;
 using OSIsoft.AF.Asset;
 using OSIsoft.AF.EventFrame;
 using OSIsoft.AF.Modeling;
+using OSIsoft.AF.PI;
 using OSIsoft.AF.UI;
 using OSIsoft.AF.UI.AFExplorer;
 
@@ -184,7 +185,54 @@ namespace AFPlugInAssets
                 case "Transfers":
                     if (transfers != null) transfers.TransferTextSearch(text, SearchOptions);
                     break;
+                case "Categories":
+                    AFDatabase db = plugin.Database;
+                    if (library != null && db != null)
+                        ShowResults(new AFSearchResult(db, true), AFSearch.Find(new AFCategoriesCollection(db), db, AFIdentity.Category, SearchOptions.ApplySearchOption(text),
+                            AFSearchField.Name, AFSortOrder.Ascending, SearchOptions.MaxCount), "Quick Category Search Results (For \"" + text + "\")", "No categories found.", "Find Categories");
+                    break;
             }
+        }
+
+        /// <summary>
+        /// Finds the attributes of the database's elements whose names match the dialog's filter.
+        /// </summary>
+        private void ElementAttributeSearch()
+        {
+            AFDatabase db = plugin.Database;
+            var criteria = new AFAttributeCriteria(db) { ElementCriteria = new AFElementCriteria(db) { SearchFullHierarchy = true } };
+            using (var dialog = new ElementAttributeSearchDialog { EnablePISystem = false, EnableDatabase = false, Database = db, AFAttributeCriteria = criteria, MultiSelect = true })
+                if (db != null && dialog.ShowDialog(plugin.HostPlugIn.ParentForm) == DialogResult.OK)
+                    ShowResults(new AFAttributeSearch(db, true), dialog.Attributes, Properties.Resources.LABEL_ElementAttributeSearchResults,
+                        Properties.Resources.MSG_NoAttributesFound, Properties.Resources.TITLE_FindAttributes);
+        }
+
+        /// <summary>
+        /// Finds the PI points of a PI server whose names match the dialog's filter.
+        /// </summary>
+        private void TagSearch()
+        {
+            using (var dialog = new TagSearchDialog())
+                if (dialog.ShowDialog(plugin.HostPlugIn.ParentForm) == DialogResult.OK)
+                    ShowResults(new AFSearchResult(plugin.Database, true), dialog.PIPoints, Properties.Resources.LABEL_TagSearchResults,
+                        Properties.Resources.MSG_NoPIPointsFound, Properties.Resources.TITLE_FindPIPoints);
+        }
+
+        /// <summary>
+        /// Shows what a search found as a new root of the tree, selected and expanded, or says that it found nothing.
+        /// </summary>
+        private void ShowResults(AFSearchBase search, IAFList found, string text, string noneFound, string title)
+        {
+            if (found == null || found.Count == 0)
+            {
+                MessageBox.Show(noneFound, title);
+                return;
+            }
+            search.SetSearchResults(found, true);
+            search.Text = text;
+            TreeNode node = afBrowser.Create(null, search);
+            afBrowser.SelectedNode = node;
+            node.Expand();
         }
 
         private void RunSearch(object sender, EventArgs e)
@@ -208,6 +256,10 @@ namespace AFPlugInAssets
                     ((TransfersNavigatorPlugIn)plugin).SearchForAttributes(true);
                 else if (item.Name.EndsWith("TransferAttributeSearch", StringComparison.Ordinal) && plugin is TransfersNavigatorPlugIn)
                     ((TransfersNavigatorPlugIn)plugin).SearchForAttributes(false);
+                else if (item.Name.EndsWith("ElementAttributeSearch", StringComparison.Ordinal))
+                    ElementAttributeSearch();
+                else if (item.Name.EndsWith("TagSearch", StringComparison.Ordinal))
+                    TagSearch();
                 else
                     QuickSearch(name);
             }
@@ -237,36 +289,38 @@ namespace AFPlugInAssets
             if (db == null || readOnly)
                 return;
             string kind = ((ToolStripItem)sender).Name.Replace("menuItemNew", "").Replace("btnNew", "");
-            if (kind == "Library")
-                kind = libraryNewIdentity.ToString();
+            AFIdentity identity = kind == "Library" ? libraryNewIdentity : (AFIdentity)Enum.Parse(typeof(AFIdentity), kind);
             try
             {
                 AFObject created = null;
                 AFElement parent = afBrowser.AFSelection as AFElement;
-                switch (kind)
+                switch (identity)
                 {
-                    case "Element":
+                    case AFIdentity.Element:
                         created = AddNew(parent != null ? parent.Elements : db.Elements, "New Element", n => new AFElement(n));
                         break;
-                    case "Model":
+                    case AFIdentity.Model:
                         created = AddNew(db.Elements, "New Model", n => new AFModel(n));
                         break;
-                    case "ElementTemplate":
+                    case AFIdentity.ElementTemplate:
                         created = AddNew(db.ElementTemplates, "New Element Template", n => new AFElementTemplate(n));
                         break;
-                    case "Category":
+                    case AFIdentity.Category:
                         created = AddNew(db.ElementCategories, "New Category", n => new AFCategory(n));
                         break;
-                    case "EnumerationSet":
+                    case AFIdentity.EnumerationSet:
                         created = AddNew(db.EnumerationSets, "New Enumeration Set", n => new AFEnumerationSet(n));
                         break;
-                    case "Table":
+                    case AFIdentity.ReferenceType:
+                        created = AddNew(db.ReferenceTypes, "New Reference Type", n => new AFReferenceType(n));
+                        break;
+                    case AFIdentity.Table:
                         created = AddNew(db.Tables, "New Table", n => new AFTable(n));
                         break;
-                    case "EventFrame":
+                    case AFIdentity.EventFrame:
                         created = AddNew(db.EventFrames, "New Event Frame", n => new AFEventFrame(n) { StartTime = DateTime.UtcNow, EndTime = DateTime.MaxValue });
                         break;
-                    case "Transfer":
+                    case AFIdentity.Transfer:
                         created = AddNew(db.EventFrames, "New Transfer", n => new AFTransfer(n) { StartTime = DateTime.UtcNow, EndTime = DateTime.MaxValue });
                         break;
                 }

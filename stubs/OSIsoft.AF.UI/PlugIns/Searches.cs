@@ -1,13 +1,17 @@
 // Stand-in parts of the OSIsoft.AF.UI library that only the explorer plug-ins (008, 012) use: text
-// search options, search results and the saved searches of a database. Saved searches keep their
-// names and name filters under the user's registry key, per database and collection.
+// search options, search results, the saved searches of a database, and the element attribute and
+// PI point search dialogs. Saved searches keep their names and name filters under the user's
+// registry key, per database and collection.
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Drawing;
 using System.Linq;
+using System.Windows.Forms;
 using Microsoft.Win32;
 using OSIsoft.AF.Asset;
 using OSIsoft.AF.EventFrame;
+using OSIsoft.AF.PI;
 
 namespace OSIsoft.AF.UI
 {
@@ -273,6 +277,38 @@ namespace OSIsoft.AF.UI
         protected override AFSearchBase CreateSearch()
         {
             return new AFTransferSearch(Database, false);
+        }
+    }
+
+    public class ElementAttributeSearchDialog : EventFrameAttributeSearchDialog
+    {
+        public ElementAttributeSearchDialog() : base("Element Attribute Search") { }
+    }
+
+    /// <summary>Finds the PI points of one of the store's PI servers by a name filter (wildcards * and ?).</summary>
+    public class TagSearchDialog : AFOkCancelForm
+    {
+        private readonly TextBox filter = new TextBox { Text = "*" };
+        private readonly ComboBox servers = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList };
+
+        public TagSearchDialog() : base("PI Point Search")
+        {
+            ClientSize = new Size(340, 100);
+            AddRow("Name:", filter);
+            AddRow("PI Server:", servers);
+            servers.Items.AddRange(new PIServers().ToArray());
+            if (servers.Items.Count > 0)
+                servers.SelectedIndex = 0;
+        }
+
+        /// <summary>The points found on OK.</summary>
+        public PIPointList PIPoints { get; private set; }
+
+        protected override void OnFormClosing(FormClosingEventArgs e)
+        {
+            if (DialogResult == DialogResult.OK && servers.SelectedItem != null)
+                PIPoints = PIPoint.FindPIPoints((PIServer)servers.SelectedItem, filter.Text);
+            base.OnFormClosing(e);
         }
     }
 }

@@ -74,6 +74,8 @@ namespace OSIsoft.AF.UI
                 return named.Name;
             if (obj is AFElements)
                 return "Elements";
+            if (obj is Modeling.AFModels)
+                return "Models";
             return obj == null ? "" : obj.ToString();
         }
 
@@ -95,7 +97,7 @@ namespace OSIsoft.AF.UI
                 if (tree != null && tree.ShowEnumerations)
                     folders.Add(new AFViewFolder("Enumeration Sets", db.EnumerationSets));
                 if (tree != null && tree.ShowReferenceTypes)
-                    folders.Add(new AFViewFolder("Reference Types", new AFReferenceType[0]));
+                    folders.Add(new AFViewFolder("Reference Types", db.ReferenceTypes));
                 if (tree != null && tree.ShowTables)
                     folders.Add(new AFViewFolder("Tables", db.Tables));
                 return folders;
@@ -106,9 +108,14 @@ namespace OSIsoft.AF.UI
                 return ((AFEventFrame)obj).EventFrames;
             if (obj is AFViewFolder)
                 return ((AFViewFolder)obj).Items;
-            if (obj is AFSearchBase)
-                return ((AFSearchBase)obj).SearchResults ?? (IEnumerable)new object[0];
-            if (obj is AFBaseSearches || obj is AFElements)
+            var search = obj as AFSearchBase;
+            if (search != null)
+            {
+                if (!search.SearchExecuted)
+                    search.DoSearch(false, null);    // a saved search runs when it is first shown
+                return search.SearchResults ?? (IEnumerable)new object[0];
+            }
+            if (obj is AFBaseSearches || obj is AFElements || obj is Modeling.AFModels)
                 return (IEnumerable)obj;
             if (obj is UnitsOfMeasure.UOMDatabase)
                 return ((UnitsOfMeasure.UOMDatabase)obj).UOMClasses;
@@ -186,8 +193,25 @@ namespace OSIsoft.AF.UI
             if (IsDisposed || AFOperations.LastOperation <= shown)
                 return;
             shown = AFOperations.LastOperation;
-            foreach (TreeNode node in Nodes)
-                Resync(node);
+            foreach (TreeNode node in Nodes.Cast<TreeNode>().ToList())
+            {
+                var obj = node.Tag as AFObject;    // a root made by New goes once its object is no longer in the model
+                if (obj != null && !InModel(obj))
+                    Nodes.Remove(node);
+                else
+                    Resync(node);
+            }
+        }
+
+        /// <summary>Whether the database's collections (what New adds to) still hold the object, or a database is still stored.</summary>
+        private static bool InModel(AFObject obj)
+        {
+            AFDatabase db = obj as AFDatabase;
+            if (db != null)
+                return !db.IsDeleted;
+            db = obj.Database;
+            return db != null && new IEnumerable[] { db.Elements, db.EventFrames, db.ElementTemplates, db.ElementCategories, db.AttributeCategories,
+                db.EnumerationSets, db.ReferenceTypes, db.Tables }.Any(c => c.Cast<object>().Contains(obj));
         }
 
         private void Resync(TreeNode node)
@@ -286,7 +310,10 @@ namespace OSIsoft.AF.UI
                 Nodes.Add(node);
             else
             {
-                Fill(parent);
+                Fill(parent);    // which shows an object that is already in the model
+                TreeNode shown = parent.Nodes.Cast<TreeNode>().FirstOrDefault(n => n.Tag == obj);
+                if (shown != null)
+                    return shown;
                 parent.Nodes.Add(node);
             }
             return node;

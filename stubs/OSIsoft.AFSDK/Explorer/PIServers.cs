@@ -1,7 +1,8 @@
 // Stand-in for the OSIsoft.AF.PI server list as the explorer uses it: the PI servers named in the
-// AF stand-in's store (AFStore.cs), a prompt to connect, and the connect-failure event.
+// AF stand-in's store (AFStore.cs) with their PI points, a prompt to connect, and the connect-failure event.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace OSIsoft.AF.PI
 {
@@ -34,6 +35,36 @@ namespace OSIsoft.AF.PI
         }
 
         public override string ToString() { return Name; }
+    }
+
+    /// <summary>A PI point of a PI server in the store.</summary>
+    public partial class PIPoint
+    {
+        internal PIPoint(PIServer server, string name)
+        {
+            Server = server;
+            Name = name;
+        }
+
+        public PIServer Server { get; private set; }
+        public string Name { get; private set; }
+
+        /// <summary>The server's points whose names match the filter (wildcards * and ?), in name order.</summary>
+        public static PIPointList FindPIPoints(PIServer server, string nameFilter)
+        {
+            StoreServer stored = AFStore.LoadIndex().FindServer(server.Name);
+            var found = new PIPointList();
+            if (stored != null)
+                found.AddRange(stored.Points.Where(p => AFSearch.Matches(nameFilter, p)).OrderBy(p => p, StringComparer.OrdinalIgnoreCase).Select(p => new PIPoint(server, p)));
+            return found;
+        }
+
+        public override string ToString() { return Name; }
+    }
+
+    public partial class PIPointList : List<PIPoint>, IAFList
+    {
+        object IAFList.this[int index] { get { return this[index]; } }
     }
 
     public partial class PIConnectionException : Exception

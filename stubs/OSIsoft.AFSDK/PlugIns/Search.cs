@@ -198,19 +198,21 @@ namespace OSIsoft.AF.Asset
         }
     }
 
-    /// <summary>Attributes of the event frames (or transfers) that the inner criteria find.</summary>
+    /// <summary>Attributes of the elements, event frames or transfers that the inner criteria find.</summary>
     public partial class AFAttributeCriteria : AFSearchCriteria
     {
         public AFAttributeCriteria(AFDatabase database) : base(database) { }
 
+        public AFElementCriteria ElementCriteria { get; set; }
         public AFEventFrameCriteria EventFrameCriteria { get; set; }
         public AFTransferCriteria TransferCriteria { get; set; }
 
         public AFNamedCollectionList<AFAttribute> FindAttributes()
         {
-            foreach (AFSearchCriteria inner in new AFSearchCriteria[] { EventFrameCriteria, TransferCriteria }.Where(c => c != null))
+            foreach (AFSearchCriteria inner in new AFSearchCriteria[] { ElementCriteria, EventFrameCriteria, TransferCriteria }.Where(c => c != null))
                 inner.Database = Database;    // the owners are searched in this criteria's database
-            IEnumerable<AFBaseElement> owners = EventFrameCriteria != null ? EventFrameCriteria.FindEventFrames().Cast<AFBaseElement>()
+            IEnumerable<AFBaseElement> owners = ElementCriteria != null ? ElementCriteria.QuickSearch().Cast<AFBaseElement>()
+                : EventFrameCriteria != null ? EventFrameCriteria.FindEventFrames().Cast<AFBaseElement>()
                 : TransferCriteria != null ? TransferCriteria.FindTransfers().Cast<AFBaseElement>() : Enumerable.Empty<AFBaseElement>();
             return AFSearch.Find(owners.SelectMany(o => o.Attributes), Database, AFIdentity.Attribute, NameFilter, TextSearchField, SortOrder, MaximumQueryCount);
         }

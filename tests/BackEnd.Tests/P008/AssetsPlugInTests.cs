@@ -1,8 +1,11 @@
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using System.Xml;
 using OSIsoft.AF;
 using OSIsoft.AF.Asset;
 using OSIsoft.AF.EventFrame;
+using OSIsoft.AF.Modeling;
 using OSIsoft.AF.UI;
 using OSIsoft.AF.UI.AFExplorer;
 using Xunit;
@@ -14,14 +17,6 @@ namespace BackEnd.Tests.P008
     [Collection("WinForms")]
     public class AssetsPlugInTests
     {
-        static AFTreeView Tree(Form designer)
-        {
-            var tree = (AFTreeView)Get(designer, "afBrowser");
-            for (int i = 0; i < 100 && !(tree.AFRoot is AFElements) && tree.Nodes.Count > 0 && tree.Nodes[0].Tag == null; i++)
-                Pump();    // the element tree is filled after a background count
-            return tree;
-        }
-
         static string[] Listed(AFListPage page)
         {
             return page.AFListView.Items.Cast<ListViewItem>().Select(i => i.Text).ToArray();
@@ -63,11 +58,13 @@ namespace BackEnd.Tests.P008
             {
                 Form designer = host.Select("Elements");
                 AFTreeView tree = Tree(designer);
-                tree.SelectedNode = Node(tree.Nodes, "Area");
+                tree.Nodes[0].Expand();
+                TreeNode area = tree.SelectedNode = tree.Nodes[0].Nodes[0];    // not expanded yet
                 Press(designer, "btnNewElement");
                 AFElement created = host.Db.Elements["Area"].Elements["New Element"];
                 Assert.True(created.IsCheckedOut);
                 Assert.Same(created, tree.AFSelection);
+                Assert.Equal(new[] { "Pump", "New Element" }, Texts(area));
             }
         }
 
@@ -81,6 +78,28 @@ namespace BackEnd.Tests.P008
                 Assert.NotSame(Get(designer, "toolStrip1"), button.Owner);    // merged into the explorer's toolbar
                 Assert.False(button.Enabled);
                 Assert.True(Tree(designer).ReadOnly);
+            }
+        }
+
+        [Fact]
+        public void ElementAttributeAndPIPointSearchesListWhatTheDialogsFilterFinds()
+        {
+            using (var host = new PlugInHost())
+            {
+                using (var reader = XmlReader.Create(new StringReader("<AF><AFElement Name='Fan'><AFAttribute Name='Speed' DataReference='PI Point' ConfigString='Fan.Speed' /></AFElement></AF>")))
+                    host.Db.PISystem.ImportXml(host.Db, PIImportMode.AllowCreate | PIImportMode.CreateUpdatePIPoint, reader, null);
+                Form designer = host.Select("Elements");
+                AFTreeView tree = Tree(designer);
+                var items = ((ToolStripSplitButton)Get(designer, "btnSearch")).DropDownItems;
+                Type("F*");
+                items["btnElementAttributeSearch"].PerformClick();
+                Pump();
+                Assert.Equal("Element Attribute Search Results", tree.Nodes[1].Text);
+                Assert.Equal(new[] { "Flow" }, Texts(tree.Nodes[1]));
+                Type("Fan*");
+                items["btnTagSearch"].PerformClick();
+                Pump();
+                Assert.Equal(new[] { "Fan.Speed" }, Texts(tree.Nodes[2]));
             }
         }
 
@@ -110,6 +129,7 @@ namespace BackEnd.Tests.P008
                 AFTreeView tree = (AFTreeView)Get(host.Select("EventFrames"), "afBrowser");
                 Assert.Equal(new[] { "Event Frame Searches", "Transfer Searches" }, tree.Nodes.Cast<TreeNode>().Select(n => n.Text));
                 Assert.Equal(new[] { "Default Event Frame Searches" }, Texts(tree.Nodes[0]));
+                Assert.Equal(new[] { "Batch42" }, Texts(Node(tree.Nodes, "Default Event Frame Searches")));
                 var saved = new AFTransferSearches("Transfer Searches", host.Db);
                 saved.LoadPersistedSearches(host.Db);
                 Assert.Equal("Default Transfers", saved.Single().Name);
@@ -165,6 +185,7 @@ namespace BackEnd.Tests.P008
         {
             using (var host = new PlugInHost("Library"))
             {
+                host.Db.ElementCategories.Add("Equipment");
                 Form designer = host.Select("Library");
                 AFTreeView tree = (AFTreeView)Get(designer, "afBrowser");
                 tree.Nodes[0].Expand();
@@ -178,6 +199,40 @@ namespace BackEnd.Tests.P008
                 Assert.Equal(new[] { "Modes" }, Texts(tree.Nodes[2]));
                 Search(designer, "Lim", "btnSearchTables");
                 Assert.Equal(new[] { "Limits" }, Texts(tree.Nodes[3]));
+                Search(designer, "quip", "btnSearchCategories");
+                Assert.Equal(new[] { "Equipment" }, Texts(tree.Nodes[4]));
+            }
+        }
+
+        [Fact]
+        public void LibraryNewMakesATemplateAndAReferenceTypeThatUndoCheckOutTakesBack()
+        {
+            using (var host = new PlugInHost("Library"))
+            {
+                Form designer = host.Select("Library");
+                AFTreeView tree = (AFTreeView)Get(designer, "afBrowser");
+                Press(designer, "btnNewLibrary");
+                Assert.True(host.Db.ElementTemplates["New Element Template"].IsCheckedOut);
+                ((MenuStrip)Get(host.Form, "menuStrip1")).Items.OfType<ToolStripMenuItem>().SelectMany(m => m.DropDownItems.Cast<ToolStripItem>())
+                    .Single(i => i.Name == "menuItemNewReferenceType").PerformClick();
+                Assert.Equal(new[] { "New Reference Type" }, Texts(Node(tree.Nodes, "Reference Types")));
+                Answer(dlg => P017.ExplorerHost.Press(dlg, "Yes"));
+                Press(host.Form, "btnUndoCheckOut");
+                Application.RaiseIdle(System.EventArgs.Empty);
+                Assert.Equal(new[] { "Db" }, tree.Nodes.Cast<TreeNode>().Select(n => n.Text));
+                Assert.Empty(Texts(Node(tree.Nodes, "Reference Types")));
+            }
+        }
+
+        [Fact]
+        public void ModelingTreeListsTheModels()
+        {
+            using (var host = new PlugInHost())
+            {
+                host.Db.Elements.Add(new AFModel("Line1"));
+                AFTreeView tree = (AFTreeView)Get(host.Select("Modeling"), "afBrowser");
+                Assert.Equal("Models", tree.Nodes[0].Text);
+                Assert.Equal(new[] { "Line1" }, Texts(Node(tree.Nodes, "Models")));
             }
         }
 
