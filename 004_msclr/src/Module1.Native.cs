@@ -27,6 +27,6 @@ internal partial class Module1 : NativeModule
     // Drops the changes checked out in the Configuration database after a failed write.
     internal static unsafe void UndoConfigurationChanges(AfRdsa.PI_SYSTEM_HOLDER* piSystemHolder)
     {
-        ResolvePISystem((GCHandleSlot*)piSystemHolder).Databases["Configuration"].UndoCheckOut();
+        ResolvePISystem((GCHandleSlot*)piSystemHolder).Databases["Configuration"].UndoCheckOut(false);
     }
 }

@@ -76,7 +76,7 @@ namespace OSIsoft.AF.UI
             {
                 if ((confirm || showDialog) && !Confirm(owner, AFMenu.GetMenuText(AFMenu.MenuCommand.UndoCheckOut, true), "Discard the changes to these objects?", database.GetCheckedOutPaths()))
                     return false;
-                database.UndoCheckOut();
+                database.UndoCheckOut(false);
                 Done();
             }
             needsCheckIn = false;

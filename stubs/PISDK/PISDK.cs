@@ -98,45 +98,22 @@ namespace PISDK
         internal Server(StoreServer entry)
         {
             Name = entry.Name;
-            PIPoints = new PIPoints(entry.Name);
+            PIPoints = new PIPoints();
         }
 
         public string Name { get; private set; }
 
-        /// <summary>Nothing in the project opens a connection, so a server is never connected.</summary>
-        public bool Connected { get; private set; }
+        /// <summary>True once this process has reached the server for its points (an AF import checking PI point references).</summary>
+        public bool Connected { get { return AFStore.ConnectedServers.Contains(Name); } }
 
         public PIPoints PIPoints { get; private set; }
     }
 
-    /// <summary>A server's points, read from the store when first used and held in memory until slim-fasted.</summary>
+    /// <summary>A server's points. The store is read at each look-up, so no point is held in memory for SlimFast to free.</summary>
     public partial class PIPoints : PISDKCommon.ISlimFast
     {
-        private readonly string serverName;
-        private List<string> names;
-
-        internal PIPoints(string serverName)
-        {
-            this.serverName = serverName;
-        }
-
-        public int Count
-        {
-            get
-            {
-                if (names == null)
-                {
-                    StoreServer server = AFStore.LoadIndex().FindServer(serverName);
-                    names = server == null ? new List<string>() : server.Points;
-                }
-                return names.Count;
-            }
-        }
-
-        /// <summary>Frees the point list held in memory.</summary>
         public void SlimFast(int level)
         {
-            names = null;
         }
     }
 }

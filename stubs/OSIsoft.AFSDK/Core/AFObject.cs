@@ -58,7 +58,7 @@ namespace OSIsoft.AF
         }
 
         /// <summary>Finds an object by its path, e.g. \\System\Database\Element\Child|Attribute|Child.
-        /// A path that does not start with \\ is taken on the default PI system.</summary>
+        /// A path that does not start with \\ (or starts with \\.\ or \\%SYSTEM%\) is taken on the default PI system.</summary>
         public static AFObject FindObject(string path)
         {
             if (string.IsNullOrEmpty(path))
@@ -71,7 +71,9 @@ namespace OSIsoft.AF
                 int end = rest.IndexOfAny(new[] { '\\', '|' });
                 string systemName = end < 0 ? rest : rest.Substring(0, end);
                 rest = end < 0 ? "" : rest.Substring(end);
-                current = new PISystems()[systemName];
+                // \\.\ and \\%SYSTEM%\ stand for the default PI system
+                PISystems systems = new PISystems();
+                current = systemName == "." || string.Equals(systemName, "%SYSTEM%", StringComparison.OrdinalIgnoreCase) ? systems.DefaultPISystem : systems[systemName];
             }
             else
             {

@@ -3,6 +3,7 @@
 // PISystems.xml lists the PI systems and the PI servers (with their PI points); each PI system's
 // databases are kept in "<name>.xml", in the same plain XML format that ImportXml/ExportXml use.
 // While changes are applied but not checked in, "<name>.checkedin.xml" keeps the state last checked in.
+// A save merges what another program stored since this one read the file (objects matched by their IDs).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -14,6 +15,9 @@ namespace OSIsoft.AF
     internal static partial class AFStore
     {
         private static readonly Dictionary<string, PISystem> loadedSystems = new Dictionary<string, PISystem>(StringComparer.OrdinalIgnoreCase);
+
+        /// <summary>The PI servers this process has reached for their points (PISDK's Server.Connected).</summary>
+        internal static readonly HashSet<string> ConnectedServers = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
 
         public static string Folder
         {
@@ -114,13 +118,11 @@ namespace OSIsoft.AF
         public static void LoadSystem(PISystem system)
         {
             system.databases = new AFDatabases(system);
-            string file = SystemFile(system.Name);
-            if (!File.Exists(file))
+            system.stored = Read(SystemFile(system.Name));
+            if (system.stored == null)
                 return;
-            var doc = new XmlDocument();
-            doc.Load(file);
             var import = new AFXmlImport(system, PIImportMode.AllowCreate | PIImportMode.AllowUpdate | PIImportMode.AutoCheckIn | PIImportMode.CreateCategories, null) { Loading = true };
-            import.Run(system, doc.DocumentElement);
+            import.Run(system, system.stored.DocumentElement);
         }
 
         private static string CheckedInFile(string name)
@@ -128,19 +130,150 @@ namespace OSIsoft.AF
             return Path.ChangeExtension(SystemFile(name), ".checkedin.xml");
         }
 
-        /// <summary>Writes the system. Applied changes keep the state checked in before them apart until checkIn.</summary>
+        private static XmlDocument Read(string file)
+        {
+            if (!File.Exists(file))
+                return null;
+            var doc = new XmlDocument();
+            doc.Load(file);
+            return doc;
+        }
+
+        private static void Write(XmlDocument doc, string file)
+        {
+            using (XmlWriter w = XmlWriter.Create(file, new XmlWriterSettings { Indent = true }))
+                doc.Save(w);
+        }
+
+        /// <summary>The system in memory as its file holds it.</summary>
+        internal static XmlDocument Written(PISystem system)
+        {
+            var memory = new MemoryStream();
+            using (XmlWriter w = XmlWriter.Create(memory))
+                new AFXmlExport(system, AFXmlExport.StoreMode, null, null, null) { Saving = true }.Run(system, w);
+            memory.Position = 0;
+            var doc = new XmlDocument();
+            doc.Load(memory);
+            return doc;
+        }
+
+        /// <summary>Writes the system, keeping what other programs stored since this one read it. Applied changes keep
+        /// the state last checked in apart; a check-in leaves there only the objects still checked out, as they were.</summary>
         public static void SaveSystem(PISystem system, bool checkIn)
         {
-            string file = SystemFile(system.Name), checkedIn = CheckedInFile(system.Name);
-            if (!checkIn && File.Exists(file) && !File.Exists(checkedIn))
-                File.Copy(file, checkedIn);
-            using (XmlWriter w = XmlWriter.Create(file, new XmlWriterSettings { Indent = true }))
+            string file = SystemFile(system.Name), checkedInFile = CheckedInFile(system.Name);
+            XmlDocument written = Written(system), stored = Read(file), checkedIn = Read(checkedInFile), before = system.stored;
+            system.stored = (XmlDocument)written.Clone();
+            if (stored != null)
+                Merge(before, written, stored);
+            if (!checkIn && checkedIn == null)
+                checkedIn = stored;
+            else if (checkIn && checkedIn != null)
+                checkedIn = CheckedInState(written, checkedIn);
+            Write(written, file);
+            if (checkedIn == null || checkedIn.OuterXml == written.OuterXml)
+                File.Delete(checkedInFile);
+            else
+                Write(checkedIn, checkedInFile);
+        }
+
+        /// <summary>The object nodes of a stored system in document order, each keyed by the IDs from the root down.</summary>
+        private static List<KeyValuePair<string, XmlElement>> Objects(XmlDocument doc)
+        {
+            var found = new List<KeyValuePair<string, XmlElement>>();
+            if (doc != null)
+                AddObjects(doc.DocumentElement, "", found);
+            return found;
+        }
+
+        private static void AddObjects(XmlElement node, string key, List<KeyValuePair<string, XmlElement>> found)
+        {
+            foreach (XmlElement child in node.ChildNodes.OfType<XmlElement>().Where(AFXmlImport.IsObject))
             {
-                var export = new AFXmlExport(system, AFXmlExport.StoreMode, null, null, null) { Saving = true };
-                export.Run(system, w);
+                string childKey = key + "/" + child.GetAttribute("ID");
+                found.Add(new KeyValuePair<string, XmlElement>(childKey, child));
+                AddObjects(child, childKey, found);
             }
-            if (checkIn || (File.Exists(checkedIn) && File.ReadAllBytes(checkedIn).SequenceEqual(File.ReadAllBytes(file))))
-                File.Delete(checkedIn);
+        }
+
+        private static Dictionary<string, XmlElement> ByKey(XmlDocument doc)
+        {
+            return Objects(doc).ToDictionary(p => p.Key, p => p.Value);
+        }
+
+        /// <summary>An object's own settings: its XML attributes and the nodes that are no objects (values, rows).</summary>
+        private static string Settings(XmlElement node)
+        {
+            return string.Concat(node.Attributes.Cast<XmlAttribute>().Select(a => a.OuterXml))
+                + string.Concat(node.ChildNodes.OfType<XmlElement>().Where(c => !AFXmlImport.IsObject(c)).Select(c => c.OuterXml));
+        }
+
+        private static void CopySettings(XmlElement source, XmlElement node)
+        {
+            node.Attributes.RemoveAll();
+            foreach (XmlAttribute a in source.Attributes)
+                node.SetAttribute(a.Name, a.Value);
+            foreach (XmlElement c in node.ChildNodes.OfType<XmlElement>().Where(c => !AFXmlImport.IsObject(c)).ToList())
+                node.RemoveChild(c);
+            foreach (XmlElement c in source.ChildNodes.OfType<XmlElement>().Where(c => !AFXmlImport.IsObject(c)).Reverse())
+                node.PrependChild(node.OwnerDocument.ImportNode(c, true));
+        }
+
+        /// <summary>Puts into mine what another program stored (theirs) since this one read the store (before): the objects
+        /// it added beside the same neighbours, and its changes and deletions of objects that mine left as they were.</summary>
+        private static void Merge(XmlDocument before, XmlDocument mine, XmlDocument theirs)
+        {
+            Dictionary<string, XmlElement> was = ByKey(before), ours = ByKey(mine), other = ByKey(theirs);
+            foreach (KeyValuePair<string, XmlElement> pair in Objects(theirs))
+            {
+                XmlElement old, now, parent, previous;
+                was.TryGetValue(pair.Key, out old);
+                if (ours.TryGetValue(pair.Key, out now))
+                {
+                    if (old != null && Settings(pair.Value) != Settings(old) && Settings(now) == Settings(old))
+                        CopySettings(pair.Value, now);
+                    continue;
+                }
+                // new in theirs, unless mine deleted it, dropped its parent or holds one of that name
+                string parentKey = pair.Key.Substring(0, pair.Key.LastIndexOf('/'));
+                parent = mine.DocumentElement;
+                if (old != null || (parentKey.Length > 0 && !ours.TryGetValue(parentKey, out parent))
+                    || parent.ChildNodes.OfType<XmlElement>().Any(c => c.Name == pair.Value.Name && string.Equals(c.GetAttribute("Name"), pair.Value.GetAttribute("Name"), StringComparison.OrdinalIgnoreCase)))
+                    continue;
+                XmlElement copy = mine.CreateElement(pair.Value.Name);
+                CopySettings(pair.Value, copy);
+                var neighbour = pair.Value.SelectSingleNode("preceding-sibling::*[@ID][1]") as XmlElement;
+                if (neighbour != null && ours.TryGetValue(parentKey + "/" + neighbour.GetAttribute("ID"), out previous) && previous.ParentNode == parent)
+                    parent.InsertAfter(copy, previous);
+                else
+                    parent.InsertBefore(copy, parent.ChildNodes.OfType<XmlElement>().FirstOrDefault(AFXmlImport.IsObject));
+                ours[pair.Key] = copy;
+            }
+            foreach (KeyValuePair<string, XmlElement> pair in was)
+            {
+                XmlElement now;
+                if (!other.ContainsKey(pair.Key) && ours.TryGetValue(pair.Key, out now) && now.ParentNode != null && Settings(now) == Settings(pair.Value))
+                    now.ParentNode.RemoveChild(now);
+            }
+        }
+
+        /// <summary>The state checked in after a check-in: the one written, with each object still checked out as it was
+        /// checked in, or left out when it is new.</summary>
+        private static XmlDocument CheckedInState(XmlDocument written, XmlDocument checkedIn)
+        {
+            var state = (XmlDocument)written.Clone();
+            Dictionary<string, XmlElement> was = ByKey(checkedIn);
+            foreach (KeyValuePair<string, XmlElement> pair in Objects(state))
+            {
+                XmlElement old;
+                if (pair.Value.GetAttribute("CheckedOut") != "true")
+                    continue;
+                if (was.TryGetValue(pair.Key, out old))
+                    CopySettings(old, pair.Value);
+                else
+                    pair.Value.ParentNode.RemoveChild(pair.Value);
+            }
+            return state;
         }
 
         /// <summary>True while changes are applied to the system but not checked in.</summary>

@@ -120,35 +120,10 @@ namespace OSIsoft.AF
             return (mode & flag) != 0;
         }
 
-        /// <summary>Reads "*" (now), "t" (today), "y" (yesterday), each with an optional +/-N followed by s, m, h or d, or a date and time.</summary>
+        /// <summary>Reads a PI time string (see AFTime); empty is open.</summary>
         internal static DateTime? ParseTime(string text)
         {
-            if (string.IsNullOrWhiteSpace(text))
-                return null;
-            text = text.Trim().ToLowerInvariant();
-            DateTime time;
-            if (text.StartsWith("*") || text.StartsWith("+") || text.StartsWith("-"))
-                time = DateTime.Now;
-            else if (text.StartsWith("t"))
-                time = DateTime.Today;
-            else if (text.StartsWith("y"))
-                time = DateTime.Today.AddDays(-1);
-            else
-                return DateTime.Parse(text, CultureInfo.CurrentCulture);
-            string offset = text.TrimStart('*', 't', 'y').Replace(" ", "");
-            if (offset.Length > 0)
-            {
-                double amount = double.Parse(offset.Substring(0, offset.Length - 1), CultureInfo.InvariantCulture);
-                switch (offset[offset.Length - 1])
-                {
-                    case 's': time = time.AddSeconds(amount); break;
-                    case 'm': time = time.AddMinutes(amount); break;
-                    case 'h': time = time.AddHours(amount); break;
-                    case 'd': time = time.AddDays(amount); break;
-                    default: throw new FormatException("Unknown time: " + text);
-                }
-            }
-            return time;
+            return string.IsNullOrWhiteSpace(text) ? (DateTime?)null : new OSIsoft.AF.Time.AFTime(text).LocalTime;
         }
 
         internal static string Format(object value)

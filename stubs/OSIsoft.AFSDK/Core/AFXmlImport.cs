@@ -133,7 +133,7 @@ namespace OSIsoft.AF
             Progress(action + " " + obj.GetPath());
 
             foreach (XmlElement child in node.ChildNodes.OfType<XmlElement>())
-                if (child.Name.StartsWith("AF", StringComparison.Ordinal) && child.Name != "AFEnumerationValue")
+                if (IsObject(child))
                     Import(obj, child);
             var element = obj as AFBaseElement;
             if (element != null)
@@ -147,6 +147,12 @@ namespace OSIsoft.AF
                         CheckPIPoint(attribute.DataReferenceName, attribute.ConfigString);
                 });
             }
+        }
+
+        /// <summary>True for a node that is an object of the model, false for one of its values or rows.</summary>
+        internal static bool IsObject(XmlElement node)
+        {
+            return node.Name.StartsWith("AF", StringComparison.Ordinal) && node.Name != "AFEnumerationValue";
         }
 
         private void Progress(string message)
@@ -243,7 +249,7 @@ namespace OSIsoft.AF
             {
                 attribute.Type = ReadType(node, attribute.Type);
                 if (node.HasAttribute("Value"))
-                    attribute.StoredValue = ReadValue(node.GetAttribute("Value"), attribute.Type);
+                    attribute.StoredValue = ReadValue(node.GetAttribute("Value"), attribute.Type, obj);
                 attribute.DataReferenceName = node.GetAttribute("DataReference");
                 attribute.ConfigString = node.GetAttribute("ConfigString");
                 CheckPIPoint(attribute.DataReferenceName, attribute.ConfigString);
@@ -252,7 +258,7 @@ namespace OSIsoft.AF
             if (attributeTemplate != null)
             {
                 attributeTemplate.Type = ReadType(node, attributeTemplate.Type);
-                attributeTemplate.StoredValue = node.HasAttribute("Value") ? ReadValue(node.GetAttribute("Value"), attributeTemplate.Type) : null;
+                attributeTemplate.StoredValue = node.HasAttribute("Value") ? ReadValue(node.GetAttribute("Value"), attributeTemplate.Type, obj) : null;
                 attributeTemplate.DataReferenceName = node.GetAttribute("DataReference");
                 attributeTemplate.ConfigString = node.GetAttribute("ConfigString");
             }
@@ -265,7 +271,7 @@ namespace OSIsoft.AF
             }
             var table = obj as AFTable;
             if (table != null)
-                table.Table = ReadTable(table.Name, node);
+                table.Table = ReadTable(table, node);
         }
 
         private AFElementTemplate FindTemplate(AFDatabase db, string name)
@@ -281,25 +287,26 @@ namespace OSIsoft.AF
             return node.HasAttribute("Type") ? Type.GetType(node.GetAttribute("Type"), true) : current;
         }
 
-        private static object ReadValue(string text, Type type)
+        /// <summary>Reads a value of the type; a bad one is an error that names the object it is for.</summary>
+        private static object ReadValue(string text, Type type, AFObject owner)
         {
-            if (type == typeof(DateTime))
-                return DateTime.Parse(text, CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind);
             if (type == null || type == typeof(object))
                 return text;
             try
             {
+                if (type == typeof(DateTime))
+                    return DateTime.Parse(text, CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind);
                 return Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
             }
-            catch (FormatException e)
+            catch (FormatException)
             {
-                throw new ImportError(e.Message);
+                throw new ImportError(string.Format("{0}: '{1}' is not a valid {2}.", owner.GetPath(), text, type.Name));
             }
         }
 
-        private static DataTable ReadTable(string name, XmlElement node)
+        private static DataTable ReadTable(AFTable owner, XmlElement node)
         {
-            var table = new DataTable(name);
+            var table = new DataTable(owner.Name);
             foreach (XmlElement column in node.SelectNodes("Column"))
                 table.Columns.Add(column.GetAttribute("Name"), Type.GetType(column.GetAttribute("Type"), true));
             foreach (XmlElement row in node.SelectNodes("Row"))
@@ -307,7 +314,7 @@ namespace OSIsoft.AF
                 var values = row.SelectNodes("Value").OfType<XmlElement>().ToList();
                 DataRow dataRow = table.NewRow();
                 for (int i = 0; i < values.Count && i < table.Columns.Count; i++)
-                    dataRow[i] = values[i].GetAttribute("Null") == "true" ? DBNull.Value : ReadValue(values[i].InnerText, table.Columns[i].DataType);
+                    dataRow[i] = values[i].GetAttribute("Null") == "true" ? DBNull.Value : ReadValue(values[i].InnerText, table.Columns[i].DataType, owner);
                 table.Rows.Add(dataRow);
             }
             return table;
@@ -336,6 +343,7 @@ namespace OSIsoft.AF
                     throw new ImportError(string.Format("PI server '{0}' not found.", serverName));
                 return;
             }
+            AFStore.ConnectedServers.Add(server.Name);
             if (server.Points.Contains(reference, StringComparer.OrdinalIgnoreCase))
                 return;
             if (Has(PIImportMode.CreateUpdatePIPoint))

@@ -24,7 +24,7 @@ namespace OSIsoft.AF.Asset
 
         public AFElementTemplate Template { get; set; }
 
-        /// <summary>Adds an attribute for each attribute template (of the template and its bases) that has none yet.</summary>
+        /// <summary>Adds an attribute for each attribute template (of the template and its bases) that has none yet, and completes those there are.</summary>
         internal void AddTemplateAttributes()
         {
             for (AFElementTemplate template = Template; template != null; template = template.BaseTemplate)
@@ -116,12 +116,15 @@ namespace OSIsoft.AF.Asset
                 {
                     attribute = attributes.Add(template.Name);
                     attribute.Type = template.Type;
-                    attribute.StoredValue = template.StoredValue;
                     attribute.ConfigString = template.ConfigString;
                     attribute.DataReferenceName = template.DataReferenceName;
-                    foreach (AFCategory category in template.Categories)
-                        attribute.Categories.Add(category);
                 }
+                // one given without a value holds the template's default, and each attribute has the template's categories
+                if (attribute.StoredValue == null)
+                    attribute.StoredValue = template.StoredValue;
+                foreach (AFCategory category in template.Categories)
+                    if (!attribute.Categories.Contains(category.Name))
+                        attribute.Categories.Add(category);
                 attribute.Template = template;
                 AddFromTemplates(attribute.Attributes, template.AttributeTemplates);
             }

@@ -73,6 +73,9 @@ namespace OSIsoft.AF
     {
         internal AFDatabases databases;
 
+        /// <summary>The store's file as this process last read or wrote it (null when there was none).</summary>
+        internal System.Xml.XmlDocument stored;
+
         internal PISystem(string name)
         {
             Name = name;
@@ -100,17 +103,26 @@ namespace OSIsoft.AF
         /// <summary>The store has no accounts: every credential is taken.</summary>
         public void Connect(NetworkCredential credential)
         {
-            IsConnected = true;
+            SetConnected(true);
         }
 
         public void Connect(bool autoPrompt, object owner)
         {
-            IsConnected = true;
+            SetConnected(true);
         }
 
         public void Disconnect()
         {
-            IsConnected = false;
+            SetConnected(false);
+        }
+
+        private void SetConnected(bool connected)
+        {
+            if (IsConnected == connected)
+                return;
+            IsConnected = connected;
+            if (ConnectChanged != null)
+                ConnectChanged(this, EventArgs.Empty);
         }
 
         public bool EventsEnabled { get; set; }

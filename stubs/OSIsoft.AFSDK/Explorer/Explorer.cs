@@ -7,7 +7,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Xml;
 using OSIsoft.AF.Asset;
 
 namespace OSIsoft.AF
@@ -89,17 +88,21 @@ namespace OSIsoft.AF
             Reload();
         }
 
-        /// <summary>Reads the system again from the store; the database objects held so far keep their identity.</summary>
+        /// <summary>Reads the system again from the store; the database objects held so far keep their identity.
+        /// Changed tells of each database that is gone from the store or new in it.</summary>
         internal void Reload()
         {
             List<AFDatabase> held = databases == null ? new List<AFDatabase>() : databases.ToList();
             AFStore.LoadSystem(this);
+            foreach (AFDatabase added in databases.Where(d => !held.Any(h => h.ID == d.ID)).ToList())
+                RaiseChanged(AFChangeAction.Add, added.ID);
             foreach (AFDatabase old in held)
             {
                 AFDatabase fresh = databases[old.Name];
                 if (fresh == null)
                 {
                     old.IsDeleted = true;
+                    RaiseChanged(AFChangeAction.Delete, old.ID);
                     continue;
                 }
                 old.TakeContentsOf(fresh);
@@ -161,19 +164,10 @@ namespace OSIsoft.AF
         /// <summary>True while objects are checked out or changes are not yet checked in.</summary>
         public bool HasItemsCheckedOutToMe { get { return IsDirty || CheckedOut().Any() || (PISystem != null && AFStore.HasAppliedChanges(PISystem)); } }
 
-        /// <summary>True when the PI system in memory differs from what the store holds.</summary>
+        /// <summary>True when the PI system in memory differs from what this program last read from the store or wrote to it.</summary>
         public bool IsDirty
         {
-            get
-            {
-                if (PISystem == null)
-                    return false;
-                var memory = new MemoryStream();
-                using (XmlWriter w = XmlWriter.Create(memory, new XmlWriterSettings { Indent = true }))
-                    new AFXmlExport(PISystem, AFXmlExport.StoreMode, null, null, null) { Saving = true }.Run(PISystem, w);
-                string file = StoreFile;
-                return !File.Exists(file) || !memory.ToArray().SequenceEqual(File.ReadAllBytes(file));
-            }
+            get { return PISystem != null && (PISystem.stored == null || AFStore.Written(PISystem).OuterXml != PISystem.stored.OuterXml); }
         }
 
         public string[] GetCheckedOutPaths()
@@ -181,8 +175,9 @@ namespace OSIsoft.AF
             return CheckedOut().Select(o => o.GetPath()).ToArray();
         }
 
-        /// <summary>Discards the changes, applied ones too: the database is read again as last checked in.</summary>
-        public void UndoCheckOut()
+        /// <summary>Discards the changes, applied ones too: the database is read again as last checked in.
+        /// The store has one user, whose check-outs they all are, so force changes nothing.</summary>
+        public void UndoCheckOut(bool force)
         {
             AFStore.UndoAppliedChanges(PISystem);
             Reload();

@@ -174,11 +174,6 @@ namespace OSIsoft.AF.UnitsOfMeasure
         public double Offset { get; set; }
 
         public UOMClass Class { get { return Parent as UOMClass; } }
-
-        public double ConvertToCanonical(double value)
-        {
-            return value * Factor + Offset;
-        }
     }
 
     /// <summary>The units of a class, or (a list that leaves each unit in its class) all units of the database.</summary>

@@ -180,8 +180,6 @@ namespace OSIsoft.AF.Asset
 
     public partial class AFAttribute
     {
-        private AFValue value;
-
         public bool IsConfigurationItem { get; set; }
 
         public UnitsOfMeasure.UOM DefaultUOM { get; set; }
@@ -190,20 +188,21 @@ namespace OSIsoft.AF.Asset
 
         public AFPlugIn DataReferencePlugIn { get; set; }
 
-        /// <summary>The value last set; an attribute never set holds an empty value.</summary>
+        /// <summary>The value kept in the store, timed now.</summary>
         public AFValue GetValue()
         {
-            return value ?? (value = new AFValue(null));
+            return new AFValue(StoredValue);
         }
 
+        /// <summary>Sets the value kept in the store (written by ApplyChanges or CheckIn).</summary>
         public void SetValue(AFValue newValue)
         {
-            value = newValue;
+            StoredValue = newValue.Value;
         }
 
         public void SetValue(object newValue, UnitsOfMeasure.UOM uom)
         {
-            value = newValue as AFValue ?? new AFValue(newValue);
+            StoredValue = newValue is AFValue ? ((AFValue)newValue).Value : newValue;
         }
     }
 

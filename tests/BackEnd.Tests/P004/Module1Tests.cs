@@ -3,11 +3,14 @@ using System.Data;
 using System.IO;
 using System.Runtime.InteropServices;
 using OSIsoft.AF;
+using BackEnd.Tests.P015;
 using OSIsoft.AF.Asset;
+using OSIsoft.AF.Time;
 using Xunit;
 
 namespace BackEnd.Tests.P004
 {
+    [Collection("WinForms")]
     public class Module1Tests
     {
         [Fact]
@@ -48,6 +51,42 @@ namespace BackEnd.Tests.P004
             }
             handle.Free();
             Assert.Contains("already stored", second.Message);
+        }
+
+        [Fact]
+        public void AttributeValuesReadAreTheImportedOnes()
+        {
+            using (var af = new AFProgram())
+            {
+                Environment.SetEnvironmentVariable("AF_STORE", af.Store);
+                af.Import(AFProgram.Db(), "/file:" + af.WriteFile("<AF><AFElement Name='Plant'><AFAttribute Name='Level' Type='System.Int32' Value='3' /></AFElement></AF>"));
+                var range = new AFTimeRange();
+                AFValues values = Module1.GetAttributeValues((AFAttribute)AFObject.FindObject(AFProgram.Db(@"\Plant|Level")), ref range, 1);
+                Assert.Equal(3, Assert.Single(values).Value);
+            }
+        }
+
+        [Fact]
+        public unsafe void UndoConfigurationChangesDropsWhatALaterCheckInLeftCheckedOut()
+        {
+            using (var af = new AFProgram())
+            {
+                Environment.SetEnvironmentVariable("AF_STORE", af.Store);
+                string db = @"\\" + Environment.MachineName + @"\Configuration";
+                af.Import(db, "/file:" + af.WriteFile("<AF><AFElement Name='Draft1' /></AF>"));
+                af.Import(db, "/autocheckin-", "/file:" + af.WriteFile("<AF><AFElement Name='Draft2' /></AF>"));
+                af.Import(db, "/file:" + af.WriteFile("<AF><AFElement Name='Draft3' /></AF>"));
+                PISystem system = new PISystems().DefaultPISystem;
+                GCHandle handle = GCHandle.Alloc(system);
+                int slot = (int)GCHandle.ToIntPtr(handle);
+                Module1.UndoConfigurationChanges((AfRdsa.PI_SYSTEM_HOLDER*)&slot);
+                handle.Free();
+                AFDatabase configuration = system.Databases["Configuration"];
+                Assert.Null(configuration.Elements["Draft2"]);
+                Assert.NotNull(configuration.Elements["Draft3"]);
+                Assert.NotNull(configuration.Elements["Draft1"]);
+                Assert.False(configuration.HasItemsCheckedOutToMe);
+            }
         }
     }
 }

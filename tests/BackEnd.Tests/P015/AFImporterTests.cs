@@ -59,6 +59,10 @@ namespace BackEnd.Tests.P015
 
                 Assert.Equal(-1, af.Import(AFProgram.Db(@"\E2"), "/continueonerror:no", "/file:" + file));
                 Assert.Null(af.Stored(string.Format(Element, "E2") + "/AFElement"));
+
+                file = af.WriteFile("<AF><AFAttribute Name='Level' Type='System.Int32' Value='x' /></AF>");
+                Assert.Equal(-1, af.Import(AFProgram.Db(@"\E2|"), "/continueonerror:no", "/file:" + file));
+                Assert.Contains(@"\Db\E2|Level: 'x' is not a valid Int32.", af.Output);
             }
         }
 
@@ -74,6 +78,18 @@ namespace BackEnd.Tests.P015
                 Assert.Contains(@"PI point \\", af.Output);
                 Assert.Equal(0, af.Import(AFProgram.Db(), "/disableconfigstringvalidation", "/silent", "/file:" + file));
                 Assert.Equal("", af.Output);
+            }
+        }
+
+        [Fact]
+        public void DotAndSystemPathsNameTheDefaultPISystem()
+        {
+            using (var af = new AFProgram())
+            {
+                Assert.Equal(0, af.Import(@"\\.\Db", "/create", "/file:" + af.WriteFile("<AF><AFElement Name='Plant' /></AF>")));
+                Assert.NotNull(af.Stored(string.Format(Element, "Plant")));
+                Assert.Equal(0, af.Run("AFExport.exe", null, @"\\%SYSTEM%\Db\Plant"));
+                Assert.Contains("<AFElement Name=\"Plant\"", af.Output);
             }
         }
 

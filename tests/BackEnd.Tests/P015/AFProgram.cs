@@ -11,7 +11,7 @@ namespace BackEnd.Tests.P015
     {
         public const string Plant = @"<AF>
   <AFElementTemplate Name='Pump' Categories='Equipment'>
-    <AFAttributeTemplate Name='Speed' Type='System.Double' Value='1500' />
+    <AFAttributeTemplate Name='Speed' Type='System.Double' Value='1500' Categories='Mechanical' />
     <AFAttributeTemplate Name='Flow' Type='System.Double' DataReference='PI Point' ConfigString='Pump.Flow;ptclassname=classic' />
   </AFElementTemplate>
   <AFElement Name='Plant'>
@@ -22,6 +22,12 @@ namespace BackEnd.Tests.P015
 </AF>";
 
         public readonly string Store = Path.Combine(Path.GetTempPath(), "afstore-" + Guid.NewGuid().ToString("N"));
+
+        /// <summary>A fresh store, or the one another program of the test uses.</summary>
+        public AFProgram(string store = null)
+        {
+            Store = store ?? Store;
+        }
 
         /// <summary>The path of database Db (or of an object in it) on this machine's PI system.</summary>
         public static string Db(string rest = "")

@@ -29,6 +29,12 @@ namespace BackEnd.Tests.P018
                 Assert.Equal(0, Export(af, AFProgram.Db("2"), "/file:" + second, "/silent"));
                 Assert.Equal("", af.Output);
                 Assert.Equal(System.IO.File.ReadAllText(first).Replace("\"Db\"", "\"Db2\""), System.IO.File.ReadAllText(second));
+                // the values left out as the template's defaults and the template's categories came back
+                Export(af, AFProgram.Db(), "/file:" + first, "/defaultvalues");
+                Export(af, AFProgram.Db("2"), "/file:" + second, "/defaultvalues");
+                Assert.Equal(System.IO.File.ReadAllText(first).Replace("\"Db\"", "\"Db2\""), System.IO.File.ReadAllText(second));
+                Assert.Equal("1500", af.Stored("//AFDatabase[@Name='Db2']//AFElement[@Name='P2']/AFAttribute[@Name='Speed']/@Value"));
+                Assert.Equal("Mechanical", af.Stored("//AFDatabase[@Name='Db']//AFElement[@Name='P1']/AFAttribute[@Name='Speed']/@Categories"));
             }
         }
 
@@ -66,10 +72,10 @@ namespace BackEnd.Tests.P018
         {
             using (AFProgram af = WithPlant())
             {
-                Export(af, AFProgram.Db(), "/uniqueids", "/starttime:2026-01-01T08:30:00", "/endtime:t");
+                Export(af, AFProgram.Db(), "/uniqueids", "/starttime:2026-01-01T08:30:00", "/endtime:today");
                 Assert.Contains(" ID=\"", af.Output);
                 Assert.Contains("<AFEventFrame", af.Output);
-                Export(af, AFProgram.Db(), "/starttime:2026-01-02");
+                Export(af, AFProgram.Db(), "/starttime:yesterday");
                 Assert.DoesNotContain(" ID=\"", af.Output);
                 Assert.DoesNotContain("<AFEventFrame", af.Output);
             }
