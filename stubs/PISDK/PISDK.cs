@@ -109,7 +109,7 @@ namespace PISDK
         public PIPoints PIPoints { get; private set; }
     }
 
-    /// <summary>A server's points. The store is read at each look-up, so no point is held in memory for SlimFast to free.</summary>
+    /// <summary>A server's points. The AF import reads them from the store; the PI SDK stand-in holds none, so SlimFast has nothing to free.</summary>
     public partial class PIPoints : PISDKCommon.ISlimFast
     {
         public void SlimFast(int level)
