@@ -280,7 +280,10 @@ namespace OSIsoft.AF.UI
         public static AFDatabase SelectDatabase(IWin32Window owner, PISystem system, AFDatabase current)
         {
             List<AFDatabase> chosen = Pick(owner, "Select Database", system != null ? system.Databases : new PISystems().SelectMany(p => p.Databases), false);
-            return chosen == null || chosen.Count == 0 ? current : chosen[0];
+            if (chosen == null || chosen.Count == 0)
+                return current;
+            chosen[0].PISystem.Connect(true, owner);  // as the connect dialog does: the chosen database's system is connected
+            return chosen[0];
         }
 
         public static bool ShowCollectionPickerDialog(IWin32Window owner, AFDatabase database, AFIdentity identity, List<AFIdentity> filter, ref IAFList result, string context)

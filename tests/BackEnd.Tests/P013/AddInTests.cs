@@ -25,6 +25,15 @@ namespace BackEnd.Tests.P013
         }
 
         [Fact]
+        public void ADroppedConnectionClearsTheSelectedDatabase()
+        {
+            var host = new AddInHost();
+            host.SelectDatabase();
+            host.Db.PISystem.Disconnect();
+            Assert.Null(Get(host.Ribbon, "db"));
+        }
+
+        [Fact]
         public void ImportAllElementsWritesARowPerElementUnderTheElementsColumns()
         {
             var host = new AddInHost();
