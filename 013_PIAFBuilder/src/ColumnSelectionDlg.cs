@@ -2773,7 +2773,15 @@ namespace PIAFBuilder
                         {
                             node.PreviouslyChecked = selectAll;
                         }
-                        node.Checked = selectAll;
+                        if (node.Checked == selectAll)
+                        {
+                            // Mono raises AfterCheck only on a change, Windows on every set
+                            desiredColumnsTreeView_AfterCheck(desiredColumnsTreeView, new TreeViewEventArgs(node));
+                        }
+                        else
+                        {
+                            node.Checked = selectAll;
+                        }
                     }
                 }
                 UpdateSelectionCounts();

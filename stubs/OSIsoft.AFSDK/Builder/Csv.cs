@@ -479,7 +479,8 @@ namespace OSIsoft.AF
                 ((IAFCollection)Owner(obj)).RemoveObject(obj);
                 return null;
             }
-            if (obj == null)
+            bool created = obj == null;
+            if (created)
             {
                 if ((mode & PIImportMode.AllowCreate) == 0)
                     return "'" + name + "' does not exist.";
@@ -490,6 +491,26 @@ namespace OSIsoft.AF
             else if ((mode & PIImportMode.AllowUpdate) == 0)
                 return "'" + name + "' already exists.";
             Func<string, bool> has = h => get(h).Length > 0;
+            // the categories and the PI point are checked before the first change, so that a row reported as an error changes nothing
+            AFCategories categories = AFXmlExport.CategoriesOf(obj);
+            AFCategories defined = obj is AFAttribute || obj is AFAttributeTemplate ? database.AttributeCategories : database.ElementCategories;
+            string[] listed = categories != null && has(AFCsv.Categories) ? get(AFCsv.Categories).Split(';') : new string[0];
+            string missing = (mode & PIImportMode.AddMissingCategories) != 0 ? null : listed.FirstOrDefault(c => defined[c] == null);
+            var attribute = obj as AFAttribute;
+            bool reset = get(AFCsv.DataReference) == AFCsv.ResetToTemplate;
+            string dataReference = attribute == null ? null : !has(AFCsv.DataReference) ? attribute.DataReferenceName
+                : !reset ? get(AFCsv.DataReference) : attribute.Template == null ? "" : attribute.Template.DataReferenceName;
+            // a config string as General showed it (without its options) leaves the stored one as it is
+            bool newConfig = attribute != null && (reset || (has(AFCsv.ConfigString) && get(AFCsv.ConfigString) != attribute.ConfigString.Split(';')[0]));
+            string config = attribute == null ? null : !newConfig ? attribute.ConfigString
+                : !reset ? get(AFCsv.ConfigString) : attribute.Template == null ? "" : attribute.Template.ConfigString;
+            string error = missing != null ? "Category '" + missing + "' not found." : attribute == null ? null : points.PIPointError(dataReference, config);
+            if (error != null)
+            {
+                if (created)
+                    ((IAFCollection)Owner(obj)).RemoveObject(obj);
+                return error;
+            }
             if (has(AFCsv.Description))
                 obj.Description = get(AFCsv.Description);
             var element = obj as AFBaseElement;
@@ -497,34 +518,24 @@ namespace OSIsoft.AF
                 element.Template = database.ElementTemplates[get(AFCsv.Template)];
             if (obj is AFElementTemplate && has(AFCsv.BaseTemplate))
                 ((AFElementTemplate)obj).BaseTemplate = database.ElementTemplates[get(AFCsv.BaseTemplate)];
-            AFCategories categories = AFXmlExport.CategoriesOf(obj);
-            foreach (string category in categories != null && has(AFCsv.Categories) ? get(AFCsv.Categories).Split(';') : new string[0])
-            {
-                AFCategories defined = obj is AFAttribute || obj is AFAttributeTemplate ? database.AttributeCategories : database.ElementCategories;
-                AFCategory found = defined[category] ?? ((mode & PIImportMode.AddMissingCategories) != 0 ? defined.Add(category) : null);
-                if (found == null)
-                    return "Category '" + category + "' not found.";
-                if (!categories.Contains(found.Name))
-                    categories.Add(found);
-            }
+            // the cell lists all of the object's categories
+            if (listed.Length > 0)
+                categories.Clear();
+            foreach (string category in listed.Where(c => !categories.Contains(c)))
+                categories.Add(defined[category] ?? defined.Add(category));
             if (element != null)
                 foreach (string header in head.Where(h => h.StartsWith("|", StringComparison.Ordinal) && get(h).Length > 0))
                     SetValue(element.Attributes[header.Substring(1)] ?? element.Attributes.Add(header.Substring(1)), get(header));
-            var attribute = obj as AFAttribute;
             if (attribute != null)
             {
-                bool reset = get(AFCsv.DataReference) == AFCsv.ResetToTemplate;
-                if (has(AFCsv.DataReference))
-                    attribute.DataReferenceName = !reset ? get(AFCsv.DataReference) : attribute.Template == null ? "" : attribute.Template.DataReferenceName;
-                // a config string as General showed it (without its options) leaves the stored one as it is
-                if (reset || (has(AFCsv.ConfigString) && get(AFCsv.ConfigString) != attribute.ConfigString.Split(';')[0]))
-                    attribute.ConfigString = !reset ? get(AFCsv.ConfigString) : attribute.Template == null ? "" : attribute.Template.ConfigString;
+                attribute.DataReferenceName = dataReference;
+                attribute.ConfigString = config;
                 if (has(AFCsv.Value))
                     SetValue(attribute, get(AFCsv.Value));
             }
             if (has(AFCsv.NewName))
                 obj.Name = get(AFCsv.NewName);
-            return attribute == null ? null : points.CheckPIPoint(attribute);
+            return null;
         }
 
         /// <summary>Sets a value from its cell: the template's value on reset, else a number or text (without the attribute's unit, which AppendUOMs adds).</summary>
@@ -582,12 +593,12 @@ namespace OSIsoft.AF
 
     internal partial class AFXmlImport
     {
-        /// <summary>The XML import's PI point check for an attribute that the CSV import wrote: null, or the error.</summary>
-        internal string CheckPIPoint(AFAttribute attribute)
+        /// <summary>The XML import's PI point check for a data reference and config string that the CSV import is to write: null, or the error.</summary>
+        internal string PIPointError(string dataReference, string configString)
         {
             try
             {
-                CheckPIPoint(attribute.DataReferenceName, attribute.ConfigString);
+                CheckPIPoint(dataReference, configString);
             }
             catch (ImportError e)
             {

@@ -148,5 +148,27 @@ namespace BackEnd.Tests.P013
             Assert.Equal(new[] { "Main pump", "Rotating" }, new[] { pump.Description, pump.Categories.Single().Name });
             Assert.Contains("Pump1.Flow", File.ReadAllText(Path.Combine(Environment.GetEnvironmentVariable("AF_STORE"), "PISystems.xml")));
         }
+
+        [Fact]
+        public void ARowReportedAsAnErrorChangesNothingAndTheCategoriesCellListsAllTheCategories()
+        {
+            var host = new AddInHost();
+            AFElement pump = host.Db.Elements["Area1"].Elements["Pump1"];
+            pump.Categories.Add(host.Db.ElementCategories["Equipment"]);
+            pump.Categories.Add(host.Db.ElementCategories.Add("Rotating"));
+            host.Db.ApplyChanges();
+            host.SelectDatabase();
+            host.Fill(new[] { "Parent", "Name", "ObjectType", "Description", "Categories", "AttributeDataReference", "AttributeConfigString" },
+                new[] { "Area1", "Pump1", "Element", "", "Equipment" }, new[] { "", "Tank1", "Element", "Big tank", "Nonexistent" },
+                new[] { "Area1\\Pump1", "Flow", "Attribute", "Changed", "", "PI Point", "Missing.Flow" });
+            // No goes on without asking again
+            host.Run(host.Ribbon.ExportBtn, options => Click(options, "editOptionsOkBtn"),
+                progress => Application.OpenForms.Cast<Form>().Last().Controls.OfType<Button>().First(b => b.Text.Contains("No")).PerformClick());
+            AFDatabase db = new PISystems().DefaultPISystem.Databases["Plant"];
+            AFElement stored = db.Elements["Area1"].Elements["Pump1"];
+            Assert.Equal("Equipment", stored.Categories.Single().Name);
+            Assert.Null(db.Elements["Tank1"]);
+            Assert.Equal(new[] { "", "" }, new[] { stored.Attributes["Flow"].Description, stored.Attributes["Flow"].ConfigString });
+        }
     }
 }

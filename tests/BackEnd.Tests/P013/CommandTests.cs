@@ -26,6 +26,18 @@ namespace BackEnd.Tests.P013
         }
 
         [Fact]
+        public void SelectAllInTheColumnDialogChecksTheOptionalColumnsToo()
+        {
+            var host = new AddInHost();
+            host.SelectDatabase();
+            // one optional column checks the type's row already
+            host.Fill(new[] { "Selected(x)", "Parent", "Name", "ObjectType", "Description" });
+            Answer(question => { Answer(dialog => { Click(dialog, "selectAllBtn"); Columns(dialog); }); Yes(question); });
+            host.Ribbon.HeadersBtn.PerformClick();
+            Assert.Contains("Categories", Enumerable.Range(1, 10).Select(c => host.Cell(1, c)));
+        }
+
+        [Fact]
         public void HelpReportsAMissingUserGuide()
         {
             var host = new AddInHost();
