@@ -5,7 +5,6 @@ using OSIsoft.AF;
 using OSIsoft.AF.Asset;
 using OSIsoft.AF.EventFrame;
 using OSIsoft.AF.Modeling;
-using OSIsoft.AF.PI;
 using OSIsoft.AF.UI;
 using OSIsoft.AF.UI.AFExplorer;
 
@@ -189,7 +188,8 @@ namespace AFPlugInAssets
                     AFDatabase db = plugin.Database;
                     if (library != null && db != null)
                         ShowResults(new AFSearchResult(db, true), AFSearch.Find(new AFCategoriesCollection(db), db, AFIdentity.Category, SearchOptions.ApplySearchOption(text),
-                            AFSearchField.Name, AFSortOrder.Ascending, SearchOptions.MaxCount), "Quick Category Search Results (For \"" + text + "\")", "No categories found.", "Find Categories");
+                            SearchOptions.AFSearchField, AFSortOrder.Ascending, SearchOptions.MaxCount), string.Format(Properties.Resources.LABEL_QuickCategorySearchResults, text),
+                            Properties.Resources.MSG_NoCategoriesFound, Properties.Resources.TITLE_FindCategories);
                     break;
             }
         }
@@ -327,13 +327,33 @@ namespace AFPlugInAssets
                 if (created == null)
                     return;
                 created.CheckOut();
-                TreeNode node = afBrowser.Create(parent != null ? afBrowser.SelectedNode : null, created);
+                TreeNode node = afBrowser.Create(parent != null ? afBrowser.SelectedNode : Holder(afBrowser.Nodes, created), created);
                 afBrowser.SelectedNode = node;
             }
             catch (Exception ex)
             {
                 DrawingHelper.DisplayErrorMessage(this, Properties.Resources.TITLE_Error, null, ex);
             }
+        }
+
+        /// <summary>
+        /// The node that lists the collection now holding a new object (the elements, a library folder), or null to show it as a root of its own.
+        /// </summary>
+        private TreeNode Holder(TreeNodeCollection nodes, AFObject created)
+        {
+            foreach (TreeNode node in nodes)
+            {
+                if (node.Tag is AFDatabase)
+                {
+                    node.Expand();
+                    TreeNode folder = Holder(node.Nodes, created);
+                    if (folder != null)
+                        return folder;
+                }
+                else if (AFViewItems.Children(node.Tag, afBrowser).Cast<object>().Contains(created))
+                    return node;
+            }
+            return null;
         }
 
         private static T AddNew<T>(AFNamedCollection<T> collection, string baseName, Func<string, T> create) where T : AFObject

@@ -236,6 +236,15 @@ namespace AFPlugInAssets.Properties {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Quick Category Search Results (For &quot;{0}&quot;).
+        /// </summary>
+        internal static string LABEL_QuickCategorySearchResults {
+            get {
+                return ResourceManager.GetString("LABEL_QuickCategorySearchResults", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Quick Element Search Results (For &quot;{0}&quot;).
         /// </summary>
         internal static string LABEL_QuickElementSearchResults {
@@ -358,6 +367,15 @@ namespace AFPlugInAssets.Properties {
         internal static string MSG_NoElementsFound {
             get {
                 return ResourceManager.GetString("MSG_NoElementsFound", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to No categories found..
+        /// </summary>
+        internal static string MSG_NoCategoriesFound {
+            get {
+                return ResourceManager.GetString("MSG_NoCategoriesFound", resourceCulture);
             }
         }
         
@@ -547,6 +565,15 @@ namespace AFPlugInAssets.Properties {
         internal static string TITLE_FindElements {
             get {
                 return ResourceManager.GetString("TITLE_FindElements", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Find Categories.
+        /// </summary>
+        internal static string TITLE_FindCategories {
+            get {
+                return ResourceManager.GetString("TITLE_FindCategories", resourceCulture);
             }
         }
         

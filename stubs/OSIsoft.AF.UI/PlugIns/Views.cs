@@ -138,6 +138,42 @@ namespace OSIsoft.AF.UI
                 return children;
             return (IEnumerable)obj;
         }
+
+        /// <summary>Whether two objects stand for the same thing: the same object, a model object read again from the store (the same ID), or a folder of the same collection.</summary>
+        public static bool Same(object a, object b)
+        {
+            AFObject x = a as AFObject, y = b as AFObject;
+            AFViewFolder f = a as AFViewFolder, g = b as AFViewFolder;
+            return a == b || (x != null && y != null && x.GetType() == y.GetType() && x.ID == y.ID) || (f != null && g != null && f.Items == g.Items);
+        }
+
+        /// <summary>The object that stands for obj in the model now: itself, the copy read again in its place, or null once it is gone
+        /// (discarded by an undo check-out). What no database holds (a collection, folder, search, unit) stays as it is.</summary>
+        public static object Current(object obj)
+        {
+            var afObject = obj as AFObject;
+            if (afObject == null || afObject.Database == null)
+                return obj;
+            if (afObject is AFDatabase)
+                return ((AFDatabase)afObject).IsDeleted ? null : obj;
+            var parent = Current(afObject.Parent) as AFObject;
+            if (parent == null)
+                return null;
+            IEnumerable held = Held(parent);
+            return held == null ? obj : held.Cast<object>().FirstOrDefault(o => Same(o, obj));
+        }
+
+        /// <summary>What an object holds below it in the model: a database's collections, an element's elements and attributes, an attribute's attributes.</summary>
+        private static IEnumerable Held(AFObject parent)
+        {
+            var db = parent as AFDatabase;
+            if (db != null)
+                return new IEnumerable[] { db.Elements, db.EventFrames, db.ElementTemplates, db.ElementCategories, db.AttributeCategories,
+                    db.EnumerationSets, db.ReferenceTypes, db.Tables }.SelectMany(c => c.Cast<object>());
+            if (parent is AFBaseElement)
+                return Children(parent, null).Cast<object>().Concat(((AFBaseElement)parent).Attributes);
+            return parent is AFAttribute ? ((AFAttribute)parent).Attributes : null;
+        }
     }
 
     /// <summary>A labelled group of objects in the library tree.</summary>
@@ -171,6 +207,15 @@ namespace OSIsoft.AF.UI
 
         public object AFObject { get; private set; }
 
+        /// <summary>Takes the object read again in place of the one shown.</summary>
+        internal void Retag(object current)
+        {
+            if (AFObject == current)
+                return;
+            AFObject = Tag = current;
+            Text = AFViewItems.Text(current);
+        }
+
         internal bool Filled { get; set; }
     }
 
@@ -187,7 +232,8 @@ namespace OSIsoft.AF.UI
 
         private DateTime shown = AFOperations.LastOperation;
 
-        /// <summary>Brings the opened nodes up to the model once an operation (undo, refresh) has changed it.</summary>
+        /// <summary>Brings the opened nodes up to the model once an operation (undo, refresh) has changed it: a node keeps its place,
+        /// opened or selected, while its object (or the copy read again in its place) is still there.</summary>
         private void RefreshWhenChanged(object sender, EventArgs e)
         {
             if (IsDisposed || AFOperations.LastOperation <= shown)
@@ -195,23 +241,15 @@ namespace OSIsoft.AF.UI
             shown = AFOperations.LastOperation;
             foreach (TreeNode node in Nodes.Cast<TreeNode>().ToList())
             {
-                var obj = node.Tag as AFObject;    // a root made by New goes once its object is no longer in the model
-                if (obj != null && !InModel(obj))
+                object current = AFViewItems.Current(node.Tag);    // a root made by New goes once its object is no longer in the model
+                if (current == null && node.Tag != null)
                     Nodes.Remove(node);
-                else
+                else if (node is AFTreeNode)
+                {
+                    ((AFTreeNode)node).Retag(current);
                     Resync(node);
+                }
             }
-        }
-
-        /// <summary>Whether the database's collections (what New adds to) still hold the object, or a database is still stored.</summary>
-        private static bool InModel(AFObject obj)
-        {
-            AFDatabase db = obj as AFDatabase;
-            if (db != null)
-                return !db.IsDeleted;
-            db = obj.Database;
-            return db != null && new IEnumerable[] { db.Elements, db.EventFrames, db.ElementTemplates, db.ElementCategories, db.AttributeCategories,
-                db.EnumerationSets, db.ReferenceTypes, db.Tables }.Any(c => c.Cast<object>().Contains(obj));
         }
 
         private void Resync(TreeNode node)
@@ -220,10 +258,20 @@ namespace OSIsoft.AF.UI
             if (afNode == null || !afNode.Filled)
                 return;
             List<object> children = AFViewItems.Children(afNode.AFObject, this).Cast<object>().ToList();
-            foreach (TreeNode child in node.Nodes.Cast<TreeNode>().ToList())
-                if (!children.Contains(child.Tag))
+            foreach (AFTreeNode child in node.Nodes.OfType<AFTreeNode>().ToList())
+            {
+                object current = children.FirstOrDefault(c => AFViewItems.Same(c, child.Tag));
+                if (current != null)
+                    child.Retag(current);
+                else
+                {
+                    for (TreeNode selected = SelectedNode; selected != null; selected = selected.Parent)
+                        if (selected == child)
+                            SelectedNode = node;    // what is left is shown instead
                     node.Nodes.Remove(child);
-            foreach (object child in children.Where(c => !node.Nodes.Cast<TreeNode>().Any(n => n.Tag == c)))
+                }
+            }
+            foreach (object child in children.Where(c => !node.Nodes.Cast<TreeNode>().Any(n => AFViewItems.Same(n.Tag, c))))
                 node.Nodes.Add(new AFTreeNode(child));
             foreach (TreeNode child in node.Nodes)
                 Resync(child);
@@ -311,7 +359,7 @@ namespace OSIsoft.AF.UI
             else
             {
                 Fill(parent);    // which shows an object that is already in the model
-                TreeNode shown = parent.Nodes.Cast<TreeNode>().FirstOrDefault(n => n.Tag == obj);
+                TreeNode shown = parent.Nodes.Cast<TreeNode>().FirstOrDefault(n => AFViewItems.Same(n.Tag, obj));
                 if (shown != null)
                     return shown;
                 parent.Nodes.Add(node);
@@ -382,7 +430,7 @@ namespace OSIsoft.AF.UI
             set
             {
                 foreach (ListViewItem item in AFListView.Items)
-                    item.Selected = item.Tag == value;
+                    item.Selected = AFViewItems.Same(item.Tag, value);
             }
         }
 
@@ -445,17 +493,23 @@ namespace OSIsoft.AF.UI
         public event EventHandler<DisplayPaletteEventArgs> DisplayPalette;
 
         private DateTime shown;
+        private string path;
 
         public AFViewControl()
         {
             Application.Idle += RefreshWhenChanged;
         }
 
-        /// <summary>Lists the object again once an operation has changed the model.</summary>
+        /// <summary>Lists the object again once an operation has changed the model, with the path it was shown with: the copy read
+        /// again in its place, or, once it is gone, what is left of its parents.</summary>
         private void RefreshWhenChanged(object sender, EventArgs e)
         {
-            if (!IsDisposed && AFObject != null && AFOperations.LastOperation > shown)
-                AFSetObject(AFObject, null, null, AFSelection);
+            if (IsDisposed || AFObject == null || AFOperations.LastOperation <= shown)
+                return;
+            object current = AFViewItems.Current(AFObject);
+            for (AFObject gone = AFObject as AFObject; current == null && gone != null; gone = gone.Parent)
+                current = AFViewItems.Current(gone.Parent);
+            AFSetObject(current, null, current == null ? null : path, AFSelection);
         }
 
         protected override void Dispose(bool disposing)
@@ -477,6 +531,7 @@ namespace OSIsoft.AF.UI
         public void AFSetObject(object obj, object context, string path, object selection)
         {
             AFObject = obj;
+            this.path = path;
             shown = AFOperations.LastOperation;
             SetAFCollection(obj == null ? null : AFViewItems.Items(obj), context, obj is AFObject ? ((AFObject)obj).GetPath() : path, null);
             if (selection != null)
@@ -502,7 +557,7 @@ namespace OSIsoft.AF.UI
                         AFOperations.NewUOMClass(owner, db.UOMClasses, null);
                     break;
             }
-            AFSetObject(AFObject, null, null, target);
+            AFSetObject(AFObject, null, path, target);
         }
 
         protected override void OnItemSelected()

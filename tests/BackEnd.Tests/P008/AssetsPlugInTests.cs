@@ -22,6 +22,18 @@ namespace BackEnd.Tests.P008
             return page.AFListView.Items.Cast<ListViewItem>().Select(i => i.Text).ToArray();
         }
 
+        /// <summary>Presses the explorer's Refresh and lets the views catch up, as they do when the program is idle.</summary>
+        static void Refresh(PlugInHost host)
+        {
+            Press(host.Form, "btnRefresh");
+            Application.RaiseIdle(System.EventArgs.Empty);
+        }
+
+        static string Header(PlugInHost host)
+        {
+            return host.Form.Controls.Find("headerViewer", true).Cast<ToolStrip>().Single().Items[0].Text;
+        }
+
         [Fact]
         public void ElementsTreeLoadsAndTheViewerShowsTheSelectedElement()
         {
@@ -32,7 +44,7 @@ namespace BackEnd.Tests.P008
                 tree.SelectedNode = Node(tree.Nodes, "Pump");
                 Pump();
                 Assert.Equal(new[] { "Flow" }, Listed((AFViewControl)Get(designer, "afViewer")));
-                Assert.Equal("Pump", host.Form.Controls.Find("headerViewer", true).Cast<ToolStrip>().Single().Items[0].Text);
+                Assert.Equal("Pump", Header(host));
             }
         }
 
@@ -69,6 +81,22 @@ namespace BackEnd.Tests.P008
         }
 
         [Fact]
+        public void NewElementAtTheTopIsListedOnceInTheElements()
+        {
+            using (var host = new PlugInHost())
+            {
+                Form designer = host.Select("Elements");
+                AFTreeView tree = Tree(designer);
+                tree.SelectedNode = tree.Nodes[0];
+                Press(designer, "btnNewElement");
+                Refresh(host);
+                Assert.Equal(new[] { "Elements" }, tree.Nodes.Cast<TreeNode>().Select(n => n.Text));
+                Assert.Equal(new[] { "Area", "New Element" }, Texts(tree.Nodes[0]));
+                Assert.Same(host.Db.Elements["New Element"], tree.AFSelection);
+            }
+        }
+
+        [Fact]
         public void ReadOnlyDatabaseDisablesTheMergedNewItems()
         {
             using (var host = new PlugInHost(readOnly: true))
@@ -100,6 +128,10 @@ namespace BackEnd.Tests.P008
                 items["btnTagSearch"].PerformClick();
                 Pump();
                 Assert.Equal(new[] { "Fan.Speed" }, Texts(tree.Nodes[2]));
+                Refresh(host);
+                var viewer = (AFViewControl)Get(designer, "afViewer");
+                Assert.Equal("PI Point Search Results", viewer.Controls.OfType<Label>().Single().Text);
+                Assert.Equal(new[] { "Fan.Speed" }, Listed(viewer));
             }
         }
 
@@ -200,6 +232,7 @@ namespace BackEnd.Tests.P008
                 Search(designer, "Lim", "btnSearchTables");
                 Assert.Equal(new[] { "Limits" }, Texts(tree.Nodes[3]));
                 Search(designer, "quip", "btnSearchCategories");
+                Assert.Equal("Quick Category Search Results (For \"quip\")", tree.Nodes[4].Text);
                 Assert.Equal(new[] { "Equipment" }, Texts(tree.Nodes[4]));
             }
         }
@@ -213,6 +246,7 @@ namespace BackEnd.Tests.P008
                 AFTreeView tree = (AFTreeView)Get(designer, "afBrowser");
                 Press(designer, "btnNewLibrary");
                 Assert.True(host.Db.ElementTemplates["New Element Template"].IsCheckedOut);
+                Assert.Equal(new[] { "PumpTemplate", "New Element Template" }, Texts(Node(tree.Nodes, "Element Templates")));
                 ((MenuStrip)Get(host.Form, "menuStrip1")).Items.OfType<ToolStripMenuItem>().SelectMany(m => m.DropDownItems.Cast<ToolStripItem>())
                     .Single(i => i.Name == "menuItemNewReferenceType").PerformClick();
                 Assert.Equal(new[] { "New Reference Type" }, Texts(Node(tree.Nodes, "Reference Types")));
@@ -221,6 +255,23 @@ namespace BackEnd.Tests.P008
                 Application.RaiseIdle(System.EventArgs.Empty);
                 Assert.Equal(new[] { "Db" }, tree.Nodes.Cast<TreeNode>().Select(n => n.Text));
                 Assert.Empty(Texts(Node(tree.Nodes, "Reference Types")));
+                Assert.Equal("Reference Types", Header(host));    // what is left is shown
+                Assert.IsType<AFViewFolder>(((AFViewControl)Get(designer, "afViewer")).AFObject);
+            }
+        }
+
+        [Fact]
+        public void RefreshKeepsTheOpenedNodesAndTheSelection()
+        {
+            using (var host = new PlugInHost("Library"))
+            {
+                Form designer = host.Select("Library");
+                AFTreeView tree = (AFTreeView)Get(designer, "afBrowser");
+                tree.SelectedNode = Node(tree.Nodes, "PumpTemplate");
+                Refresh(host);
+                Assert.True(tree.Nodes[0].Nodes.Cast<TreeNode>().Single(n => n.Text == "Element Templates").IsExpanded);
+                Assert.Same(host.Db.ElementTemplates["PumpTemplate"], tree.AFSelection);    // the copy read again from the store
+                Assert.Same(tree.AFSelection, ((AFViewControl)Get(designer, "afViewer")).AFObject);
             }
         }
 
