@@ -50,14 +50,14 @@ namespace PISDK
 
         public int Count { get { return list.Count; } }
 
-        public Server this[string name]
-        {
-            get { return list.FirstOrDefault(s => string.Equals(s.Name, name, StringComparison.OrdinalIgnoreCase)); }
-        }
-
         public Server DefaultServer
         {
-            get { return this[defaultName ?? ""] ?? list.FirstOrDefault(); }
+            get { return Find(defaultName) ?? list.FirstOrDefault(); }
+        }
+
+        private Server Find(string name)
+        {
+            return list.FirstOrDefault(s => string.Equals(s.Name, name, StringComparison.OrdinalIgnoreCase));
         }
 
         /// <summary>Adds a server to the store; makeDefault (or an empty list) makes it the default server.</summary>
@@ -71,7 +71,7 @@ namespace PISDK
                 index.DefaultServer = name;
             AFStore.SaveIndex(index);
             Load();
-            return this[name];
+            return Find(name);
         }
 
         public void Remove(string name)

@@ -2,7 +2,8 @@
 // The folder is named by the environment variable AF_STORE (default: AFStore under the user's home).
 // PISystems.xml lists the PI systems and the PI servers (with their PI points); each PI system's
 // databases are kept in "<name>.xml", in the same plain XML format that ImportXml/ExportXml use.
-// While changes are applied but not checked in, "<name>.checkedin.xml" keeps the state last checked in.
+// While changes are applied but not checked in, "<name>.checkedin.xml" keeps the state last checked in
+// (an empty system for a new store); undo check-out of one database puts back that database alone.
 // A save merges what another program stored since this one read the file (objects matched by their IDs).
 using System;
 using System.Collections.Generic;
@@ -167,7 +168,12 @@ namespace OSIsoft.AF
             if (stored != null)
                 Merge(before, written, stored);
             if (!checkIn && checkedIn == null)
-                checkedIn = stored;
+            {
+                // a new store was checked in empty
+                checkedIn = stored ?? (XmlDocument)written.Clone();
+                if (stored == null)
+                    checkedIn.DocumentElement.IsEmpty = true;
+            }
             else if (checkIn && checkedIn != null)
                 checkedIn = CheckedInState(written, checkedIn);
             Write(written, file);
@@ -276,21 +282,57 @@ namespace OSIsoft.AF
             return state;
         }
 
-        /// <summary>True while changes are applied to the system but not checked in.</summary>
-        public static bool HasAppliedChanges(PISystem system)
+        /// <summary>True while changes are applied to the database but not checked in.</summary>
+        public static bool HasAppliedChanges(PISystem system, AFDatabase database)
         {
-            return File.Exists(CheckedInFile(system.Name));
+            XmlDocument checkedIn = Read(CheckedInFile(system.Name));
+            return checkedIn != null && !SameDatabase(checkedIn, Read(SystemFile(system.Name)), database.ID.ToString());
         }
 
-        /// <summary>Drops the changes applied since the last check-in: the store holds the checked-in state again.</summary>
-        public static void UndoAppliedChanges(PISystem system)
+        /// <summary>Drops the changes applied since the last check-in: the store holds the checked-in state again,
+        /// of the database alone when one is given (the others keep theirs).</summary>
+        public static void UndoAppliedChanges(PISystem system, AFDatabase database = null)
         {
-            string checkedIn = CheckedInFile(system.Name);
-            if (File.Exists(checkedIn))
+            string file = SystemFile(system.Name), checkedInFile = CheckedInFile(system.Name);
+            XmlDocument checkedIn = Read(checkedInFile), stored = checkedIn;
+            if (checkedIn == null)
+                return;
+            if (database != null)
             {
-                File.Copy(checkedIn, SystemFile(system.Name), true);
-                File.Delete(checkedIn);
+                stored = Read(file);
+                PutDatabase(checkedIn, stored, database.ID.ToString());
             }
+            Write(stored, file);
+            if (DatabaseNodes(stored).Concat(DatabaseNodes(checkedIn)).All(n => SameDatabase(stored, checkedIn, n.GetAttribute("ID"))))
+                File.Delete(checkedInFile);
+        }
+
+        private static IEnumerable<XmlElement> DatabaseNodes(XmlDocument doc)
+        {
+            return doc == null ? Enumerable.Empty<XmlElement>() : doc.DocumentElement.ChildNodes.OfType<XmlElement>().Where(n => n.Name == "AFDatabase");
+        }
+
+        private static XmlElement DatabaseNode(XmlDocument doc, string id)
+        {
+            return DatabaseNodes(doc).FirstOrDefault(n => n.GetAttribute("ID") == id);
+        }
+
+        private static bool SameDatabase(XmlDocument a, XmlDocument b, string id)
+        {
+            XmlElement x = DatabaseNode(a, id), y = DatabaseNode(b, id);
+            return x == null ? y == null : y != null && x.OuterXml == y.OuterXml;
+        }
+
+        /// <summary>Makes a database in one stored system as it is in another: replaced in place, added, or dropped.</summary>
+        internal static void PutDatabase(XmlDocument from, XmlDocument into, string id)
+        {
+            XmlElement source = DatabaseNode(from, id), target = DatabaseNode(into, id);
+            if (source != null && target != null)
+                into.DocumentElement.ReplaceChild(into.ImportNode(source, true), target);
+            else if (source != null)
+                into.DocumentElement.AppendChild(into.ImportNode(source, true));
+            else if (target != null)
+                into.DocumentElement.RemoveChild(target);
         }
 
         public static void DeleteSystem(string name)

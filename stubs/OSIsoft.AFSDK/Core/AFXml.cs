@@ -120,10 +120,10 @@ namespace OSIsoft.AF
             return (mode & flag) != 0;
         }
 
-        /// <summary>Reads a PI time string (see AFTime); empty is open.</summary>
+        /// <summary>Reads a PI time string (see AFTime) as UTC; empty is open.</summary>
         internal static DateTime? ParseTime(string text)
         {
-            return string.IsNullOrWhiteSpace(text) ? (DateTime?)null : new OSIsoft.AF.Time.AFTime(text).LocalTime;
+            return string.IsNullOrWhiteSpace(text) ? (DateTime?)null : new OSIsoft.AF.Time.AFTime(text).UtcTime;
         }
 
         internal static string Format(object value)
@@ -269,7 +269,7 @@ namespace OSIsoft.AF
         private void WriteObject(AFObject o, string flatParent)
         {
             var eventFrame = o as AFEventFrame;
-            if (eventFrame != null && ((start.HasValue && eventFrame.EndTime < start.Value) || (end.HasValue && eventFrame.StartTime > end.Value)))
+            if (eventFrame != null && ((start.HasValue && new OSIsoft.AF.Time.AFTime(eventFrame.EndTime).UtcTime < start.Value) || (end.HasValue && new OSIsoft.AF.Time.AFTime(eventFrame.StartTime).UtcTime > end.Value)))
                 return;
             bool flat = Has(PIExportMode.Flat) && !Saving;
             var later = new List<AFObject>();
@@ -353,6 +353,21 @@ namespace OSIsoft.AF
             var table = o as AFTable;
             if (table != null)
                 WriteTable(table.Table);
+            var assetElement = o as AFElement;
+            if (assetElement != null)
+                foreach (KeyValuePair<string, object> property in assetElement.ExtendedProperties)
+                {
+                    // a list keeps one Value node for each item
+                    w.WriteStartElement("ExtendedProperty");
+                    w.WriteAttributeString("Name", property.Key);
+                    w.WriteAttributeString("Type", property.Value.GetType().FullName);
+                    if (property.Value is Array)
+                        foreach (object item in (Array)property.Value)
+                            w.WriteElementString("Value", Format(item));
+                    else
+                        w.WriteAttributeString("Value", Format(property.Value));
+                    w.WriteEndElement();
+                }
         }
 
         private void WriteValue(Type type, object value, string dataReference, string configString)

@@ -247,7 +247,8 @@ namespace OSIsoft.AF
             var attribute = obj as AFAttribute;
             if (attribute != null)
             {
-                attribute.Type = ReadType(node, attribute.Type);
+                AFAttributeTemplate fromTemplate = TemplateOf(attribute);
+                attribute.Type = ReadType(node, fromTemplate == null ? attribute.Type : fromTemplate.Type);
                 if (node.HasAttribute("Value"))
                     attribute.StoredValue = ReadValue(node.GetAttribute("Value"), attribute.Type, obj);
                 attribute.DataReferenceName = node.GetAttribute("DataReference");
@@ -274,6 +275,17 @@ namespace OSIsoft.AF
             var table = obj as AFTable;
             if (table != null)
                 table.Table = ReadTable(table, node);
+            var assetElement = obj as AFElement;
+            if (assetElement != null)
+                foreach (XmlElement property in node.SelectNodes("ExtendedProperty"))
+                {
+                    Type type = Type.GetType(property.GetAttribute("Type"), true);
+                    var items = property.SelectNodes("Value").OfType<XmlElement>().ToList();
+                    Array list = type.IsArray ? Array.CreateInstance(type.GetElementType(), items.Count) : null;
+                    for (int i = 0; list != null && i < items.Count; i++)
+                        list.SetValue(ReadValue(items[i].InnerText, type.GetElementType(), obj), i);
+                    assetElement.ExtendedProperties[property.GetAttribute("Name")] = list ?? ReadValue(property.GetAttribute("Value"), type, obj);
+                }
         }
 
         private AFElementTemplate FindTemplate(AFDatabase db, string name)
@@ -289,20 +301,43 @@ namespace OSIsoft.AF
             return node.HasAttribute("Type") ? Type.GetType(node.GetAttribute("Type"), true) : current;
         }
 
+        /// <summary>The template an attribute is made from: its own, or the one of its name in its element's templates.</summary>
+        private static AFAttributeTemplate TemplateOf(AFAttribute attribute)
+        {
+            var element = attribute.Parent as AFBaseElement;
+            for (AFElementTemplate t = element == null ? null : element.Template; attribute.Template == null && t != null; t = t.BaseTemplate)
+                if (t.AttributeTemplates.Contains(attribute.Name))
+                    return t.AttributeTemplates[attribute.Name];
+            return attribute.Template;
+        }
+
         /// <summary>Reads a value of the type; a bad one is an error that names the object it is for.</summary>
         private static object ReadValue(string text, Type type, AFObject owner)
         {
-            if (type == null || type == typeof(object))
-                return text;
             try
             {
-                if (type == typeof(DateTime))
-                    return DateTime.Parse(text, CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind);
-                return Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
+                return ConvertValue(text, type, owner);
             }
-            catch (FormatException)
+            catch (FormatException e)
             {
-                throw new ImportError(string.Format("{0}: '{1}' is not a valid {2}.", owner.GetPath(), text, type.Name));
+                throw new ImportError(e.Message);
+            }
+        }
+
+        /// <summary>A value as the type holds it; one that does not convert to it, or does not fit, is refused with the object's path.</summary>
+        internal static object ConvertValue(object value, Type type, AFObject owner)
+        {
+            if (type == null || type == typeof(object) || value == null)
+                return value;
+            try
+            {
+                if (type == typeof(DateTime) && value is string)
+                    return DateTime.Parse((string)value, CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind);
+                return Convert.ChangeType(value, type, CultureInfo.InvariantCulture);
+            }
+            catch (Exception e) when (e is FormatException || e is OverflowException)
+            {
+                throw new FormatException(string.Format("{0}: '{1}' is not a valid {2}.", owner.GetPath(), value, type.Name));
             }
         }
 

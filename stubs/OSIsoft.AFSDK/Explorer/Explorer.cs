@@ -90,15 +90,26 @@ namespace OSIsoft.AF
 
         /// <summary>Reads the system again from the store; the database objects held so far keep their identity.
         /// Changed tells of each database that is gone from the store or new in it.</summary>
-        internal void Reload()
+        internal void Reload(AFDatabase only = null)
         {
             List<AFDatabase> held = databases == null ? new List<AFDatabase>() : databases.ToList();
+            System.Xml.XmlDocument before = stored;
             AFStore.LoadSystem(this);
             foreach (AFDatabase added in databases.Where(d => !held.Any(h => h.ID == d.ID)).ToList())
                 RaiseChanged(AFChangeAction.Add, added.ID);
             foreach (AFDatabase old in held)
             {
                 AFDatabase fresh = databases[old.Name];
+                if (only != null && old != only)
+                {
+                    // read again alone: the others stay as this program holds them and last read them
+                    if (fresh != null)
+                        databases.Remove(fresh);
+                    databases.Add(old);
+                    if (stored != null)
+                        AFStore.PutDatabase(before, stored, old.ID.ToString());
+                    continue;
+                }
                 if (fresh == null)
                 {
                     old.IsDeleted = true;
@@ -162,7 +173,7 @@ namespace OSIsoft.AF
         }
 
         /// <summary>True while objects are checked out or changes are not yet checked in.</summary>
-        public bool HasItemsCheckedOutToMe { get { return IsDirty || CheckedOut().Any() || (PISystem != null && AFStore.HasAppliedChanges(PISystem)); } }
+        public bool HasItemsCheckedOutToMe { get { return IsDirty || CheckedOut().Any() || (PISystem != null && AFStore.HasAppliedChanges(PISystem, this)); } }
 
         /// <summary>True when the PI system in memory differs from what this program last read from the store or wrote to it.</summary>
         public bool IsDirty
@@ -175,11 +186,11 @@ namespace OSIsoft.AF
             return CheckedOut().Select(o => o.GetPath()).ToArray();
         }
 
-        /// <summary>Discards the changes, applied ones too: the database is read again as last checked in.
-        /// The store has one user, whose check-outs they all are, so force changes nothing.</summary>
+        /// <summary>Discards the database's changes, applied ones too: it is read again as last checked in; the other databases
+        /// keep theirs. The store has one user, whose check-outs they all are, so force changes nothing.</summary>
         public void UndoCheckOut(bool force)
         {
-            AFStore.UndoAppliedChanges(PISystem);
+            AFStore.UndoAppliedChanges(PISystem, this);
             Reload();
         }
 
@@ -192,7 +203,7 @@ namespace OSIsoft.AF
 
         private void Reload()
         {
-            PISystem.Reload();
+            PISystem.Reload(this);
             if (Changed != null)
                 Changed(this, new AFChangedEventArgs(AFChangeAction.Update, ID));
         }

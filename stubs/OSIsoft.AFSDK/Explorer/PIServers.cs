@@ -40,13 +40,11 @@ namespace OSIsoft.AF.PI
     /// <summary>A PI point of a PI server in the store.</summary>
     public partial class PIPoint
     {
-        internal PIPoint(PIServer server, string name)
+        internal PIPoint(string name)
         {
-            Server = server;
             Name = name;
         }
 
-        public PIServer Server { get; private set; }
         public string Name { get; private set; }
 
         /// <summary>The server's points whose names match the filter (wildcards * and ?), in name order.</summary>
@@ -55,7 +53,7 @@ namespace OSIsoft.AF.PI
             StoreServer stored = AFStore.LoadIndex().FindServer(server.Name);
             var found = new PIPointList();
             if (stored != null)
-                found.AddRange(stored.Points.Where(p => AFSearch.Matches(nameFilter, p)).OrderBy(p => p, StringComparer.OrdinalIgnoreCase).Select(p => new PIPoint(server, p)));
+                found.AddRange(stored.Points.Where(p => AFSearch.Matches(nameFilter, p)).OrderBy(p => p, StringComparer.OrdinalIgnoreCase).Select(p => new PIPoint(p)));
             return found;
         }
 

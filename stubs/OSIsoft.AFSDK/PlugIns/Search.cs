@@ -78,8 +78,6 @@ namespace OSIsoft.AF
             this.owner = owner;
         }
 
-        public bool CanRead { get { return true; } }
-
         public bool CanWrite
         {
             get { return owner.PISystem == null || !AFStore.IsReadOnly(owner.PISystem.Name); }

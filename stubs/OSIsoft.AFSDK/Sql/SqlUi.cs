@@ -194,15 +194,16 @@ namespace OSIsoft.AF.Asset
             return new AFValue(StoredValue);
         }
 
-        /// <summary>Sets the value kept in the store (written by ApplyChanges or CheckIn).</summary>
+        /// <summary>Sets the value kept in the store (written by ApplyChanges or CheckIn), converted to the attribute's type
+        /// as the import does; a value that does not convert is refused with the import's message.</summary>
         public void SetValue(AFValue newValue)
         {
-            StoredValue = newValue.Value;
+            StoredValue = AFXmlImport.ConvertValue(newValue.Value, Type, this);
         }
 
         public void SetValue(object newValue, UnitsOfMeasure.UOM uom)
         {
-            StoredValue = newValue is AFValue ? ((AFValue)newValue).Value : newValue;
+            StoredValue = AFXmlImport.ConvertValue(newValue is AFValue ? ((AFValue)newValue).Value : newValue, Type, this);
         }
     }
 

@@ -70,5 +70,25 @@ namespace BackEnd.Tests.P001
             Assert.StartsWith("Provider=PIOLEDB;Data Source=typed-server;Connect Timeout=60;User ID=piadmin;Password=\"a;b\";", connectionString);
             Assert.Contains("Support PI Wildcards = True;", connectionString);
         }
+
+        [Fact]
+        public void SampleElementsKeepTheirValuesInTheAttributesType()
+        {
+            OSIsoft.AF.AFDatabase db = new OSIsoft.AF.PISystems().DefaultPISystem.Databases.Add("NuGreen");
+            Type element = typeof(Simulation).Assembly.GetType("OSIsoft.Sql.Ui.Element");
+            Action<string, string> create = (name, value) =>
+            {
+                var doc = new System.Xml.XmlDocument();
+                doc.LoadXml(string.Format("<AFElement><Name>{0}</Name><Description/><DefaultAttribute/><Comment/><EffectiveDate/><ObsoleteDate/><AFAttribute><Name>Rate</Name>"
+                    + "<Description/><IsConfigurationItem/><DefaultUOM/><Type>Single</Type><TypeQualifier/><Value>{1}</Value><DataReference/></AFAttribute></AFElement>", name, value));
+                object[] args = { doc.DocumentElement, db, db.PISystem, null, null };
+                element.GetMethod("createElements").Invoke(Activator.CreateInstance(element, args), args);
+            };
+            create("Pump", "2.5");
+            var refused = Assert.Throws<System.Reflection.TargetInvocationException>(() => create("Fan", "hello"));
+            Assert.IsType<FormatException>(refused.InnerException);
+            db.PISystem.Refresh();
+            Assert.Equal(2.5f, db.Elements["Pump"].Attributes["Rate"].GetValue().Value);
+        }
     }
 }

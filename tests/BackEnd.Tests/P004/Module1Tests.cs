@@ -42,6 +42,7 @@ namespace BackEnd.Tests.P004
             fixed (char* catalog = "Plant", schema = "dbo", name = "Flows", definition = "SELECT 1")
             {
                 Module1.WriteDatabaseObject((AfRdsa.PI_SYSTEM_HOLDER*)&slot, catalog, schema, name, definition, (std.ColumnNameVector*)&noColumns, true);
+                system.Refresh();
                 AFElement view = system.Databases["Configuration"].Elements["OSIsoft"].Elements["PI SQL"]
                     .Elements["Database Objects"].Elements["Plant"].Elements["dbo"].Elements["Flows"];
                 Assert.Equal("SELECT 1", view.ExtendedProperties["Definition"]);
@@ -67,25 +68,23 @@ namespace BackEnd.Tests.P004
         }
 
         [Fact]
-        public unsafe void UndoConfigurationChangesDropsWhatALaterCheckInLeftCheckedOut()
+        public unsafe void UndoConfigurationChangesLeavesTheOtherDatabasesCheckOuts()
         {
             using (var af = new AFProgram())
             {
                 Environment.SetEnvironmentVariable("AF_STORE", af.Store);
-                string db = @"\\" + Environment.MachineName + @"\Configuration";
-                af.Import(db, "/file:" + af.WriteFile("<AF><AFElement Name='Draft1' /></AF>"));
-                af.Import(db, "/autocheckin-", "/file:" + af.WriteFile("<AF><AFElement Name='Draft2' /></AF>"));
-                af.Import(db, "/file:" + af.WriteFile("<AF><AFElement Name='Draft3' /></AF>"));
-                PISystem system = new PISystems().DefaultPISystem;
-                GCHandle handle = GCHandle.Alloc(system);
+                string system = @"\\" + Environment.MachineName;
+                af.Import(system + @"\Configuration", "/autocheckin-", "/file:" + af.WriteFile("<AF><AFElement Name='Draft1' /></AF>"));
+                af.Import(system + @"\Other", "/autocheckin-", "/file:" + af.WriteFile("<AF><AFElement Name='Draft2' /></AF>"));
+                PISystem piSystem = new PISystems().DefaultPISystem;
+                GCHandle handle = GCHandle.Alloc(piSystem);
                 int slot = (int)GCHandle.ToIntPtr(handle);
                 Module1.UndoConfigurationChanges((AfRdsa.PI_SYSTEM_HOLDER*)&slot);
                 handle.Free();
-                AFDatabase configuration = system.Databases["Configuration"];
-                Assert.Null(configuration.Elements["Draft2"]);
-                Assert.NotNull(configuration.Elements["Draft3"]);
-                Assert.NotNull(configuration.Elements["Draft1"]);
-                Assert.False(configuration.HasItemsCheckedOutToMe);
+                // the first import made the store: its database goes with the undo, the other one keeps its check-out
+                piSystem.Refresh();
+                Assert.Null(piSystem.Databases["Configuration"]);
+                Assert.True(piSystem.Databases["Other"].Elements["Draft2"].IsCheckedOut);
             }
         }
     }

@@ -29,7 +29,7 @@ namespace BackEnd.Tests.P008
             Db.EnumerationSets.Add("Modes");
             Db.Tables.Add("Limits");
             Db.EventFrames.Add("Batch42").Attributes.Add("Yield");
-            Db.ApplyChanges();
+            Db.CheckIn();
             Db.Security.CanWrite = !readOnly;
             using (RegistryKey key = Registry.CurrentUser.CreateSubKey(UserSettings.AFExplorerRegistryKey))
                 key.SetValue("PlugInVerifyLevel", "None");

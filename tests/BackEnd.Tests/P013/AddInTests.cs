@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
-using Microsoft.Win32;
 using OSIsoft.AF;
 using OSIsoft.AF.Asset;
 using PIAFBuilder;
@@ -121,11 +120,11 @@ namespace BackEnd.Tests.P013
             host.Ribbon.SettingsBtn.PerformClick();
             Assert.True(host.AddIn.ImportOpts.ShadeNonApplicableCells);
             host.SelectDatabase();
-            using (RegistryKey key = Registry.CurrentUser.OpenSubKey(@"Software\PISystem\AF Client\PIAFBuilder"))
-            {
-                Assert.Equal("Plant", key.GetValue(NonTranslatable.LABEL_DatabaseRegValue));
-                Assert.Equal("True", key.OpenSubKey("ImportOptions").GetValue(NonTranslatable.LABEL_ShadeNonApplicableCellsRegValue));
-            }
+            // a ribbon loaded again and new import settings read back what was saved
+            var ribbon = (PIAFBuilderRibbon)host.AddIn.Load().Single();
+            ribbon.PerformLoad();
+            Assert.Contains("Plant", ribbon.DatabaseLabel.Label);
+            Assert.True(new ImportSettings(NonTranslatable.LABEL_ExcelImportOptionsRegKey).ShadeNonApplicableCells);
         }
 
         [Fact]

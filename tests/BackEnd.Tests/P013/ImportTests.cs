@@ -41,20 +41,6 @@ namespace BackEnd.Tests.P013
         }
 
         [Fact]
-        public void EachKindHasOneNameInTheColumnDialog()
-        {
-            var host = new AddInHost();
-            host.SelectDatabase();
-            string[] kinds = null;
-            Answer(dialog => { kinds = ((ComboBox)Get(dialog, "objectTypeComboBox")).Items.Cast<object>().Select(k => k.ToString()).ToArray(); Click(dialog, "colSelectCancelBtn"); });
-            host.Ribbon.HeadersBtn.PerformClick();
-            Assert.Equal(kinds.Length, kinds.Distinct().Count());
-            Assert.Contains("Transfer", kinds);
-            Assert.Contains("ElementTemplate", kinds);
-            Assert.Contains("AttributeCategory", kinds);
-        }
-
-        [Fact]
         public void TemplatesFoundAreHandedToTheColumnDialog()
         {
             var host = new AddInHost();

@@ -60,9 +60,31 @@ namespace BackEnd.Tests.P015
                 Assert.Equal(-1, af.Import(AFProgram.Db(@"\E2"), "/continueonerror:no", "/file:" + file));
                 Assert.Null(af.Stored(string.Format(Element, "E2") + "/AFElement"));
 
-                file = af.WriteFile("<AF><AFAttribute Name='Level' Type='System.Int32' Value='x' /></AF>");
-                Assert.Equal(-1, af.Import(AFProgram.Db(@"\E2|"), "/continueonerror:no", "/file:" + file));
-                Assert.Contains(@"\Db\E2|Level: 'x' is not a valid Int32.", af.Output);
+                // a number too big for its type is a bad value of that attribute: the import goes on past it
+                file = af.WriteFile("<AF><AFElement Name='E3'><AFAttribute Name='Count' Type='System.Int32' Value='99999999999' /></AFElement><AFElement Name='E4' /></AF>");
+                Assert.Equal(0, af.Import(AFProgram.Db(), "/continueonerror:yes", "/file:" + file));
+                Assert.Contains(@"\Db\E3|Count", af.Output);
+                Assert.Null(af.Stored(string.Format(Element, "E3") + "/AFAttribute"));
+                Assert.NotNull(af.Stored(string.Format(Element, "E4")));
+            }
+        }
+
+        [Fact]
+        public void AnAttributeGivenWithoutATypeTakesItsTemplatesType()
+        {
+            using (var af = new AFProgram())
+            {
+                Assert.Equal(0, af.Import(AFProgram.Db(), "/file:" + af.WriteFile(@"<AF>
+  <AFElementTemplate Name='Motor'>
+    <AFAttributeTemplate Name='Frame' Type='System.String' Value='F400' />
+    <AFAttributeTemplate Name='Poles' Type='System.Int32' />
+  </AFElementTemplate>
+  <AFElement Name='M1' Template='Motor'><AFAttribute Name='Frame' /><AFAttribute Name='Poles' Value='6' /></AFElement>
+</AF>")));
+                Assert.Equal("System.String", af.Stored(string.Format(Element, "M1") + "/AFAttribute[@Name='Frame']/@Type"));
+                Assert.Equal("System.Int32", af.Stored(string.Format(Element, "M1") + "/AFAttribute[@Name='Poles']/@Type"));
+                Assert.Equal(0, af.Run("AFExport.exe", null, AFProgram.Db(@"\M1")));
+                Assert.Contains("Value=\"6\"", af.Output);
             }
         }
 

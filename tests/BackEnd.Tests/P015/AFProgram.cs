@@ -54,6 +54,8 @@ namespace BackEnd.Tests.P015
                 RedirectStandardError = true,
             };
             info.EnvironmentVariables["AF_STORE"] = Store;
+            if (TimeZone != null)
+                info.EnvironmentVariables["TZ"] = TimeZone;
             using (Process process = Process.Start(info))
             {
                 process.StandardInput.Write(stdin ?? "");
@@ -66,6 +68,9 @@ namespace BackEnd.Tests.P015
         }
 
         public string Output { get; private set; }
+
+        /// <summary>The machine's time zone for the programs run (TZ), when not the test's own.</summary>
+        public string TimeZone { get; set; }
 
         /// <summary>Mono splits the command line like a Unix shell, where single quotes keep backslashes.</summary>
         private static string Quote(string arg)

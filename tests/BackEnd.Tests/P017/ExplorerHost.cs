@@ -68,7 +68,7 @@ namespace BackEnd.Tests.P017
             Db = system.Databases.Add("Db");
             system.Databases.Add("Other");
             Db.Elements.Add("Plant");
-            Db.ApplyChanges();
+            Db.CheckIn();
             AFOperations.ShowTheCheckInDialog = false;
             AFOperations.ShowTheUndoCheckOutDialog = false;
             AFOperations.DisplayPISystemPathInTitleBar = false;

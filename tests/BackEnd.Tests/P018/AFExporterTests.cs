@@ -78,6 +78,18 @@ namespace BackEnd.Tests.P018
                 Export(af, AFProgram.Db(), "/starttime:yesterday");
                 Assert.DoesNotContain(" ID=\"", af.Output);
                 Assert.DoesNotContain("<AFEventFrame", af.Output);
+
+                // on a machine west of UTC, today starts at its own midnight: a frame that ended an hour before it is left out
+                af.TimeZone = "America/New_York";
+                var zone = System.TimeZoneInfo.FindSystemTimeZoneById(af.TimeZone);
+                System.DateTime midnight = System.TimeZoneInfo.ConvertTime(System.DateTime.UtcNow, zone).Date;
+                string utc = "yyyy-MM-ddTHH:mm:ssZ";
+                af.Import(AFProgram.Db(), "/file:" + af.WriteFile(string.Format("<AF><AFEventFrame Name='Late' StartTime='{0}' EndTime='{1}' /></AF>",
+                    System.TimeZoneInfo.ConvertTimeToUtc(midnight.AddHours(-2), zone).ToString(utc), System.TimeZoneInfo.ConvertTimeToUtc(midnight.AddHours(-1), zone).ToString(utc))));
+                Export(af, AFProgram.Db(), "/starttime:today");
+                Assert.DoesNotContain("Late", af.Output);
+                Export(af, AFProgram.Db(), "/endtime:today");
+                Assert.Contains("Late", af.Output);
             }
         }
 
