@@ -494,7 +494,7 @@ namespace OSIsoft.AF
             // the categories and the PI point are checked before the first change, so that a row reported as an error changes nothing
             AFCategories categories = AFXmlExport.CategoriesOf(obj);
             AFCategories defined = obj is AFAttribute || obj is AFAttributeTemplate ? database.AttributeCategories : database.ElementCategories;
-            string[] listed = categories != null && has(AFCsv.Categories) ? get(AFCsv.Categories).Split(';') : new string[0];
+            string[] listed = categories != null && has(AFCsv.Categories) ? get(AFCsv.Categories).Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries) : new string[0];
             string missing = (mode & PIImportMode.AddMissingCategories) != 0 ? null : listed.FirstOrDefault(c => defined[c] == null);
             var attribute = obj as AFAttribute;
             bool reset = get(AFCsv.DataReference) == AFCsv.ResetToTemplate;

@@ -317,7 +317,7 @@ namespace OSIsoft.AF
             return DatabaseNodes(doc).FirstOrDefault(n => n.GetAttribute("ID") == id);
         }
 
-        private static bool SameDatabase(XmlDocument a, XmlDocument b, string id)
+        internal static bool SameDatabase(XmlDocument a, XmlDocument b, string id)
         {
             XmlElement x = DatabaseNode(a, id), y = DatabaseNode(b, id);
             return x == null ? y == null : y != null && x.OuterXml == y.OuterXml;

@@ -175,10 +175,10 @@ namespace OSIsoft.AF
         /// <summary>True while objects are checked out or changes are not yet checked in.</summary>
         public bool HasItemsCheckedOutToMe { get { return IsDirty || CheckedOut().Any() || (PISystem != null && AFStore.HasAppliedChanges(PISystem, this)); } }
 
-        /// <summary>True when the PI system in memory differs from what this program last read from the store or wrote to it.</summary>
+        /// <summary>True when the database in memory differs from what this program last read from the store or wrote to it.</summary>
         public bool IsDirty
         {
-            get { return PISystem != null && (PISystem.stored == null || AFStore.Written(PISystem).OuterXml != PISystem.stored.OuterXml); }
+            get { return PISystem != null && (PISystem.stored == null || !AFStore.SameDatabase(AFStore.Written(PISystem), PISystem.stored, ID.ToString())); }
         }
 
         public string[] GetCheckedOutPaths()
