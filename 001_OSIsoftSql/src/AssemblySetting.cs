@@ -58,9 +58,11 @@ namespace OSIsoft.Sql
       {       
         configPath = asm.CodeBase + ".config";
         XmlDocument document = new XmlDocument();
-        XmlTextReader reader = new XmlTextReader(configPath);
-        reader.XmlResolver = null;
-        document.Load(reader);
+        using (XmlTextReader reader = new XmlTextReader(configPath))
+        {
+          reader.XmlResolver = null;
+          document.Load(reader);
+        }
         XmlNodeList nodes = document.GetElementsByTagName("assemblySettings");
         foreach (XmlNode node in nodes)
         {
