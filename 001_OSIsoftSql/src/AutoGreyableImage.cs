@@ -22,6 +22,8 @@ namespace OSIsoft.Sql
             {
                 if(!isEnabled)
                 {
+                    if (image.Source == null)
+                        return;
                     BitmapImage bitmapImage = new BitmapImage(new Uri(image.Source.ToString()));
                     image.Source = new FormatConvertedBitmap(bitmapImage, PixelFormats.Gray32Float, null, 0);
                     image.OpacityMask = new ImageBrush(bitmapImage);
@@ -29,7 +31,9 @@ namespace OSIsoft.Sql
                 }
                 else
                 {
-                    image.Source = ((FormatConvertedBitmap)image.Source).Source;                    
+                    FormatConvertedBitmap convertedBitmap = image.Source as FormatConvertedBitmap;
+                    if (convertedBitmap != null)
+                        image.Source = convertedBitmap.Source;
                     image.OpacityMask = null;
                     image.Opacity = 1;
                 }
