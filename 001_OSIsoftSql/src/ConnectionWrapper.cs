@@ -87,7 +87,7 @@ namespace OSIsoft.Sql
 
       if(!string.IsNullOrEmpty(connectionIdentifier) && !string.IsNullOrEmpty(compareObj.connectionIdentifier) &&
         connectionIdentifier == compareObj.connectionIdentifier && connectionSourceType == compareObj.connectionSourceType &&
-        relationalDataSource != null && compareObj.relationalDataSource != null && relationalDataSource == compareObj.relationalDataSource)
+        relationalDataSource != null && compareObj.relationalDataSource != null && relationalDataSource.Equals(compareObj.relationalDataSource))
       { return true; }
 
       return false;
