@@ -125,10 +125,12 @@ namespace OSIsoft.Sql
             {
                 predefinedQueries = new PredefinedQueries();
                 XmlDocument xmlDocument = new XmlDocument();
-                XmlTextReader textReader = new XmlTextReader(Path.GetDirectoryName(Assembly.GetAssembly(GetType()).Location) + @"\AFTableConstraints.xml");
-                textReader.XmlResolver = null;
-                textReader.Read();
-                xmlDocument.Load(textReader);
+                using (XmlTextReader textReader = new XmlTextReader(Path.GetDirectoryName(Assembly.GetAssembly(GetType()).Location) + @"\AFTableConstraints.xml"))
+                {
+                    textReader.XmlResolver = null;
+                    textReader.Read();
+                    xmlDocument.Load(textReader);
+                }
 
                 XmlNode xmlNodeRoot = GetRootXmlNode(xmlDocument);
 
