@@ -57,7 +57,7 @@ namespace OSIsoft.Sql
                         existingNodeTag.NodeType, tempRestrictions, existingNodeTag.Connection);                    
                 }
                 
-                Click(this, new NodeClickEventArgs(tempNodeTag, GetParameters()));
+                Click(this, new NodeClickEventArgs(tempNodeTag, treeNode != null ? GetParameters() : null));
 
                 this.treeNode = null;
             }
