@@ -53,7 +53,7 @@ namespace OSIsoft.Sql
 			dbConnection.ChangeDatabase(restrictions[0]);
 			DataTable dataTable = dbConnection.GetSchema(SqlClientMetaDataCollectionNames.Tables, restrictions);
 			string[] inputColumnNames = new string[] { "TABLE_CATALOG", "TABLE_SCHEMA" };
-			return ReloadDataTable(dataTable, inputColumnNames, "CATALOG_NAME", "SCHEMA_NAME");
+			return ReloadDataTable(dataTable, inputColumnNames, "CATALOG_NAME", "SCHEMA_NAME").DefaultView.ToTable(true, "CATALOG_NAME", "SCHEMA_NAME");
 		}
 
 		private static DataTable GetTables(SqlConnection dbConnection, string[] restrictions)
