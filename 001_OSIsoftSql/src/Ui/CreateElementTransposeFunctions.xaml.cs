@@ -88,7 +88,7 @@ namespace OSIsoft.Sql.Ui
                     exception = CreateDatabaseObject(String.Format("CREATE TABLE [{0}].{1}.[ft_{2}]\r\nAS\r\n[{3}].{1}.[{4}]", EscapeIdentifier(catalog), "[DataT]", EscapeIdentifier(tvf), EscapeIdentifier(catalog), EscapeIdentifier(tvf)));
                     if (exception == null)
                     {
-                        Dispatcher.Invoke(delegateRefreshUIThread, String.Format("ft_{0} was succesfully created", transposeFunction), 1, transposeFunction, "True", true);
+                        Dispatcher.Invoke(delegateRefreshUIThread, String.Format("ft_{0} was succesfully created", tvf), 1, transposeFunction, "True", true);
                     }
                     else
                     {
@@ -190,9 +190,11 @@ namespace OSIsoft.Sql.Ui
         {
             try
             {
-                DbCommand command = connection.CreateCommand();
-                command.CommandText = stmt;
-                command.ExecuteNonQuery();
+                using (DbCommand command = connection.CreateCommand())
+                {
+                    command.CommandText = stmt;
+                    command.ExecuteNonQuery();
+                }
                 return null;
             }
             catch (Exception ex)
