@@ -179,9 +179,11 @@ namespace OSIsoft.Sql.Ui
         {
             try
             {
-                DbCommand cmd = connection.CreateCommand();
-                cmd.CommandText = stmt;
-                cmd.ExecuteNonQuery();
+                using (DbCommand cmd = connection.CreateCommand())
+                {
+                    cmd.CommandText = stmt;
+                    cmd.ExecuteNonQuery();
+                }
                 return null;
             }
             catch (Exception excp)
