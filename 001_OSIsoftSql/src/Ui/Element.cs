@@ -33,7 +33,7 @@ namespace OSIsoft.Sql.Ui
             AFElement localParentElement = myElementParent;
             kidsList = element.SelectNodes("AFElement");
             if (element.SelectSingleNode("Name").InnerText.Length > 0
-                && !myAFDB.Elements.Contains(element.SelectSingleNode("Name").InnerText))
+                && (myElementParent != null || !myAFDB.Elements.Contains(element.SelectSingleNode("Name").InnerText)))
             {
                 if (myElementParent == null)
                 {
@@ -63,11 +63,6 @@ namespace OSIsoft.Sql.Ui
                 if (element.SelectSingleNode("Description").InnerText.Length > 0)
                 {
                     myElementParent.Description = element.SelectSingleNode("Description").InnerText;
-                }
-                // Assigning Element DefaultAttribute
-                if (element.SelectSingleNode("DefaultAttribute").InnerText.Length > 0)
-                {
-                    myElementParent.DefaultAttribute.Name = element.SelectSingleNode("DefaultAttribute").InnerText;
                 }
                 // Comment
                 if (element.SelectSingleNode("Comment").InnerText.Length > 0)
@@ -135,7 +130,7 @@ namespace OSIsoft.Sql.Ui
                                         myType = typeof(Single);
                                         break;
                                     default:
-                                        myType = typeof(string);
+                                        myType = Type.GetType("System." + currentAttributeType) ?? typeof(string);
                                         break;
                                 }
 
@@ -166,7 +161,9 @@ namespace OSIsoft.Sql.Ui
                             // status
                             if (currentAttribute.SelectSingleNode("Status") != null && currentAttribute.SelectSingleNode("Status").InnerText.Length > 0)
                             {
-                                currentAFAttribute.GetValue().Status = AFValueStatus.Good;
+                                AFValue statusValue = currentAFAttribute.GetValue();
+                                statusValue.Status = (AFValueStatus)Enum.Parse(typeof(AFValueStatus), currentAttribute.SelectSingleNode("Status").InnerText);
+                                currentAFAttribute.SetValue(statusValue);
 
                             }
 
@@ -192,6 +189,12 @@ namespace OSIsoft.Sql.Ui
                     }
                 }
 
+
+                // Assigning Element DefaultAttribute
+                if (element.SelectSingleNode("DefaultAttribute").InnerText.Length > 0)
+                {
+                    myElementParent.DefaultAttribute = myElementParent.Attributes[element.SelectSingleNode("DefaultAttribute").InnerText];
+                }
 
                 // Trace the name of create element
                 Trace.WriteLine("Element <" + myElementParent.Name + "> created.");
