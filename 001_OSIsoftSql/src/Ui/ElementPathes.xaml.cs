@@ -58,8 +58,9 @@ namespace OSIsoft.Sql.Ui
           return false;
         }
       }
-      catch
+      catch (Exception e)
       {
+        MessageBox.Show(e.Message, "Error", MessageBoxButton.OK, MessageBoxImage.Error);
         return false;
       }
       finally
