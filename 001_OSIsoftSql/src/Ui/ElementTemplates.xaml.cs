@@ -43,21 +43,25 @@ namespace OSIsoft.Sql.Ui
         if (connection != null && !isPrepared)
         {
           // Liste Element Templates
-          DbCommand command = connection.CreateCommand();
-          command.CommandType = System.Data.CommandType.Text;
-          command.CommandText = string.Format("SELECT * FROM [{0}].[Asset].[ElementTemplate] ORDER BY NAME", (catalog ?? "").Replace("]", "]]"));
-
-          DbDataReader reader = command.ExecuteReader();
-          availableElementTemplates.Clear();
-          while (reader.Read())
+          using (DbCommand command = connection.CreateCommand())
           {
-            availableElementTemplates.Add(new CheckedListItem()
+            command.CommandType = System.Data.CommandType.Text;
+            command.CommandText = string.Format("SELECT * FROM [{0}].[Asset].[ElementTemplate] ORDER BY NAME", (catalog ?? "").Replace("]", "]]"));
+
+            using (DbDataReader reader = command.ExecuteReader())
             {
-              Id = reader.GetGuid(0),
-              Caption = reader["Name"].ToString(),
-              IsChecked = false
+              availableElementTemplates.Clear();
+              while (reader.Read())
+              {
+                availableElementTemplates.Add(new CheckedListItem()
+                {
+                  Id = reader.GetGuid(0),
+                  Caption = reader["Name"].ToString(),
+                  IsChecked = false
+                }
+                );
+              }
             }
-            );
           }
           return true;
         }
