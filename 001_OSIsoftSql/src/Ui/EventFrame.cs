@@ -136,10 +136,10 @@ namespace OSIsoft.Sql.Ui
 
                     //Extract starting and ending time from offset
 
-                    startingTimeOffset1 = Convert.ToInt32(TimeSpan.Parse((eventFParent.SelectSingleNode("StartTime").SelectSingleNode("SimOffset").SelectSingleNode("SimRange").InnerText).Split(',')[0]).TotalHours) * 60;
-                    startingTimeOffset2 = Convert.ToInt32(TimeSpan.Parse((eventFParent.SelectSingleNode("StartTime").SelectSingleNode("SimOffset").SelectSingleNode("SimRange").InnerText).Split(',')[1]).TotalHours) * 60;
-                    durationtimeOffset1 = Convert.ToInt32(TimeSpan.Parse((eventFParent.SelectSingleNode("Duration").SelectSingleNode("SimRange").InnerText).Split(',')[0]).TotalHours) * 60;
-                    durationtimeOffset2 = Convert.ToInt32(TimeSpan.Parse((eventFParent.SelectSingleNode("Duration").SelectSingleNode("SimRange").InnerText).Split(',')[1]).TotalHours) * 60;
+                    startingTimeOffset1 = Convert.ToInt32(TimeSpan.Parse((eventFParent.SelectSingleNode("StartTime").SelectSingleNode("SimOffset").SelectSingleNode("SimRange").InnerText).Split(',')[0]).TotalMinutes);
+                    startingTimeOffset2 = Convert.ToInt32(TimeSpan.Parse((eventFParent.SelectSingleNode("StartTime").SelectSingleNode("SimOffset").SelectSingleNode("SimRange").InnerText).Split(',')[1]).TotalMinutes);
+                    durationtimeOffset1 = Convert.ToInt32(TimeSpan.Parse((eventFParent.SelectSingleNode("Duration").SelectSingleNode("SimRange").InnerText).Split(',')[0]).TotalMinutes);
+                    durationtimeOffset2 = Convert.ToInt32(TimeSpan.Parse((eventFParent.SelectSingleNode("Duration").SelectSingleNode("SimRange").InnerText).Split(',')[1]).TotalMinutes);
 
                     BatchIDIncrement = Convert.ToInt32(eventFParent.SelectSingleNode("Name").SelectSingleNode("SimOffset").InnerText);
 
@@ -162,7 +162,7 @@ namespace OSIsoft.Sql.Ui
                         myEventFrame = myEventFrame.EventFrames.Add(Convert.ToString(BatchID) + UnitID);
                         int tempInt = rand.Next(0, reactorsList.Count);
                         EventFrame.reactor tempReactor = reactorsList[tempInt];
-                        while (tempReactor.finishTime > start)
+                        while (tempReactor.finishTime > start && reactorsList.Exists(r => r.finishTime <= start))
                         {
                             tempInt = rand.Next(0, reactorsList.Count);
                             tempReactor = reactorsList[tempInt];
@@ -214,7 +214,7 @@ namespace OSIsoft.Sql.Ui
                             createGrandKidsEventFrames(EventFrameGrandkid, myAFDB, myEventFrame);
                         }
                     }
-                    else if (eventFrameKidList.Count > 0)
+                    else if (myEventFrame.IsRoot && eventFrameKidList.Count > 0)
                     {
                         foreach (XmlNode eventFKid in eventFrameKidList)
                         {
