@@ -51,8 +51,9 @@ namespace OSIsoft.Sql.Ui
                 else
                     return false;
             }
-            catch
+            catch (Exception excp)
             {
+                MessageBox.Show(excp.Message, "Error", MessageBoxButton.OK, MessageBoxImage.Hand);
                 return false;
             }
             finally
