@@ -34,20 +34,24 @@ namespace OSIsoft.Sql.Ui
             {
                 if (connection != null && !isPrepared)
                 {
-                    DbCommand cmd = connection.CreateCommand();
-                    cmd.CommandType = CommandType.Text;
-                    cmd.CommandText = string.Format("SELECT * FROM [{0}].[EventFrame].[EventFrameTemplate] ORDER BY NAME", QuoteIdentifier(this.catalog));
-                    DbDataReader dataReader = cmd.ExecuteReader();
-                    availableEventFrameTemplates.Clear();
-
-                    while (dataReader.Read())
+                    using (DbCommand cmd = connection.CreateCommand())
                     {
-                        availableEventFrameTemplates.Add(new CheckedListItem()
+                        cmd.CommandType = CommandType.Text;
+                        cmd.CommandText = string.Format("SELECT * FROM [{0}].[EventFrame].[EventFrameTemplate] ORDER BY NAME", QuoteIdentifier(this.catalog));
+                        using (DbDataReader dataReader = cmd.ExecuteReader())
                         {
-                            Id = dataReader.GetGuid(0),
-                            Caption = dataReader["Name"].ToString(),
-                            IsChecked = false
-                        });
+                            availableEventFrameTemplates.Clear();
+
+                            while (dataReader.Read())
+                            {
+                                availableEventFrameTemplates.Add(new CheckedListItem()
+                                {
+                                    Id = dataReader.GetGuid(0),
+                                    Caption = dataReader["Name"].ToString(),
+                                    IsChecked = false
+                                });
+                            }
+                        }
                     }
                     return true;
                 }
