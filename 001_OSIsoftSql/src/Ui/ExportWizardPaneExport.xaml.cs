@@ -113,11 +113,12 @@ namespace OSIsoft.Sql.Ui
                     sqlFileName = Path.ChangeExtension(sqlFileName, ".sql");
                 }
 
-                TextWriter writer = new StreamWriter(sqlFileName);
-
-                writer.Write(this.GetSqlScript().ToString());
-                writer.Flush();
-                writer.Close();
+                using (TextWriter writer = new StreamWriter(sqlFileName))
+                {
+                    writer.Write(this.GetSqlScript().ToString());
+                    writer.Flush();
+                    writer.Close();
+                }
             }
 
             this.Dispatcher.Invoke(this.delegateRefreshUIThread, "Export completed successfully", 0, null);
@@ -127,7 +128,14 @@ namespace OSIsoft.Sql.Ui
         internal void ExportCallback(IAsyncResult asyncResult)
         {
             ExportAsynchronously my = (ExportAsynchronously)asyncResult.AsyncState;
-            my.EndInvoke(asyncResult);
+            try
+            {
+                my.EndInvoke(asyncResult);
+            }
+            catch (Exception ex)
+            {
+                this.Dispatcher.Invoke(this.delegateRefreshUIThread, "Export failed: " + ex.Message, 0, null);
+            }
 
             this.Dispatcher.Invoke(this.delegateThreadFinished);
         }
