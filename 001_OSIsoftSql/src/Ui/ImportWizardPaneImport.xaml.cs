@@ -149,7 +149,14 @@ AS
             ImportAsynchronously exec = (ImportAsynchronously)asyncResult.AsyncState;
 
             //Collects the value(s) of the delegated function
-            exec.EndInvoke(asyncResult);
+            try
+            {
+                exec.EndInvoke(asyncResult);
+            }
+            catch (Exception ex)
+            {
+                this.Dispatcher.Invoke(delegateRefreshUIThread, ex.Message, 0, null, null);
+            }
 
             //Notify the main thread that the work is done...
             this.Dispatcher.Invoke(delegateThreadFinished);
@@ -182,10 +189,12 @@ AS
         {
             try
             {
-                DbCommand command = connection.CreateCommand();
-                command.CommandText = stmt;
+                using (DbCommand command = connection.CreateCommand())
+                {
+                    command.CommandText = stmt;
 
-                command.ExecuteNonQuery();
+                    command.ExecuteNonQuery();
+                }
 
                 return null;
             }
