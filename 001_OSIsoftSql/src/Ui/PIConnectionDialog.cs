@@ -28,7 +28,12 @@ namespace OSIsoft.Sql.Ui
 
             // Obtain default server from registry, add it to the list, and make it the default server.
             if (!disableServerSelection)
-                cbServers.SelectedIndex = cbServers.Items.IndexOf(relationalDataSource.GetServerRegistry().GetDefault());
+            {
+                string defaultServer = relationalDataSource.GetServerRegistry().GetDefault();
+                if (!string.IsNullOrEmpty(defaultServer) && !cbServers.Items.Contains(defaultServer))
+                    cbServers.Items.Add(defaultServer);
+                cbServers.SelectedIndex = cbServers.Items.IndexOf(defaultServer);
+            }
             else
                 cbServers.SelectedIndex = cbServers.Items.IndexOf(serverName);
 
