@@ -47,6 +47,7 @@ namespace OSIsoft.Sql.Ui
             if ((iAsyncResult != null) && (!iAsyncResult.IsCompleted))
             {
                 MessageBox.Show("Another execution is already performed! Please stop it first.", "Execution", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                selectCommand.Dispose();
                 return false;
             }
 
