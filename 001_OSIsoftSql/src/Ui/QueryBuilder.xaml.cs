@@ -179,6 +179,7 @@ namespace OSIsoft.Sql.Ui
         /// <param name="e">The <see cref="RoutedEventArgs"/> instance containing the event data.</param>
         private void QueryBuilder_Loaded(object source, RoutedEventArgs e)
         {
+            this.QueryBuilderPane.DesignerCanvasControl.OnChange -= new OnChangeEventHandler(DesignerCanvasControl_OnChange);
             this.QueryBuilderPane.DesignerCanvasControl.OnChange += new OnChangeEventHandler(DesignerCanvasControl_OnChange);
             // Status is announced only when the connection field is non-null at load time.
             if (connection != null)
