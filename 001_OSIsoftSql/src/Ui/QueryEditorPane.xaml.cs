@@ -586,10 +586,8 @@ namespace OSIsoft.Sql.Ui
 												queryEditorBase.ConnectionStatus == ConnectionStatus.csConnected ||
 												queryEditorBase.ConnectionStatus == ConnectionStatus.csSuccessful ||
 												queryEditorBase.ConnectionStatus == ConnectionStatus.csUnsuccessful);
-			miCancel.IsEnabled = !miExecute.IsEnabled && (queryEditorBase.ConnectionStatus == ConnectionStatus.csCancelled ||
-												queryEditorBase.ConnectionStatus == ConnectionStatus.csConnected ||
-												queryEditorBase.ConnectionStatus == ConnectionStatus.csSuccessful ||
-												queryEditorBase.ConnectionStatus == ConnectionStatus.csUnsuccessful);
+			miCancel.IsEnabled = (queryEditorBase.ConnectionStatus == ConnectionStatus.csExecution ||
+												queryEditorBase.ConnectionStatus == ConnectionStatus.csLoadingData);
 
 			AddOpenConnections();
 		}
