@@ -132,9 +132,10 @@ namespace OSIsoft.Sql.Ui
             if (dragStartPoint != null)
             {
                 // Get the ListView the drag started in
-                ListView listView = e.Source as ListView;
+                ListView listView = sender as ListView;
                 // Find the data behind the selected ListViewItem
-                RelationalSearchInfo relationalSearch = (RelationalSearchInfo)(listView).SelectedItem;
+                RelationalSearchInfo relationalSearch = listView == null ? null : listView.SelectedItem as RelationalSearchInfo;
+                if (relationalSearch == null) { return; }
                 // Initialize the drag & drop operation
                 string xaml = System.Windows.Markup.XamlWriter.Save(relationalSearch);
 
