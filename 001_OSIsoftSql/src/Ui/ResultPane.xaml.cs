@@ -287,6 +287,7 @@ namespace OSIsoft.Sql.Ui
                     }
                     this.textTabItem.Clear();
                     this.exportToFileList.Clear();
+                    this.sb.Clear();
                     break;
             }
         }
@@ -320,6 +321,15 @@ namespace OSIsoft.Sql.Ui
                 }
                 return sb;
             }
+        }
+
+        private static string CsvField(string value)
+        {
+            if (value != null && value.IndexOfAny(new[] { ',', '"', '\r', '\n' }) >= 0)
+            {
+                return "\"" + value.Replace("\"", "\"\"") + "\"";
+            }
+            return value;
         }
 
         public void FillData()
@@ -365,7 +375,7 @@ namespace OSIsoft.Sql.Ui
                 switch (this.ResultType)
                 {
                     case OutputType.otGrid:
-                        this.gridTabItem.rowList.Add(data);
+                        this.Dispatcher.Invoke(this.delegateAddDataRecord, new Object[] { data });
                         if (this.gridTabItem.rowList.Count == 1000)
                         {
                             Dispatcher.BeginInvoke(this.delegateRefreshData);
@@ -430,7 +440,7 @@ namespace OSIsoft.Sql.Ui
                         {
                             for (int i = 0; i < data.Length; i++)
                             {
-                                sb.Append(Convert.ToString(data[i])).Append(i < data.Length - 1 ? ",": "\r\n");
+                                sb.Append(CsvField(Convert.ToString(data[i]))).Append(i < data.Length - 1 ? ",": "\r\n");
                             }
                         }
                         else
@@ -464,10 +474,12 @@ namespace OSIsoft.Sql.Ui
         {
             if (resultType == OutputType.otFile)
             {
-                var tw = new StreamWriter(fileName);
-                tw.Write(GetResultSet().ToString());
-                tw.Flush();
-                tw.Close();
+                using (var tw = new StreamWriter(fileName))
+                {
+                    tw.Write(GetResultSet().ToString());
+                    tw.Flush();
+                    tw.Close();
+                }
             }
             Dispatcher.Invoke(delegateSetAffectedRowCount, rowCount);
         }
@@ -741,32 +753,36 @@ namespace OSIsoft.Sql.Ui
                 int insertPosition = 0;
                 int spacesToInsert = 0;
                 int j = 0;
-                for (j = 0; j < columnWidthsDelta.Length; j++)
+                DocumentLine line = null;
+                for (j = columnWidthsDelta.Length - 1; j >= 0; j--)
                 {
-                    insertPosition += this.ColumnWidths[j];
-                    if (columnWidthsDelta[j] != 0)
+                    if (columnWidthsDelta[j] == 0)
                     {
-                        //Insert position: current column width; plus (-1), which is the space between two columns
-                        insertPosition += (j - 1);
-                        spacesToInsert = columnWidthsDelta[j];
-                        break;
+                        continue;
                     }
-                }
+                    //Insert position: end of the shown column (its width before this record), plus one space between each two columns
+                    insertPosition = this.ColumnWidths[j] - columnWidthsDelta[j] + j;
+                    for (int k = 0; k < j; k++)
+                    {
+                        insertPosition += this.ColumnWidths[k] - columnWidthsDelta[k];
+                    }
+                    spacesToInsert = columnWidthsDelta[j];
 
-                DocumentLine line = rtbText.Document.GetLineByNumber(1);
-                while (line != null)
-                {
-                    try
+                    line = rtbText.Document.GetLineByNumber(1);
+                    while (line != null)
                     {
-                        if (line.Length > insertPosition)
+                        try
                         {
-                            rtbText.Document.Insert(line.Offset + insertPosition, new string(' ', spacesToInsert));
+                            if (line.Length > insertPosition)
+                            {
+                                rtbText.Document.Insert(line.Offset + insertPosition, new string(' ', spacesToInsert));
+                            }
+                            line = line.NextLine;
                         }
-                        line = line.NextLine;
-                    }
-                    catch (Exception e)
-                    {
-                        Trace.WriteLine(e.Message);
+                        catch (Exception e)
+                        {
+                            Trace.WriteLine(e.Message);
+                        }
                     }
                 }
                 line = rtbText.Document.GetLineByNumber(2);
