@@ -7,7 +7,7 @@ using System.ComponentModel;
 
 namespace OSIsoft.Sql.Ui
 {
-    public class SearchColumnAdapter
+    public class SearchColumnAdapter : INotifyPropertyChanged
     {
         private string name;
         private bool isSelected;
@@ -24,7 +24,7 @@ namespace OSIsoft.Sql.Ui
                 isSelected = value;
                 // Raises the event on every assignment, even when the new value equals the old
                 // one.
-                OnPropertyChanged("Value");
+                OnPropertyChanged("IsSelected");
             }
         }
 
