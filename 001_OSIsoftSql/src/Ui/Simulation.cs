@@ -160,7 +160,7 @@ namespace OSIsoft.Sql.Ui
 
             if (template.SelectSingleNode("BaseTemplate").InnerText.Length != 0)
             {
-              pae.BaseTemplate.Name = template.SelectSingleNode("BaseTemplate").InnerText;
+              pae.BaseTemplate = myAFDatabase.ElementTemplates[template.SelectSingleNode("BaseTemplate").InnerText];
             }
 
             if (template.SelectSingleNode("Type").InnerText.Length != 0)
@@ -170,7 +170,9 @@ namespace OSIsoft.Sql.Ui
 
             if (template.SelectSingleNode("InstanceType").InnerText.Length != 0)
             {
-              pae.InstanceType = typeof(AFEventFrame);
+              string instanceTypeName = template.SelectSingleNode("InstanceType").InnerText;
+              Type instanceType = typeof(AFElement).Assembly.GetTypes().FirstOrDefault(t => t.Name.Equals(instanceTypeName, StringComparison.OrdinalIgnoreCase) || t.Name.Equals("AF" + instanceTypeName, StringComparison.OrdinalIgnoreCase) || t.FullName == instanceTypeName);
+              pae.InstanceType = instanceType ?? typeof(AFEventFrame);
             }
 
             if (template.SelectSingleNode("AllowElementToExtend").InnerText.Length != 0)
