@@ -88,10 +88,13 @@ namespace OSIsoft.Sql.Ui
             var nextBaseIds = new ArrayList();
 
             var command = connection.CreateCommand();
-            command.CommandType = CommandType.Text;
+            DbDataReader reader = null;
+            try
+            {
+                command.CommandType = CommandType.Text;
 
-            command.CommandText = string.Format(
-        @"SELECT t.TemplateID, ta.Path,
+                command.CommandText = string.Format(
+            @"SELECT t.TemplateID, ta.Path,
 SUBSTR(IF Path = '\' THEN CAST(NULL AS string) ELSE Path, 2, 1) RootParentName,
    ta.Name
 FROM
@@ -104,76 +107,76 @@ ORDER BY t.TemplateID
 OPTION (FORCE ORDER)
 ", EscapeName(catalog), EscapeName(schema), elementType);
 
-            var reader = command.ExecuteReader();
+                reader = command.ExecuteReader();
 
-            while (reader.Read())
-            {
-                //If address is empty than it is a root attribute then saves the attribute name in root parent name, otherwise,
-                //takes the root parent name.
-                string rootParentName = (reader["RootParentName"].ToString() == "") ? reader["Name"].ToString() : reader["RootParentName"].ToString();
-                string path = reader["Path"].ToString();
-                var templateId = (Guid)reader["TemplateID"];
-
-                //Checks if new templateId exists in hash table.
-                //If exists use them, otherwise clear buffer, create a new entry and add values.
-                if (tmptRootAttributes.ContainsKey(templateId))
+                while (reader.Read())
                 {
-                    tmptRootAttributes[templateId].Add(rootParentName);
+                    //If address is empty than it is a root attribute then saves the attribute name in root parent name, otherwise,
+                    //takes the root parent name.
+                    string rootParentName = (reader["RootParentName"].ToString() == "") ? reader["Name"].ToString() : reader["RootParentName"].ToString();
+                    string path = reader["Path"].ToString();
+                    var templateId = (Guid)reader["TemplateID"];
 
-                    //HashSets was added in order to improve performance for creating a list of paths using the following exception:
-                    //The intersection of root paths is nothing but the rootParentName itself PLUS all the paths for the attributes
-                    //where its path and its parent path are NOT root attributes.
-                    if (!tRootAttributes.ContainsKey(templateId) || !tRootAttributes[templateId].Contains(rootParentName))
+                    //Checks if new templateId exists in hash table.
+                    //If exists use them, otherwise clear buffer, create a new entry and add values.
+                    if (tmptRootAttributes.ContainsKey(templateId))
                     {
-                        if (tmpAttributePaths.ContainsKey(templateId))
+                        tmptRootAttributes[templateId].Add(rootParentName);
+
+                        //HashSets was added in order to improve performance for creating a list of paths using the following exception:
+                        //The intersection of root paths is nothing but the rootParentName itself PLUS all the paths for the attributes
+                        //where its path and its parent path are NOT root attributes.
+                        if (!tRootAttributes.ContainsKey(templateId) || !tRootAttributes[templateId].Contains(rootParentName))
                         {
-                            tmpAttributePaths[templateId].Add(path);
+                            if (tmpAttributePaths.ContainsKey(templateId))
+                            {
+                                tmpAttributePaths[templateId].Add(path);
+                            }
+                            else
+                            {
+                                tmpAttributePaths.Add(templateId, new HashSet<string>() { path });
+                            }
                         }
-                        else
+                    }
+                    else
+                    {
+                        ClearBuffer(tmptRootAttributes, tmpAttributePaths, lastTemplateID);
+
+                        tmptRootAttributes.Add(templateId, new HashSet<string>() { rootParentName });
+
+                        //Add path in attribute Paths just if the rootParentName is not the same as name.
+                        //Note that: if rootParentName is not the same as name, it means that the Path does not correspond
+                        //to a root Attribute, and then the attribute is added to the list.
+                        if (!tRootAttributes.ContainsKey(templateId) || !tRootAttributes[templateId].Contains(rootParentName))
                         {
                             tmpAttributePaths.Add(templateId, new HashSet<string>() { path });
                         }
+
+                        lastTemplateID = templateId;
                     }
                 }
-                else
-                {
-                    ClearBuffer(tmptRootAttributes, tmpAttributePaths, lastTemplateID);
+                //We need to clear the last buffer because the loop would not get into the else end of the loop
+                //and therefore the last buffer was not cleaned.
+                ClearBuffer(tmptRootAttributes, tmpAttributePaths, lastTemplateID);
 
-                    tmptRootAttributes.Add(templateId, new HashSet<string>() { rootParentName });
+                reader.Close();
 
-                    //Add path in attribute Paths just if the rootParentName is not the same as name.
-                    //Note that: if rootParentName is not the same as name, it means that the Path does not correspond
-                    //to a root Attribute, and then the attribute is added to the list.
-                    if (!tRootAttributes.ContainsKey(templateId) || !tRootAttributes[templateId].Contains(rootParentName))
-                    {
-                        tmpAttributePaths.Add(templateId, new HashSet<string>() { path });
-                    }
-
-                    lastTemplateID = templateId;
-                }
-            }
-            //We need to clear the last buffer because the loop would not get into the else end of the loop
-            //and therefore the last buffer was not cleaned.
-            ClearBuffer(tmptRootAttributes, tmpAttributePaths, lastTemplateID);
-
-            reader.Close();
-
-            //In order to improve the performance this query command was changed.
-            ///Now we obtain all possible elementTemplate's "from" thisOrbase on RELATION. (NULL values will be added if there are no base elementtemplates).
-            ///@TempID (this template) - @BaseID (base template)
-            ///CARB00 - NULL
-            ///CARB01 - CARB00
-            ///CARB02 - CARB01
-            ///CARB03 - CARB01
-            ///CARB04 - CARB02
-            ///CARB05 - CARB02
-            ///CARB06 - CARB04
-            ///CARI00 - NULL
-            ///CARI01 - CARI00
-            ///CARI02 - CARI00
-            ///CARI03 - CARI00
-            ///CARI04 - CARI02
-            command.CommandText = string.Format(
+                //In order to improve the performance this query command was changed.
+                ///Now we obtain all possible elementTemplate's "from" thisOrbase on RELATION. (NULL values will be added if there are no base elementtemplates).
+                ///@TempID (this template) - @BaseID (base template)
+                ///CARB00 - NULL
+                ///CARB01 - CARB00
+                ///CARB02 - CARB01
+                ///CARB03 - CARB01
+                ///CARB04 - CARB02
+                ///CARB05 - CARB02
+                ///CARB06 - CARB04
+                ///CARI00 - NULL
+                ///CARI01 - CARI00
+                ///CARI02 - CARI00
+                ///CARI03 - CARI00
+                ///CARI04 - CARI02
+                command.CommandText = string.Format(
 @"SELECT t1.TemplateID, t.Base{2}TemplateID
 FROM
 (
@@ -185,18 +188,27 @@ ORDER BY t1.TemplateID
 OPTION (FORCE ORDER)
 ", EscapeName(catalog), EscapeName(schema), elementType);
 
-            reader = command.ExecuteReader();
+                reader = command.ExecuteReader();
 
-            while (reader.Read())
-            {
-                if (reader[string.Format("Base{0}TemplateID", elementType)] != DBNull.Value)
+                while (reader.Read())
                 {
-                    nextIds.Add((Guid)reader["TemplateID"]);
-                    nextBaseIds.Add((Guid)reader[string.Format("Base{0}TemplateID", elementType)]);
+                    if (reader[string.Format("Base{0}TemplateID", elementType)] != DBNull.Value)
+                    {
+                        nextIds.Add((Guid)reader["TemplateID"]);
+                        nextBaseIds.Add((Guid)reader[string.Format("Base{0}TemplateID", elementType)]);
+                    }
                 }
-            }
 
-            reader.Close();
+                reader.Close();
+            }
+            finally
+            {
+                if (reader != null)
+                {
+                    reader.Close();
+                }
+                command.Dispose();
+            }
 
             //If next level exists run method again.
             if (nextBaseIds.Count > 0)
