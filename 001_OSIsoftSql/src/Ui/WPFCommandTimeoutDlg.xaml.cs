@@ -21,6 +21,25 @@ namespace OSIsoft.Sql.Ui
         public WPFCommandTimeoutDlg()
         {
             InitializeComponent();
+            DataObject.AddPastingHandler(this.textBox1, textBox1_Pasting);
+        }
+
+        private void textBox1_Pasting(object sender, DataObjectPastingEventArgs e)
+        {
+            string text = e.DataObject.GetData(DataFormats.Text) as string;
+            if (string.IsNullOrEmpty(text))
+            {
+                e.CancelCommand();
+                return;
+            }
+            foreach (char c in text)
+            {
+                if (c < '0' || c > '9')
+                {
+                    e.CancelCommand();
+                    return;
+                }
+            }
         }
 
         /// <summary>
@@ -44,6 +63,10 @@ namespace OSIsoft.Sql.Ui
         /// </summary>
         private void textBox1_PreviewKeyDown(object sender, KeyEventArgs e)
         {
+            if (e.Key == Key.Space)
+            {
+                e.Handled = true;
+            }
             if (e.Key == Key.Up)
             {
                 if (this.textBox1.Text == "")
@@ -160,7 +183,7 @@ namespace OSIsoft.Sql.Ui
             {
                 if (this.textBox1.Text == "" || Convert.ToInt32(this.textBox1.Text) != this.scrollBar1.Value)
                 {
-                    this.textBox1.Text = this.scrollBar1.Value.ToString();
+                    this.textBox1.Text = Math.Round(this.scrollBar1.Value).ToString();
                 }
             }            
         }
