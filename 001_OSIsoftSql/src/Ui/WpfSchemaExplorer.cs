@@ -85,7 +85,7 @@ namespace OSIsoft.Sql.Ui {
             {
                 if (tvMain.Items.Count > 0)
                 {
-                    foreach (ImageTreeViewItem item in tvMain.Items)
+                    foreach (ImageTreeViewItem item in (tvMain.Items[0] as ImageTreeViewItem).Items)
                     {
                         if (item.Text == relationalDataSource.GetNames())
                         {
@@ -246,7 +246,7 @@ namespace OSIsoft.Sql.Ui {
                 // 1) Loop through all subitems and test if they don't exists anymore -> then delete them 
                 for (int i = parentItem.Items.Count - 1; i >= 0; i--)
                 {
-                    if (MetadataDatasets[dataSourceKey].Tables[tableName].Select(condition + " = '" + (parentItem.Items[i] as ImageTreeViewItem).RawText + "'").Length == 0)
+                    if (MetadataDatasets[dataSourceKey].Tables[tableName].Select(condition + " = '" + (parentItem.Items[i] as ImageTreeViewItem).RawText.Replace("'", "''") + "'").Length == 0)
                     {
                         parentItem.Items.Remove(parentItem.Items[i]);
                     }
@@ -293,7 +293,11 @@ namespace OSIsoft.Sql.Ui {
             else
             {
                 // No catalogs exists 
-                catalogsItem.Tag = new System.Data.DataSet();
+                catalogsItem = parentItem;
+                Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, (UpdateTheUI)delegate
+                {
+                    catalogsItem.Tag = new System.Data.DataSet();
+                });
                 RefreshSchemas(catalogsItem, readLazily, isRefreshing);
             }
         }
@@ -373,7 +377,7 @@ namespace OSIsoft.Sql.Ui {
             {
                 System.Data.DataView dataView = dataTable.DefaultView;
                 dataView.Sort = "SCHEMA_NAME ASC";
-                foreach (System.Data.DataRow row in dataTable.Rows)
+                foreach (System.Data.DataRow row in dataView.ToTable().Rows)
                 {
                     try
                     {
@@ -563,7 +567,7 @@ namespace OSIsoft.Sql.Ui {
                             break;
 
                         case NodeType.Functions:
-                            if (CheckSchema(dataSourceKey, "MetaDataCollections", "CollectionName = 'Views'"))
+                            if (CheckSchema(dataSourceKey, "MetaDataCollections", "CollectionName = 'Procedures'"))
                             {
                                 DelegateLoadMetadata delegateLoadMetadata = new DelegateLoadMetadata(RefreshFunctions);
                                 delegateLoadMetadata.BeginInvoke(item.Tag as System.Data.DataSet, item.Connection, item.Restrictions, item, new System.AsyncCallback(CallbackLoadFunctions), delegateLoadMetadata);
@@ -1005,7 +1009,7 @@ namespace OSIsoft.Sql.Ui {
                             rowsPrimaryKeys = dataset.Tables["Primary_Keys"].Select("TABLE_SCHEMA " + (string.IsNullOrEmpty(item.Restrictions[1]) ? "IS NULL" : "= '" + item.Restrictions[1] + "'")
                                             + " AND TABLE_NAME = '" + item.Restrictions[2] + "' AND ORDINAL = " + row["ORDINAL_POSITION"].ToString());
                         }
-                        if (rowsPrimaryKeys.Length > 0)
+                        if (rowsPrimaryKeys != null && rowsPrimaryKeys.Length > 0)
                         {
                             if (row["DESCRIPTION"].ToString() == "TVF argument")
                             {
@@ -1265,8 +1269,15 @@ namespace OSIsoft.Sql.Ui {
 
         private void CallbackLoadTables(System.IAsyncResult result)
         {
-            DelegateLoadMetadata delegateLoadMetadata = (DelegateLoadMetadata)result.AsyncState;
-            delegateLoadMetadata.EndInvoke(result);
+            try
+            {
+                DelegateLoadMetadata delegateLoadMetadata = (DelegateLoadMetadata)result.AsyncState;
+                delegateLoadMetadata.EndInvoke(result);
+            }
+            catch (System.Exception exception)
+            {
+                System.Windows.Forms.MessageBox.Show(win, exception.Message, "Error", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
+            }
         }
 
         private void CallbackLoadViews(System.IAsyncResult result)
@@ -1917,7 +1928,7 @@ namespace OSIsoft.Sql.Ui {
                             ImageTreeViewItem childItem = imageTreeViewItem.Items[i] as ImageTreeViewItem;
                             
                             // Remove deleted servers from node
-                            if (System.Linq.Enumerable.Any(servers, s => childItem.ServerName.Contains(s)) == false)
+                            if (System.Linq.Enumerable.Any(servers, s => childItem.ServerName == s) == false)
                             {
                                 // Close connection
                                 if (childItem.Connection.State == System.Data.ConnectionState.Open)
@@ -2064,6 +2075,7 @@ namespace OSIsoft.Sql.Ui {
             try
             {
                 this.Cursor = System.Windows.Input.Cursors.Wait;
+                tvMain.BeginInit();
 
                 System.Windows.Controls.MenuItem source = e.Source as System.Windows.Controls.MenuItem;
                 System.Windows.Controls.ContextMenu menu = source.Parent as System.Windows.Controls.ContextMenu;
@@ -2075,8 +2087,6 @@ namespace OSIsoft.Sql.Ui {
                 dbCommand.CommandText = string.Format("CREATE TABLE [{0}].{1}.[ft_{2}] AS [{0}].{1}.[{2}]", QuoteIdentifier(selectedItem.Restrictions[0]), 
                     (selectedItem.Restrictions[1] == "" || selectedItem.Restrictions[1] == null ? "" : "[" + QuoteIdentifier(selectedItem.Restrictions[1]) + "]"), QuoteIdentifier(selectedItem.RawText));
                 dbCommand.ExecuteNonQuery();
-
-                tvMain.BeginInit();
                 
                 ImageTreeViewItem imageTreeViewItem = ((selectedItem.Parent as ImageTreeViewItem).Parent as ImageTreeViewItem);
                 foreach (ImageTreeViewItem item in imageTreeViewItem.Items)
