@@ -60,7 +60,11 @@ namespace OSIsoft.Sql.Ui
             isProcessed = true;
             SetButtonVisibility();
             WizardPaneBase wizardPane = wizardPanes.GetCurrent();
-            wizardPane.Execute();
+            if (!wizardPane.Execute())
+            {
+                isProcessed = false;
+                SetButtonVisibility();
+            }
         }
 
         protected virtual void buttonDone_Click(object sender, RoutedEventArgs e)
@@ -83,7 +87,10 @@ namespace OSIsoft.Sql.Ui
                     (element as TextBlock).SetValue(TextBlock.FontWeightProperty, FontWeights.Normal);
                 }
             }
-            (gridLeftPane.Children[wizardPanes.PaneIndex] as TextBlock).SetValue(TextBlock.FontWeightProperty, FontWeights.Bold);
+            if (wizardPanes.PaneIndex >= 0)
+            {
+                (gridLeftPane.Children[wizardPanes.PaneIndex] as TextBlock).SetValue(TextBlock.FontWeightProperty, FontWeights.Bold);
+            }
         }
 
         private Visibility SetVisibility(bool visible)
@@ -205,7 +212,12 @@ namespace OSIsoft.Sql.Ui
 
             internal void Remove(WizardPaneBase item)
             {
+                int index = wizardPaneList.IndexOf(item);
                 wizardPaneList.Remove(item);
+                if (index > -1 && index < paneIndex)
+                {
+                    paneIndex--;
+                }
                 if (paneIndex > wizardPaneList.Count - 1)
                 {
                     paneIndex = wizardPaneList.Count - 1;
@@ -215,6 +227,10 @@ namespace OSIsoft.Sql.Ui
             public void RemoveAt(int index)
             {
                 wizardPaneList.RemoveAt(index);
+                if (index < paneIndex)
+                {
+                    paneIndex--;
+                }
                 if (paneIndex > wizardPaneList.Count - 1)
                 {
                     paneIndex = wizardPaneList.Count - 1;
