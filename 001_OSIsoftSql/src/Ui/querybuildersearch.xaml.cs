@@ -552,11 +552,18 @@ namespace OSIsoft.Sql.Ui
                 {
                     foreach (ConnectionAdapter connectionAdapter in ConnectionAdapterObservableCollection)
                     {
-                        Connector sourceConnector = GetConnector(this.Parent as DesignerItem, connectionAdapter.SourceConnectorOrientation);
-                        DesignerItem sinkDesignerItem = GetDesignerItem(connectionAdapter.SinkDesignerItemGuid);
-                        Connector sinkConnector = GetConnector(sinkDesignerItem, connectionAdapter.SinkConnectorOrientation);
+                        try
+                        {
+                            Connector sourceConnector = GetConnector(this.Parent as DesignerItem, connectionAdapter.SourceConnectorOrientation);
+                            DesignerItem sinkDesignerItem = GetDesignerItem(connectionAdapter.SinkDesignerItemGuid);
+                            Connector sinkConnector = GetConnector(sinkDesignerItem, connectionAdapter.SinkConnectorOrientation);
 
-                        ParentDesignerCanvas.Children.Add(new Connection(sourceConnector, sinkConnector));
+                            ParentDesignerCanvas.Children.Add(new Connection(sourceConnector, sinkConnector));
+                        }
+                        catch (Exception ex)
+                        {
+                            Trace.WriteLine(ex.Message);
+                        }
                     }
                 }
 
@@ -621,7 +628,7 @@ namespace OSIsoft.Sql.Ui
 
                     foreach (ValidationRule rule in binding.ValidationRules)
                     {
-                        if (parent is TextBlock)
+                        if (parent is TextBlock && !rule.Validate((parent as TextBlock).GetBindingExpression(entry.Property), System.Globalization.CultureInfo.CurrentCulture).IsValid)
                         {
                             ValidationError ve = new ValidationError(new CellDataInfoValidationRule(), (parent as TextBlock).GetBindingExpression(entry.Property));
                             ve.ErrorContent = "This is not a valid e-mail address";
