@@ -18,9 +18,16 @@ namespace OSIsoft.Sql
 				predefinedQueries = new PredefinedQueries();
 				XmlDocument xmlDocument = new XmlDocument();
 				XmlTextReader xmlTextReader = new XmlTextReader(Path.GetDirectoryName(Assembly.GetAssembly(this.GetType()).Location) + "\\PITableConstraints.xml");
-				xmlTextReader.XmlResolver = null;
-				xmlTextReader.Read();
-				xmlDocument.Load(xmlTextReader);
+				try
+				{
+					xmlTextReader.XmlResolver = null;
+					xmlTextReader.Read();
+					xmlDocument.Load(xmlTextReader);
+				}
+				finally
+				{
+					xmlTextReader.Close();
+				}
 
 				XmlNode rootXmlNode = GetRootXmlNode(xmlDocument);
 				LoadDefault(GetXmlNode(rootXmlNode, "Default"));
