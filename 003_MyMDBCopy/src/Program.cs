@@ -643,7 +643,7 @@ namespace MyMDBCopy
                 string strPathName1 = Conversions.ToString(loopVariable["srcpath"]);
                 if (!(loopVariable["srcname"] == DBNull.Value))
                 {
-                    strPathName1 = Conversions.ToString(Operators.ConcatenateObject(strPathName1, loopVariable["srcname"]));
+                    strPathName1 = Conversions.ToString(Operators.ConcatenateObject(Operators.ConcatenateObject(strPathName1, loopVariable["srcname"]), "\\"));
                 }
 
                 for (j = checked(i + 1); j <= checked(tblPathInfo.Rows.Count - 1); j = checked(j + 1))
@@ -652,7 +652,7 @@ namespace MyMDBCopy
                     string strPathName2 = Conversions.ToString(loopVariable1["srcpath"]);
                     if (!(loopVariable1["srcname"] == DBNull.Value))
                     {
-                        strPathName2 = Conversions.ToString(Operators.ConcatenateObject(strPathName2, loopVariable1["srcname"]));
+                        strPathName2 = Conversions.ToString(Operators.ConcatenateObject(Operators.ConcatenateObject(strPathName2, loopVariable1["srcname"]), "\\"));
                     }
 
                     if ((Operators.CompareString(Strings.Left(strPathName1, Strings.Len(strPathName2)), strPathName2, false) == 0))
@@ -711,7 +711,9 @@ namespace MyMDBCopy
                 {
                     if (dbReader.IsDBNull(intCounter))
                     {
-                        Information.Err().Raise(m_intInvalidSwitch, null, dbReader.GetName(intCounter) + " module doesn't exist");
+                        string strMissingName = dbReader.GetName(intCounter);
+                        dbReader.Close();
+                        Information.Err().Raise(m_intInvalidSwitch, null, strMissingName + " module doesn't exist");
                     }
                 }
 
@@ -1315,12 +1317,17 @@ namespace MyMDBCopy
                 drPathInfo = drPathInfoLocal;
                 strSrcPathEntry = Conversions.ToString(drPathInfoLocal["srcpath"]);
                 strDestPathEntry = Conversions.ToString(Operators.ConcatenateObject(strSrcPathEntry, drPathInfoLocal["srcname"]));
+                if (!(drPathInfoLocal["srcname"] == DBNull.Value))
+                {
+                    strDestPathEntry += "\\";
+                }
 
                 // check if the path we have is under a SrcPath subtree
-                if (Operators.CompareString(Strings.Left(strPathName, Strings.Len(strDestPathEntry)), strDestPathEntry, false) == 0)
+                if (Operators.CompareString(Strings.Left(strPathName + "\\", Strings.Len(strDestPathEntry)), strDestPathEntry, false) == 0)
                 {
                     strPathName = Conversions.ToString(Operators.ConcatenateObject(drPathInfoLocal["destpath"], Strings.Mid(strPathName, checked(Strings.Len(strSrcPathEntry) + 1)))); 
                     // DestPath + the rest of the path
+                    break;
                 }
             }
 
