@@ -146,7 +146,7 @@ internal partial class Module1
                 }
                 else
                 {
-                    if (off < 0L && off >= (int)eng((std.ef*)_this) - (int)enf((std.ef*)_this))
+                    if (off < 0L && off >= (int)enf((std.ef*)_this) - (int)eng((std.ef*)_this))
                     {
                         enh((std.ef*)_this, enf((std.ef*)_this), (sbyte*)((int)eng((std.ef*)_this) + (int)off), eng((std.ef*)_this));
                         *(long*)ret = (int)enl((std.ef*)_this) - (int)enf((std.ef*)_this);
