@@ -619,7 +619,7 @@ namespace OSIsoft.CommandLine
             throw new ArgumentNullException( LongName );
          }
 
-         if ( !Unique && Value.Contains( newValue ) )
+         if ( Unique && Value.Contains( newValue ) )
          {
             throw new ArgumentException( string.Format( CultureInfo.CurrentCulture, "'{0}' was defined more than once.", LongName ) );
          }
