@@ -615,6 +615,8 @@ namespace Tutorial3
 		private void Button2_Click(object sender, System.EventArgs e)
 		{
 			daPI1 = new System.Data.OleDb.OleDbDataAdapter (TextBox4.Text, OleDbConPI);
+			if (dsPI.Tables["Table1"] != null && dsPI.Tables["Table1"].Columns["Tag"] != null)
+				dsPI.Tables["Table1"].PrimaryKey = new DataColumn[] { dsPI.Tables["Table1"].Columns["Tag"] };
 			daPI1.Fill(dsPI, "Table1");
 		}
 
@@ -639,8 +641,11 @@ namespace Tutorial3
 		
 			dc1 = dsPI.Tables["Table1"].Columns["Tag"];
 			dc2 = dsPI.Tables["Table2"].Columns["Tag"];
-			DataRelation dr = new DataRelation("Snapshot Value", dc1, dc2);
-			dsPI.Relations.Add(dr);
+			if (!dsPI.Relations.Contains("Snapshot Value"))
+			{
+				DataRelation dr = new DataRelation("Snapshot Value", dc1, dc2);
+				dsPI.Relations.Add(dr);
+			}
 
 			DataGrid1.DataSource = dsPI;
 		}
