@@ -96,8 +96,10 @@ namespace AFPlugInAssets
           dataReferencePalette.SetAFCollection(system.DataReferencePlugIns, null, null, null);
         }
       }
-      catch (Exception)
+      catch (Exception ex)
       {
+        system = null;
+        MessageBox.Show(ex.Message, Properties.Resources.TITLE_DataReferencePalette, MessageBoxButtons.OK, MessageBoxIcon.Error);
       }
     }
 
