@@ -91,8 +91,10 @@ namespace AFPlugInAssets
 						DesignerForm.AFViewer.AFSetObject(null, null, null, null);    // start with an empty viewer
 					}
 				}
-				catch (Exception)
+				catch (Exception ex)
 				{
+					resetDatabase = true;
+					DrawingHelper.DisplayErrorMessage(HostPlugIn.ParentForm, null, null, ex);
 				}
 				finally
 				{
