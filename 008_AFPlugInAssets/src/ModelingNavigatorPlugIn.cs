@@ -48,8 +48,10 @@ namespace AFPlugInAssets
             DesignerForm.AFViewer.AFSetObject(null);
           }
         }
-        catch (Exception)
+        catch (Exception ex)
         {
+          resetDatabase = true;
+          MessageBox.Show(ex.Message, Properties.Resources.TITLE_Modeling);
         }
         finally
         {
