@@ -131,8 +131,9 @@ namespace AFPlugInAssets
                             {
                                 //contexts do not support event frames
                             }
-                            catch (Exception)
+                            catch (Exception e1)
                             {
+                                DrawingHelper.DisplayErrorMessage(HostPlugIn.ParentForm, null, null, e1);
                             }
                         }
 
@@ -177,8 +178,10 @@ namespace AFPlugInAssets
                         DesignerForm.AFViewer.AFSetObject(null, null, null, null);
                     }
                 }
-                catch (Exception)
+                catch (Exception e1)
                 {
+                    resetDatabase = true;
+                    DrawingHelper.DisplayErrorMessage(HostPlugIn.ParentForm, null, null, e1);
                 }
                 finally
                 {
