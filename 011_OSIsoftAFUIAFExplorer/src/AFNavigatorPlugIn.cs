@@ -937,6 +937,20 @@ namespace OSIsoft.AF.UI.AFExplorer
                         viewerControl.Dispose();
                     if (browserControl != null)
                         browserControl.Dispose();
+                    ToolStripMenuItem goMenuItem = hostPlugIn.StandardGoMenuItem;
+                    if (goMenuItem != null && navigationButton != null)
+                    {
+                        for (int i = goMenuItem.DropDownItems.Count - 1; i >= 0; i--)
+                        {
+                            ToolStripItem goItem = goMenuItem.DropDownItems[i];
+                            if (goItem.Tag == navigationButton)
+                            {
+                                goItem.Click -= new EventHandler(GoItemClicked);
+                                goMenuItem.DropDownItems.RemoveAt(i);
+                                goItem.Dispose();
+                            }
+                        }
+                    }
                     if (navigationButton != null)
                         navigationButton.Dispose();
                 }
