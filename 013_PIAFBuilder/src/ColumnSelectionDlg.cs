@@ -45,6 +45,7 @@ namespace PIAFBuilder
         private Regex mSpaceAfter;
         private bool recursiveSelection = true;
         private Type selectedTypeQual = typeof(AFObject);
+        private Font italicNodeFont;
 
         public bool ReplaceExistingHeaders 
         {
@@ -265,6 +266,7 @@ namespace PIAFBuilder
                     {
                         regKeyNames.Sort(numStrCompare);
                     }
+                    parentKey.Close();
                 }
             }
             return regKeyNames;
@@ -2010,9 +2012,13 @@ namespace PIAFBuilder
                             PIAFBuilder.Properties.Resources.TOOLTIP_TEXT_RequiredColumnsTreeNode;
                         if (tmpFont == null)
                         {
-                            tmpFont = new Font(
-                                desiredColumnsTreeView.Font,
-                                FontStyle.Italic);
+                            if (italicNodeFont == null)
+                            {
+                                italicNodeFont = new Font(
+                                    desiredColumnsTreeView.Font,
+                                    FontStyle.Italic);
+                            }
+                            tmpFont = italicNodeFont;
                         }
                         if (tmpFont != null)
                         {
@@ -2264,8 +2270,12 @@ namespace PIAFBuilder
                                      (parentObjectType == selectedObjType);
                     if (node.IsPrimarySelectedType)
                     {
-                        node.NodeFont = new Font(desiredColumnsTreeView.Font,
-                                                 FontStyle.Italic);
+                        if (italicNodeFont == null)
+                        {
+                            italicNodeFont = new Font(desiredColumnsTreeView.Font,
+                                                      FontStyle.Italic);
+                        }
+                        node.NodeFont = italicNodeFont;
                     }
                     desiredColumnsTreeView.Nodes.Add(node);
                     if (optionalColumns != null)
@@ -3264,6 +3274,11 @@ namespace PIAFBuilder
                 components.Dispose();
             }
             base.Dispose(disposing);
+            if (disposing && italicNodeFont != null)
+            {
+                italicNodeFont.Dispose();
+                italicNodeFont = null;
+            }
         }
         private bool RelayOutTheControls
         {
