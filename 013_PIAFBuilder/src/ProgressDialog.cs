@@ -63,6 +63,7 @@ namespace PIAFBuilder
         bool bResizeColumns;
         BuilderOperation builderOperation;
         List<ColumnOptions> colOptions;
+        List<AFCsvColumn> headerColumns;
         Dictionary<int, int> errorCells;
         Dictionary<AFIdentity, AFCsvColumns> columnsByIdentity;
         DoOperation operationMethod;
@@ -461,6 +462,7 @@ namespace PIAFBuilder
                                                 {
                                                     colOptions = new List<ColumnOptions>();
                                                 }
+                                                headerColumns = new List<AFCsvColumn>();
 
                                                 //determine if the first column header was selected checkbox
                                                 // if not present, set our set flag to false
@@ -526,6 +528,7 @@ namespace PIAFBuilder
                                                                     Type.GetTypeCode(colType.GetElementType()) :
                                                                     Type.GetTypeCode(colType);
                                                                 colOptions.Add(new ColumnOptions(useDefaultFormatOption, false, typeCode));
+                                                                headerColumns.Add(colInfo);
                                                                 break;
                                                             }
                                                         }
@@ -539,6 +542,7 @@ namespace PIAFBuilder
                                                     {
                                                         //File may not include columns that we specified for import
                                                         colOptions.Add(new ColumnOptions(useDefaultFormatOption, false, System.TypeCode.String));
+                                                        headerColumns.Add(null);
                                                     }
                                                 }      
                                                 // row is non 1 or not setup.. as in post 1.. performing operations       
@@ -596,7 +600,7 @@ namespace PIAFBuilder
                                                         //matches how its used for export.
                                                         bool setRow1Cell = true;
 
-                                                        AFCsvColumn column = columnList[i - 1];
+                                                        AFCsvColumn column = (headerColumns != null && i <= headerColumns.Count) ? headerColumns[i - 1] : null;
                                                         if (column != null)
                                                         {
                                                             if (!isValueReference)
