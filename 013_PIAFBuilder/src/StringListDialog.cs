@@ -196,7 +196,10 @@ namespace PIAFBuilder
 							sb.AppendLine(lvi.Text);
 						}
 					}
-					Clipboard.SetText(sb.ToString());
+					if (sb.Length > 0)
+					{
+						Clipboard.SetText(sb.ToString());
+					}
 				}
 			}
 			finally
