@@ -296,7 +296,7 @@ namespace PIAFBuilder
                                             searchPattern.AppendFormat("{0}$", searchStr);
                                             break;
                                         case StringSearchType.ExactMatch:
-                                            searchPattern.Append(searchStr);
+                                            searchPattern.AppendFormat("\\A{0}\\z", Regex.Escape(searchStr));
                                             regexOptions = regexOptions & (~RegexOptions.IgnoreCase); // Clear IgnoreCase flag
                                             break;
                                         case StringSearchType.Matches:
@@ -420,8 +420,9 @@ namespace PIAFBuilder
                         numberOfColumnsToCheck = kMaxCol;
                     if ((startRow + numberOfRowsToCheck - 1) > kMaxRow)
                         numberOfRowsToCheck = kMaxRow - startRow + 1;
-                    int realRequestCount = (numberOfRowsToCheck > kExportRowPageSize) ? kExportRowPageSize : numberOfRowsToCheck;
-                    while (startRow <= numberOfRowsToCheck)
+                    int endRow = startRow + numberOfRowsToCheck - 1;
+                    int realRequestCount = (numberOfRowsToCheck > kExportRowPageSize) ? startRow + kExportRowPageSize - 1 : endRow;
+                    while (startRow <= endRow)
                     {
                         bool foundEmpties = false;
                         Excel.Range rowRange = GetCellRange(activeWorksheet, startRow, 1, realRequestCount, numberOfColumnsToCheck);
@@ -480,6 +481,8 @@ namespace PIAFBuilder
                                             if (rowIndex < 0)
                                                 rowIndex = 0;
                                         }
+                                        else
+                                            rowIndex = realRowCount;
                                     }
 
                                     if (numberOfRowsToCheck > 1 || (numberOfRowsToCheck == 1 && !rowEmpty))
@@ -496,8 +499,8 @@ namespace PIAFBuilder
                         startRow += kExportRowPageSize;
                         realRequestCount += kExportRowPageSize;
 
-                        if (realRequestCount > numberOfRowsToCheck)
-                            realRequestCount = numberOfRowsToCheck;
+                        if (realRequestCount > endRow)
+                            realRequestCount = endRow;
                     }
 
                     if (rowCount > numberOfRowsToCheck)
