@@ -90,8 +90,9 @@ namespace PIOLEDBTester
                         throw new Exception("The connection cannot be used to perform " +
                             "this operation. It is either closed or invalid in this context");
                     }
-                    OleDbCommand pikCmd = new OleDbCommand(this.textBoxSQLStatement.Text, this.Connection);
-                    OleDbDataAdapter pikDataAdapter = new OleDbDataAdapter(this.textBoxSQLStatement.Text, Connection);
+                    using (OleDbCommand pikCmd = new OleDbCommand(this.textBoxSQLStatement.Text, this.Connection))
+                    using (OleDbDataAdapter pikDataAdapter = new OleDbDataAdapter(this.textBoxSQLStatement.Text, Connection))
+                    {
                     DataTable statementResult = new DataTable();
                     Cursor.Current = Cursors.WaitCursor;
                     pikDataAdapter.Fill(statementResult);
@@ -100,6 +101,7 @@ namespace PIOLEDBTester
                         MessageBox.Show("Statement execution has completed successfully. " +
                             "No rowset was generated.", "Information", MessageBoxButtons.OK, MessageBoxIcon.Information);
                         this.dataGridViewResult.DataSource = null;
+                        this.dataGridViewResult.Columns.Clear();
                         this.dataGridViewResult.Columns.Add("Empty Column", "");
                     }
                     else
@@ -107,6 +109,7 @@ namespace PIOLEDBTester
                         this.dataGridViewResult.Columns.Clear();
                         this.dataGridViewResult.ReadOnly = true;
                         this.dataGridViewResult.DataSource = statementResult;
+                    }
                     }
                 }
                 finally
