@@ -412,7 +412,7 @@ namespace AFImport
                     else
                     {
                         fs = Console.OpenStandardInput();
-                        xreader = XmlReader.Create(Console.OpenStandardInput());
+                        xreader = XmlReader.Create(fs);
                     }
 
                     // IMPORT THE DATA
@@ -544,6 +544,11 @@ namespace AFImport
                             Console.Write(Properties.Resources.MSG_CONTINUE_ON_ERROR, Properties.Resources.LABEL_PROMPT_YES_SINGLE_CHARACTER, Properties.Resources.LABEL_PROMPT_NO_SINGLE_CHARACTER);
 
                             Response = Console.ReadLine();
+                            if (Response == null)
+                            {
+                                mContinueOnError = ContinueOnErrorEnum.No;
+                                break;
+                            }
                             if (Response.StartsWith(Properties.Resources.LABEL_PROMPT_YES_SINGLE_CHARACTER, StringComparison.CurrentCultureIgnoreCase) || Response.StartsWith("1", StringComparison.CurrentCultureIgnoreCase))
                             {
                                 mContinueOnError = ContinueOnErrorEnum.Prompt;
