@@ -66,6 +66,11 @@ namespace OSIsoft.Sql.RelationalSearches
                     {
                         throw new Exception("Compound search is invalid due to a cross join among the contained searches.");
                     }
+                    else
+                    {
+                        alreadyDefinedSearches.Add(search);
+                        alreadyDefinedSearches.UnionWith(sourceSearchesForIndividualSearches[search]);
+                    }
                 }
 
                 return involvedSearches;
@@ -108,13 +113,22 @@ namespace OSIsoft.Sql.RelationalSearches
         /// </summary>
         protected static HashSet<Search> GetSourceSearches(Search search)
         {
+            return GetSourceSearches(search, new HashSet<Search>());
+        }
+
+        private static HashSet<Search> GetSourceSearches(Search search, HashSet<Search> path)
+        {
+            if (!path.Add(search))
+            {
+                throw new Exception("Compound search is invalid due to a dependency circle.");
+            }
             HashSet<Search> sourceSearches = new HashSet<Search>();
             foreach (SearchParameter parameter in search.Parameters)
             {
                 if (parameter.ColumnLink != null)
                 {
                     sourceSearches.Add(parameter.ColumnLink.Search);
-                    HashSet<Search> recursedSearches = GetSourceSearches(parameter.ColumnLink.Search);
+                    HashSet<Search> recursedSearches = GetSourceSearches(parameter.ColumnLink.Search, path);
                     if (recursedSearches.Contains(search))
                     {
                         throw new Exception("Compound search is invalid due to a dependency circle.");
@@ -122,6 +136,7 @@ namespace OSIsoft.Sql.RelationalSearches
                     sourceSearches.UnionWith(recursedSearches);
                 }
             }
+            path.Remove(search);
             return sourceSearches;
         }
 
