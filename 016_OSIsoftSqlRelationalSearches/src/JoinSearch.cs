@@ -97,7 +97,7 @@ namespace OSIsoft.Sql.RelationalSearches
             // Keep building paths away from the main table until you've reached all the tables in join list
             List<List<TableChainNode>> newMultipleTableChains = new List<List<TableChainNode>>();
 
-            while (tablesToJoin.Count > 0)
+            while (tablesToJoin.Count > 0 && multipleTableChains.Count > 0)
             {
                 foreach (List<TableChainNode> tableChain in multipleTableChains)
                 {
