@@ -177,7 +177,7 @@ namespace OSIsoft.Sql.RelationalSearches
             Type clrType = CommonTypeToClrType(Type);
             foreach (object value in values)
             {
-                if (value == null && value.GetType().Equals(clrType))
+                if (value != null && !clrType.IsInstanceOfType(value))
                 {
                     return false;
                 }
