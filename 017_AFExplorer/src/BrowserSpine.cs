@@ -1118,7 +1118,7 @@ namespace AFExplorer
             {
                 return false;
             }
-            if (!this.mItemState.ContainsKey(item))
+            if (null == this.mItemState || !this.mItemState.ContainsKey(item))
             {
                 return false;
             }
@@ -1136,7 +1136,7 @@ namespace AFExplorer
                 {
                     continue;
                 }
-                if (!this.mItemState.ContainsKey(item))
+                if (null == this.mItemState || !this.mItemState.ContainsKey(item))
                 {
                     continue;
                 }
@@ -1419,8 +1419,9 @@ namespace AFExplorer
                 return false;
             }
 
-            foreach (System.Windows.Forms.ToolStripButton tsb in this.mButtons)
+            foreach (System.Windows.Forms.ToolStripItem item in this.mButtons)
             {
+                System.Windows.Forms.ToolStripButton tsb = item as System.Windows.Forms.ToolStripButton;
                 if (null != tsb && tsb.Checked)
                 {
                     if (tsb != toolStripButton)
