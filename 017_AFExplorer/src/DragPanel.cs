@@ -66,6 +66,7 @@ namespace AFExplorer
         /// </summary>
         protected override void OnVisibleChanged(EventArgs e)
         {
+            base.OnVisibleChanged(e);
             // Runs every time the panel becomes visible, so the checked plug-in gets OnSelected
             // again with the current form; unchecked items and items without a plug-in Tag are
             // skipped.
