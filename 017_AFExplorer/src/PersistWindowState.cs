@@ -62,7 +62,8 @@ namespace AFExplorer
 		{
 			try
 			{
-				RegistryKey key = Registry.CurrentUser.CreateSubKey( m_regPath );
+				using ( RegistryKey key = Registry.CurrentUser.CreateSubKey( m_regPath ) )
+				{
 				key.SetValue( "Position", String.Format( CultureInfo.InvariantCulture, "{0},{1},{2},{3}", m_normalLeft,
 																																										m_normalTop,
 																																										m_normalWidth,
@@ -76,6 +77,7 @@ namespace AFExplorer
                 {
                     SaveStateEvent( this, key );
                 }
+				}
 			}
 			catch ( Exception )
 			{
@@ -100,7 +102,7 @@ namespace AFExplorer
                 m_parent.PerformAutoScale();
 			}
 
-			RegistryKey key = Registry.CurrentUser.OpenSubKey( m_regPath );
+			using ( RegistryKey key = Registry.CurrentUser.OpenSubKey( m_regPath ) )
 			if ( key != null )
 			{
 				string[] savedPosition = key.GetValue( "Position", String.Format( CultureInfo.InvariantCulture, "{0},{1},{2},{3}", m_parent.Left,
