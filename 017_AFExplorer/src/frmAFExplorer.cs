@@ -306,7 +306,7 @@ namespace AFExplorer
                     {
 
                     }
-                    if (o != null)
+                    if (o != null && plugins != null && plugins[0] != null)
                     {
                         initialPlugin = plugins[0].GetNavigatorPlugIn(o.GetType());
                     }
@@ -811,10 +811,10 @@ namespace AFExplorer
                         {
                             database.PISystem.ConnectChanged -= new EventHandler(ConnectChanged);
                             database.PISystem.Changed -= new EventHandler<AFChangedEventArgs>(DatabasesChanged);
-                            database.Changed -= new EventHandler<AFChangedEventArgs>(DatabaseChanged);
-
-                            AFCopyData.RemoveProperty(this.Handle, channelID);
                         }
+                        database.Changed -= new EventHandler<AFChangedEventArgs>(DatabaseChanged);
+
+                        AFCopyData.RemoveProperty(this.Handle, channelID);
                     }
 
                     databaseDisconnected = false;
@@ -838,8 +838,8 @@ namespace AFExplorer
                         {
                             database.PISystem.ConnectChanged += new EventHandler(ConnectChanged);
                             database.PISystem.Changed += new EventHandler<AFChangedEventArgs>(DatabasesChanged);
-                            database.Changed += new EventHandler<AFChangedEventArgs>(DatabaseChanged);
                         }
+                        database.Changed += new EventHandler<AFChangedEventArgs>(DatabaseChanged);
                     }
                     else
                         this.ReadOnly = true;
@@ -879,6 +879,8 @@ namespace AFExplorer
             {
                 foreach (AFExplorerPlugIn plugin in plugins)
                 {
+                    if (plugin == null)
+                        continue;
                     try
                     {
                         DateTime load = DateTime.UtcNow;
@@ -1070,6 +1072,8 @@ namespace AFExplorer
                 {
                     foreach (AFExplorerPlugIn plugin in plugins)
                     {
+                        if (plugin == null)
+                            continue;
                         try
                         {
                             plugin.OnCommit(this, cancelArgs);
@@ -1234,10 +1238,10 @@ namespace AFExplorer
             }
             catch (Exception ex)
             {
-                Trace.WriteLine("EXCEPTION: {0}", ex.Message);
+                Trace.WriteLine(string.Format(CultureInfo.CurrentCulture, "EXCEPTION: {0}", ex.Message));
                 while (ex.InnerException != null)
                 {
-                    Trace.WriteLine(">> {0}", ex.InnerException.Message);
+                    Trace.WriteLine(string.Format(CultureInfo.CurrentCulture, ">> {0}", ex.InnerException.Message));
                     ex = ex.InnerException;
                 }
             }
@@ -1472,6 +1476,7 @@ namespace AFExplorer
                                 {
                                     this.Cursor = Cursors.WaitCursor;
                                     this.Database = dlg.Database;
+                                    this.LoadDatabaseIntoUI();
                                 }
                                 else
                                 {
@@ -1914,7 +1919,7 @@ namespace AFExplorer
 
             string title = deleted ? AFExplorer.Properties.Resources.TITLE_DatabaseDeleted : AFExplorer.Properties.Resources.TITLE_ConnectionLost;
             string message = deleted ? AFExplorer.Properties.Resources.Q_DeletedDatabase : AFExplorer.Properties.Resources.Q_NotConnectedDatabase;
-            message = String.Format(CultureInfo.CurrentCulture, message, database.Name);
+            message = String.Format(CultureInfo.CurrentCulture, message, database != null ? database.Name : strDatabase);
             if (DrawingHelper.ShowQuestionMessage(this, title, null, message) == DialogResult.Yes)
             {
                 bool keepLooping = true;
@@ -1928,7 +1933,7 @@ namespace AFExplorer
                         dlg.MultiSelect = false;
                         if (dlg.ShowDialog(this) == DialogResult.OK)
                         {
-                            if (!database.Equals(dlg.Database) || !database.IsDeleted)
+                            if (database == null || !database.Equals(dlg.Database) || !database.IsDeleted)
                             {
                                 databaseDeleted = false;
                                 databaseDisconnected = false;
@@ -2464,7 +2469,7 @@ namespace AFExplorer
                 }
                 catch (Exception ex)
                 {
-                    DrawingHelper.DisplayErrorMessage(this, setToLatestToolStripMenuItem.Text, null, ex);
+                    DrawingHelper.DisplayErrorMessage(this, setToNowStripMenuItem.Text, null, ex);
                 }
                 finally
                 {
@@ -2518,7 +2523,7 @@ namespace AFExplorer
                 }
                 catch (Exception ex)
                 {
-                    DrawingHelper.DisplayErrorMessage(this, setToLatestToolStripMenuItem.Text, null, ex);
+                    DrawingHelper.DisplayErrorMessage(this, setToTodayToolStripMenuItem.Text, null, ex);
                 }
                 finally
                 {
@@ -2674,9 +2679,9 @@ namespace AFExplorer
                     AFOperations.ShowProperties(this, database.PISystem, null, null, null, false);
                 }
             }
-            catch(Exception)
+            catch(Exception ex)
             {
-
+                DrawingHelper.DisplayErrorMessage(this, pisystemToolStripMenuItem.Text, null, ex);
             }
         }
 
