@@ -41,12 +41,12 @@ namespace AFExplorer
             InitializeComponent();
             SetDefaultRegistryKey();
             lvPlugIns.SmallImageList = null;
-            // Columns 1 to 4 (file version, assembly version, runtime version and initialization
-            // time, in the designer's column order) sort numerically; columns 0 and 5 keep the
-            // default sorting.
+            // Columns 1, 2, 4 and 5 (file version, assembly version, initialization time and
+            // database load time, in the designer's column order) sort numerically; columns 0 and 3
+            // keep the default sorting.
             lvPlugIns.AddNumericSortColumn(1);
             lvPlugIns.AddNumericSortColumn(2);
-            lvPlugIns.AddNumericSortColumn(3);
+            lvPlugIns.AddNumericSortColumn(5);
             lvPlugIns.AddNumericSortColumn(4);
         }
 
