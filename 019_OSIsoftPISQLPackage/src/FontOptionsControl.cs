@@ -50,6 +50,10 @@ namespace OSIsoft.PISQLPackage
         [DllImport("gdi32.dll")]
         private static extern  IntPtr SelectObject(IntPtr hdc, IntPtr hgdiObj);
 
+        // Used to release the font handle created for the metrics check
+        [DllImport("gdi32.dll")]
+        private static extern bool DeleteObject(IntPtr hObject);
+
         #endregion
 
         public FontOptions FontOptions
@@ -81,9 +85,11 @@ namespace OSIsoft.PISQLPackage
                 {
                     // Determine whether it is a fixed width font and add to
                     // the collection
-                    fontList.Add(new FontEx(installedFonts.Families[i],
-                       GetFixedFontName(CreateGraphics(),
-                       new Font(installedFonts.Families[i], 10))));
+                    using (Font tempFont = new Font(installedFonts.Families[i], 10))
+                    {
+                        fontList.Add(new FontEx(installedFonts.Families[i],
+                           GetFixedFontName(CreateGraphics(), tempFont)));
+                    }
                 }
             }
             cbFont.DataSource = fontList;
@@ -219,6 +225,11 @@ namespace OSIsoft.PISQLPackage
             // Draw the background of the item
             e.DrawBackground();
 
+            if (e.Index < 0)
+            {
+                return;
+            }
+
             if (((FontEx)cbFont.Items[e.Index]).IsFixedWidth)
             {
                 e.Graphics.DrawString(((FontEx)cbFont.Items[e.Index]).ItemValue,
@@ -275,9 +286,11 @@ namespace OSIsoft.PISQLPackage
 
             Graphics gr = graphics;
             IntPtr hdc = gr.GetHdc();
-            IntPtr oldFont = SelectObject(hdc, font.ToHfont());
+            IntPtr hFont = font.ToHfont();
+            IntPtr oldFont = SelectObject(hdc, hFont);
             GetTextMetrics(hdc, out textMetric);
             SelectObject(hdc, oldFont);
+            DeleteObject(hFont);
             gr.Dispose();
 
             return !Convert.ToBoolean(textMetric.tmPitchAndFamily &
