@@ -73,6 +73,10 @@ namespace pifunctiontool
 			{
 				if(components != null)
 					components.Dispose();
+				if(m_oleDbCommand != null)
+					m_oleDbCommand.Dispose();
+				if(m_oleDbConnection != null)
+					m_oleDbConnection.Dispose();
 			}
 			base.Dispose( disposing );
 		}
@@ -474,6 +478,8 @@ namespace pifunctiontool
 		{
 			m_oleDbCommand.CommandText = @"SELECT h.name, p.value FROM pimodule..pimoduleh h, pimodule..piproperty p WHERE h.path = '\%OSI\SQL\Catalogs\pifunction\Views\' AND p.name = 'Definition' AND p.moduleuid = h.uid ORDER BY h.name";
 			OleDbDataReader reader = m_oleDbCommand.ExecuteReader();
+			try
+			{
 
 			DataTable tblSchemaColumns = m_oleDbConnection.GetOleDbSchemaTable(OleDbSchemaGuid.Columns, new object [4] {"pifunction", null, null, null});
 			tblSchemaColumns.TableName = ARGUMENTS_TABLE;
@@ -513,7 +519,10 @@ namespace pifunctiontool
 				iCurProgress++;
 				SetProgress(100 * iCurProgress / iCount);
 			}
-			reader.Close();
+			} finally
+			{
+				reader.Close();
+			}
 			SetProgress(100);
 		}
 
@@ -532,7 +541,7 @@ namespace pifunctiontool
 			// get the schema info for this view
 			ListViewItem item = new ListViewItem();
 			item.Text = strViewName;
-			DataRow[] rows = tblSchemaColumns.Select("TABLE_NAME = '" + item.Text + "'");
+			DataRow[] rows = tblSchemaColumns.Select("TABLE_NAME = '" + item.Text.Replace("'", "''") + "'");
 			if(rows == null)
 				return;
 			// first get the result
@@ -546,7 +555,7 @@ namespace pifunctiontool
 					break;
 				}
 			}
-			if(item.SubItems.Count == 0)
+			if(item.SubItems.Count == 1)
 				return;
 			// now the parameters
 			string[]	flColNames = new string[5];
@@ -720,6 +729,7 @@ namespace pifunctiontool
 			{
 				MessageBox.Show("Error Creating " + strName + " - " + ex.Message, "Error");
 				Log("Error Creating " + strName + " - " + ex.Message);
+				ex.Data["Reported"] = true;
 				throw ex;
 			}
 		}
@@ -765,8 +775,13 @@ namespace pifunctiontool
 					iCurProgress++;
 					SetProgress(100 * iCurProgress / iCount);
 				}
-			}catch(Exception)
+			}catch(Exception ex)
 			{
+				if(!ex.Data.Contains("Reported"))
+				{
+					Log(ex.Message);
+					MessageBox.Show(ex.Message, "Error");
+				}
 			}
 			if(iCurProgress > 0)
 				RefreshExistingFunctions();
