@@ -180,11 +180,6 @@ namespace OSIsoft.Sql.Ui
               pae.AllowElementToExtend = Convert.ToBoolean(template.SelectSingleNode("AllowElementToExtend").InnerText);
             }
 
-            if (template.SelectSingleNode("DefaultAttribute").InnerText.Length != 0)
-            {
-              pae.DefaultAttribute.Name = template.SelectSingleNode("DefaultAttribute").InnerText;
-            }
-
             if (template.SelectSingleNode("DefaultInputPort").InnerText.Length != 0)
             {
               pae.DefaultInputPort.Name = template.SelectSingleNode("DefaultInputPort").InnerText;
@@ -254,7 +249,7 @@ namespace OSIsoft.Sql.Ui
                           break;
 
                         default:
-                          myAttributeTemplate.Type = typeof(String);
+                          myAttributeTemplate.Type = Type.GetType("System." + attributeTemplate.SelectSingleNode("Type").InnerText) ?? typeof(String);
                           break;
                       }
                     }
@@ -290,6 +285,11 @@ namespace OSIsoft.Sql.Ui
                   }
                 }
               }
+            }
+
+            if (template.SelectSingleNode("DefaultAttribute").InnerText.Length != 0)
+            {
+              pae.DefaultAttribute = pae.AttributeTemplates[template.SelectSingleNode("DefaultAttribute").InnerText];
             }
 
             myAFDatabase.ElementTemplates.Add(pae);
