@@ -75,6 +75,10 @@ namespace OSIsoft.Sql.Ui
           throw new Exception("No TVF Function name is defined!");
         }
 
+        namePattern = tbTVFName.Text;
+        createTVFTables = cbCreateFunctionTable.IsChecked == true;
+        valuesAsVariant = cbValuesAsVariant.IsChecked == true;
+
         return true;
       }
       catch (Exception e)
