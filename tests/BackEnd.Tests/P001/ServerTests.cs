@@ -90,5 +90,25 @@ namespace BackEnd.Tests.P001
             db.PISystem.Refresh();
             Assert.Equal(2.5f, db.Elements["Pump"].Attributes["Rate"].GetValue().Value);
         }
+
+        [Fact]
+        public void SampleElementsKeepTheirDefaultAttributeTypeAndParent()
+        {
+            OSIsoft.AF.AFDatabase db = new OSIsoft.AF.PISystems().DefaultPISystem.Databases.Add("NuGreen");
+            Type element = typeof(Simulation).Assembly.GetType("OSIsoft.Sql.Ui.Element");
+            Func<string, OSIsoft.AF.Asset.AFElement, OSIsoft.AF.Asset.AFElement> create = (name, parent) =>
+            {
+                var doc = new System.Xml.XmlDocument();
+                doc.LoadXml(string.Format("<AFElement><Name>{0}</Name><Description/><DefaultAttribute>Rate</DefaultAttribute><Comment/><EffectiveDate/><ObsoleteDate/><AFAttribute><Name>Rate</Name>"
+                    + "<Description/><IsConfigurationItem/><DefaultUOM/><Type>Double</Type><TypeQualifier/><Value>2.5</Value><DataReference/></AFAttribute><AFElement/></AFElement>", name));
+                object[] args = { doc.DocumentElement, db, db.PISystem, null, parent };
+                return (OSIsoft.AF.Asset.AFElement)element.GetMethod("createElements").Invoke(Activator.CreateInstance(element, args), args);
+            };
+            OSIsoft.AF.Asset.AFElement pump = create("Pump", null);
+            OSIsoft.AF.Asset.AFElement child = create("Pump", create("Plant", null));
+            Assert.Equal("Rate", pump.DefaultAttribute.Name);
+            Assert.Equal(2.5, pump.Attributes["Rate"].GetValue().Value);
+            Assert.Equal("Plant", child.Parent.Name);
+        }
     }
 }
