@@ -20,7 +20,7 @@ namespace BackEnd.Tests.P001
         {
             string path = Path.Combine(Path.GetDirectoryName(typeof(Query).Assembly.Location), fileName);
             string shipped = File.Exists(path) ? File.ReadAllText(path) : null;
-            File.Delete(path); // the loaders leave their reader open: a new file, not a rewrite of the open one
+            File.Delete(path);
             File.WriteAllText(path, xml);
             try
             {
@@ -50,6 +50,18 @@ namespace BackEnd.Tests.P001
                 "<Root><Default><Catalog Name='piarchive'><Schema Name='dbo'><Tables><Table Name='picomp2'><Query Value=\"SELECT * FROM [{Catalog}].[{Asset}].[picomp2] WHERE time > '*-1h'\"/></Table></Tables></Schema></Catalog></Default><Custom/></Root>",
                 () => new XmlPIPredefinedQueryStorage().Load());
             Assert.Equal("SELECT * FROM [piarchive].[dbo].[picomp2] WHERE time > '*-1h'", pi.GetQuery(null, "pi1", "piarchive", "dbo", "picomp2").ToString());
+        }
+
+        [Fact]
+        public void LoadingThePIStoredTemplatesLeavesTheFileFree()
+        {
+            string path = Path.Combine(Path.GetDirectoryName(typeof(Query).Assembly.Location), "PITableConstraints.xml");
+            LoadWith("PITableConstraints.xml", "<Root><Default/><Custom/></Root>", () =>
+            {
+                PredefinedQueries loaded = new XmlPIPredefinedQueryStorage().Load();
+                File.Open(path, FileMode.Open, FileAccess.ReadWrite, FileShare.None).Dispose();
+                return loaded;
+            });
         }
 
         [Fact]
