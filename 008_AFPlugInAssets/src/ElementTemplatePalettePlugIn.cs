@@ -292,8 +292,10 @@ namespace AFPlugInAssets
           elementTemplatePalette.SetAFCollection(database.ElementTemplates, null, null, t);
         }
       }
-      catch (Exception)
+      catch (Exception ex)
       {
+        database = null;
+        MessageBox.Show(ex.Message, Properties.Resources.TITLE_ElementTemplatePalette, MessageBoxButtons.OK, MessageBoxIcon.Error);
       }
     }
 
