@@ -113,5 +113,23 @@ namespace BackEnd.Tests.P003
             Call("ReplacePath", args);
             Assert.Equal(@"\New\Unit1\Pump1", args[0]);
         }
+
+        // two source modules, one name a prefix of the other, the first copied under the second
+        [Fact]
+        public void ServerWriteMovesEachPathOnceUnderItsOwnModule()
+        {
+            var pathInfo = new DataTable("pathinfo");
+            pathInfo.Columns.Add("srcpath");
+            pathInfo.Columns.Add("srcname");
+            pathInfo.Columns.Add("destpath");
+            pathInfo.Rows.Add(@"\Plant\", "Area1", @"\Plant\Area10\");
+            pathInfo.Rows.Add(@"\Plant\", "Area10", @"\Other\");
+            Assert.True((bool)Call("CheckSourcePathNames", pathInfo));
+            object[] first = { @"\Plant\Area1\Pump", pathInfo }, second = { @"\Plant\Area10\Pump", pathInfo };
+            Call("ReplacePath", first);
+            Call("ReplacePath", second);
+            Assert.Equal(@"\Plant\Area10\Area1\Pump", first[0]);
+            Assert.Equal(@"\Other\Area10\Pump", second[0]);
+        }
     }
 }
