@@ -70,6 +70,17 @@ namespace BackEnd.Tests.P013
             Assert.Equal(new[] { "", "" }, new[] { host.Cell(2, 1), host.Cell(3, 1) });
         }
 
+        // the used rows past the first 25000-row page, counted from row 1 and from the row below the last written one
+        [Fact]
+        public void UsedRowsAreCountedAcrossPagesFromTheStartRow()
+        {
+            var host = new AddInHost();
+            for (int row = 1; row <= 25010; row++)
+                host.Sheet.Cells[row, 1] = "x";
+            Assert.Equal(25010, ThisAddIn.GetUsedRowCount(host.Sheet, 1, 25020, 1));
+            Assert.Equal(10, ThisAddIn.GetUsedRowCount(host.Sheet, 25001, ThisAddIn.MaxRow, 1));
+        }
+
         [Fact]
         public void ResetToTemplateMarksTheSelectedValueCells()
         {
