@@ -31,5 +31,20 @@ namespace BackEnd.Tests.P006
                 Assert.Equal("sinusoidu", changes.Rows.Cast<DataRow>().Single()["tag"]);
             }
         }
+
+        [Fact]
+        public void ShowRelationTwiceKeepsOneRelation()
+        {
+            using (var form = new Tutorial3.Form1())
+            {
+                form.Show();
+                var dataSet = (DataSet)Get(form, "dsPI");
+                dataSet.Tables.Add("Table1").Columns.Add("Tag");
+                dataSet.Tables.Add("Table2").Columns.Add("Tag");
+                Click(form, "Button4");
+                Click(form, "Button4");
+                Assert.Equal("Snapshot Value", dataSet.Relations.Cast<DataRelation>().Single().RelationName);
+            }
+        }
     }
 }
