@@ -59,6 +59,25 @@ namespace BackEnd.Tests.P016
         }
 
         [Fact]
+        public void SearchesLinkedThroughALaterOneJoinAndACircleIsRefused()
+        {
+            var factory = new PISearchFactory();
+            Search elements = Create(factory, "Elements");
+            Search attributes = Create(factory, "Element Attributes");
+            Search named = Create(factory, "Elements");
+            attributes.GetParameter("Element ID").ColumnLink = elements.GetColumn("ID");
+            attributes.GetParameter("Name Pattern").ColumnLink = named.GetColumn("Name");
+
+            string sql = new CompoundSearch(new[] { elements, attributes, named }).GenerateSqlQuery();
+
+            Assert.Contains("[Element ID Parameter] = t", sql);
+            Assert.Contains("[Name Pattern Parameter] = t", sql);
+
+            elements.GetParameter("Path Pattern").ColumnLink = attributes.GetColumn("Path");
+            Assert.Contains("circle", Assert.Throws<System.Exception>(() => new CompoundSearch(new[] { attributes })).Message);
+        }
+
+        [Fact]
         public void PlugInAndUomTablesAreNamedInTheSystemCatalog()
         {
             Search attributes = Create(new PISearchFactory(), "Element Attributes");
