@@ -89,6 +89,13 @@ namespace BackEnd.Tests.P016
             Assert.Contains("INNER JOIN [System].[AF].[PlugIn] pi ON pi.ID = ea.DataReferencePlugInID", sql);
             Assert.Contains("INNER JOIN [System].[UnitOfMeasure].[UOM] uom ON uom.ID = ea.DefaultUOMID", sql);
             Assert.Contains("FROM [db].[Asset].[ElementAttribute] ea", sql);
+
+            // without its own table the search still ends
+            foreach (SearchColumn column in attributes.Columns)
+                column.IsSelected = column.Name == "DefaultUOMName";
+            var query = System.Threading.Tasks.Task.Run(() => attributes.GenerateSqlQuery());
+            Assert.True(query.Wait(10000));
+            Assert.StartsWith("SELECT uom.Name DefaultUOMName", query.Result);
         }
     }
 }
