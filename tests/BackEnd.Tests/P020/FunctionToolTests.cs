@@ -120,5 +120,30 @@ namespace BackEnd.Tests.P020
                 Assert.Equal("ATAN2", list.Items.Cast<ListViewItem>().Single(item => (string)item.Tag == "ATAN2").Text);
             }
         }
+
+        [Fact]
+        public void ExistingFunctionsListTheViewsMadeByTheTool()
+        {
+            using (var tool = Tool())
+            {
+                SetProviderTypes(tool);
+                var list = (ListView)Get(tool, "m_listExistingFunctions");
+                Call(tool, "InitFunctionsList", list);
+                Call(tool, "FillAvailableFunctions");
+                var columns = new DataTable();
+                columns.Columns.Add("TABLE_NAME");
+                columns.Columns.Add("COLUMN_NAME");
+                columns.Columns.Add("DATA_TYPE");
+                columns.Rows.Add("o'abs", "result", "5");
+                columns.Rows.Add("o'abs", "arg1", "5");
+                columns.Rows.Add("noresult", "arg1", "5");
+                const string definition = "SELECT result, arg1 FROM \"pifunction\"..\"pifunction\" WHERE \"funcname\" = 'ABS'";
+
+                Call(tool, "AddExistingFunctionListItem", "o'abs", definition, columns);
+                Call(tool, "AddExistingFunctionListItem", "noresult", definition, columns);
+
+                Assert.Equal(new[] { "o'abs", "Float64", "Float64" }, list.Items.Cast<ListViewItem>().Single().SubItems.Cast<ListViewItem.ListViewSubItem>().Select(sub => sub.Text));
+            }
+        }
     }
 }
