@@ -26,6 +26,10 @@ namespace BackEnd.Tests.P017
                 Assert.StartsWith("AF Explorer - Db", host.Form.Text);
                 Assert.Equal("Test", host.Navigator.Name);
                 Assert.Same(host.Db, host.Navigator.Database);
+
+                PluginServices.FindPlugins(host.Store, false); // a folder without plug-ins
+                using (var bare = new frmAFExplorer(host.Db, "", host.Db.Elements["Plant"].GetPath(), "", false, false))
+                    Assert.StartsWith("AF Explorer - Db", bare.Text);
             }
         }
 
