@@ -160,7 +160,7 @@ namespace OSIsoft.Sql.Ui
 
             if (template.SelectSingleNode("BaseTemplate").InnerText.Length != 0)
             {
-              pae.BaseTemplate.Name = template.SelectSingleNode("BaseTemplate").InnerText;
+              pae.BaseTemplate = myAFDatabase.ElementTemplates[template.SelectSingleNode("BaseTemplate").InnerText];
             }
 
             if (template.SelectSingleNode("Type").InnerText.Length != 0)
@@ -170,17 +170,14 @@ namespace OSIsoft.Sql.Ui
 
             if (template.SelectSingleNode("InstanceType").InnerText.Length != 0)
             {
-              pae.InstanceType = typeof(AFEventFrame);
+              string instanceTypeName = template.SelectSingleNode("InstanceType").InnerText;
+              Type instanceType = typeof(AFElement).Assembly.GetTypes().FirstOrDefault(t => t.Name.Equals(instanceTypeName, StringComparison.OrdinalIgnoreCase) || t.Name.Equals("AF" + instanceTypeName, StringComparison.OrdinalIgnoreCase) || t.FullName == instanceTypeName);
+              pae.InstanceType = instanceType ?? typeof(AFEventFrame);
             }
 
             if (template.SelectSingleNode("AllowElementToExtend").InnerText.Length != 0)
             {
               pae.AllowElementToExtend = Convert.ToBoolean(template.SelectSingleNode("AllowElementToExtend").InnerText);
-            }
-
-            if (template.SelectSingleNode("DefaultAttribute").InnerText.Length != 0)
-            {
-              pae.DefaultAttribute.Name = template.SelectSingleNode("DefaultAttribute").InnerText;
             }
 
             if (template.SelectSingleNode("DefaultInputPort").InnerText.Length != 0)
@@ -252,7 +249,7 @@ namespace OSIsoft.Sql.Ui
                           break;
 
                         default:
-                          myAttributeTemplate.Type = typeof(String);
+                          myAttributeTemplate.Type = Type.GetType("System." + attributeTemplate.SelectSingleNode("Type").InnerText) ?? typeof(String);
                           break;
                       }
                     }
@@ -288,6 +285,11 @@ namespace OSIsoft.Sql.Ui
                   }
                 }
               }
+            }
+
+            if (template.SelectSingleNode("DefaultAttribute").InnerText.Length != 0)
+            {
+              pae.DefaultAttribute = pae.AttributeTemplates[template.SelectSingleNode("DefaultAttribute").InnerText];
             }
 
             myAFDatabase.ElementTemplates.Add(pae);

@@ -59,6 +59,25 @@ namespace BackEnd.Tests.P016
         }
 
         [Fact]
+        public void SearchesLinkedThroughALaterOneJoinAndACircleIsRefused()
+        {
+            var factory = new PISearchFactory();
+            Search elements = Create(factory, "Elements");
+            Search attributes = Create(factory, "Element Attributes");
+            Search named = Create(factory, "Elements");
+            attributes.GetParameter("Element ID").ColumnLink = elements.GetColumn("ID");
+            attributes.GetParameter("Name Pattern").ColumnLink = named.GetColumn("Name");
+
+            string sql = new CompoundSearch(new[] { elements, attributes, named }).GenerateSqlQuery();
+
+            Assert.Contains("[Element ID Parameter] = t", sql);
+            Assert.Contains("[Name Pattern Parameter] = t", sql);
+
+            elements.GetParameter("Path Pattern").ColumnLink = attributes.GetColumn("Path");
+            Assert.Contains("circle", Assert.Throws<System.Exception>(() => new CompoundSearch(new[] { attributes })).Message);
+        }
+
+        [Fact]
         public void PlugInAndUomTablesAreNamedInTheSystemCatalog()
         {
             Search attributes = Create(new PISearchFactory(), "Element Attributes");
@@ -70,6 +89,13 @@ namespace BackEnd.Tests.P016
             Assert.Contains("INNER JOIN [System].[AF].[PlugIn] pi ON pi.ID = ea.DataReferencePlugInID", sql);
             Assert.Contains("INNER JOIN [System].[UnitOfMeasure].[UOM] uom ON uom.ID = ea.DefaultUOMID", sql);
             Assert.Contains("FROM [db].[Asset].[ElementAttribute] ea", sql);
+
+            // without its own table the search still ends
+            foreach (SearchColumn column in attributes.Columns)
+                column.IsSelected = column.Name == "DefaultUOMName";
+            var query = System.Threading.Tasks.Task.Run(() => attributes.GenerateSqlQuery());
+            Assert.True(query.Wait(10000));
+            Assert.StartsWith("SELECT uom.Name DefaultUOMName", query.Result);
         }
     }
 }
