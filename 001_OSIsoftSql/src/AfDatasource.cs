@@ -63,7 +63,7 @@ namespace OSIsoft.Sql
 
                 var oleDbConnection = new OleDbConnection(
                     string.Format("Provider={0};{4}Connect Timeout={1};Prompt=1;Session ID=-1;" +
-                                "Disable Server Selection={2};Window handle={3};Unique ID={5}", progId, 60,
+                                "Disable Server Selection={2};Window handle={3};Unique ID={5}", progId, Constants.CONST_CONNECTION_TIMEOUT,
                                                                 disableServerNameSelection.ToString(),
                                                                 windowHandle, dataSource, Guid.NewGuid()));
                 return oleDbConnection;

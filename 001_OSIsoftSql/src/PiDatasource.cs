@@ -57,7 +57,7 @@ namespace OSIsoft.Sql
             {
                 bool disableServerNameSelection = !string.IsNullOrEmpty(serverName);
                 var oleDbConnection = new OleDbConnection(
-                    string.Format("Provider={0};Data Source={1};Connect Timeout={2};Prompt=1;Session ID=-1;Disable Server Selection={3};Window handle={4};Unique ID={5}", progId, serverName, 60, disableServerNameSelection.ToString(), windowHandle, Guid.NewGuid()));
+                    string.Format("Provider={0};Data Source={1};Connect Timeout={2};Prompt=1;Session ID=-1;Disable Server Selection={3};Window handle={4};Unique ID={5}", progId, serverName, Constants.CONST_CONNECTION_TIMEOUT, disableServerNameSelection.ToString(), windowHandle, Guid.NewGuid()));
                 return oleDbConnection;
             }
             catch (Exception ex)

@@ -66,7 +66,7 @@ namespace OSIsoft.Sql.Ui
             return string.Format("Provider={0};Data Source={1};Connect Timeout={2};{3}Unique ID={4};",
                 RelationalDataSource.GetProgId(),
                 GetEnclosedInitParameter(cbServers.Text),
-                60,
+                Constants.CONST_CONNECTION_TIMEOUT,
                 cbSSPI.Checked ? "Integrated Security=SSPI;"
                     : string.Format("User ID={0};Password={1};", GetEnclosedInitParameter(tbUserID.Text), GetEnclosedInitParameter(tbPassword.Text)),
                 Guid.NewGuid());

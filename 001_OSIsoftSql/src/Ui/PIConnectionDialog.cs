@@ -94,7 +94,7 @@ namespace OSIsoft.Sql.Ui
 
                     RelationalDataSource.GetProgId(),
                     server,
-                    60,
+                    Constants.CONST_CONNECTION_TIMEOUT,
                     "Integrated Security=SSPI;",
                     string.IsNullOrEmpty(tbLogFile.Text) ? "" : string.Format("Log File={0};Log Level={1};", logFile, cbLogLevel.SelectedItem.ToString()),
                     string.IsNullOrEmpty(extendedProperties) ? "" : string.Format("Extended properties=\"{0}\";", extendedProperties),
@@ -124,7 +124,7 @@ namespace OSIsoft.Sql.Ui
 
                         RelationalDataSource.GetProgId(),
                         server,
-                        60,
+                        Constants.CONST_CONNECTION_TIMEOUT,
                         String.Format("User ID={0};Password={1};", user, password),
                         string.IsNullOrEmpty(tbLogFile.Text) ? "" : string.Format("Log File={0};Log Level={1};", logFile, cbLogLevel.SelectedItem.ToString()),
                         string.IsNullOrEmpty(extendedProperties) ? "" : string.Format("Extended properties=\"{0}\";", extendedProperties),
