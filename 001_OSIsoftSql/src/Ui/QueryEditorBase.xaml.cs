@@ -298,7 +298,7 @@ namespace OSIsoft.Sql.Ui
                 }
                 catch (System.Data.OleDb.OleDbException ex)
                 {
-                    if (ex.ErrorCode != -2147217842)
+                    if (unchecked((uint)ex.ErrorCode) != DB_E_CANCELED)
                     {
                         System.Windows.MessageBox.Show(ex.Message, "Error", MessageBoxButton.OK, MessageBoxImage.Hand);
                     }

@@ -174,7 +174,7 @@ namespace OSIsoft.Sql.Ui
                         this.Dispatcher.BeginInvoke((this.resultPane as ResultPane).delegateHideGridTabItem, null);
                     }
                 }
-                else if (this.ex is System.Data.OleDb.OleDbException && (this.ex as System.Data.OleDb.OleDbException).ErrorCode == -2147217842)
+                else if (this.ex is System.Data.OleDb.OleDbException && unchecked((uint)(this.ex as System.Data.OleDb.OleDbException).ErrorCode) == DB_E_CANCELED)
                 {
                     this.Dispatcher.BeginInvoke(this.delegateSetElapsedTime, new object[] { DateTime.Now.Subtract(this.dtStartOfExecution), ConnectionStatus.csCancelled });
                 }
@@ -206,7 +206,7 @@ namespace OSIsoft.Sql.Ui
                     }
                     catch (System.Data.OleDb.OleDbException ex)
                     {
-                        if (ex.ErrorCode != -2147217842)
+                        if (unchecked((uint)ex.ErrorCode) != DB_E_CANCELED)
                         {
                             System.Windows.MessageBox.Show(ex.Message, "Error", MessageBoxButton.OK, MessageBoxImage.Hand);
                         }
