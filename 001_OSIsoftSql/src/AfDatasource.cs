@@ -152,17 +152,14 @@ namespace OSIsoft.Sql
                 return true;
             }
          
-            IRelationalDataSource f = (IRelationalDataSource)obj as IRelationalDataSource;
+            IRelationalDataSource other = obj as IRelationalDataSource;
          
             // Perform comparison on relevant properties
-            return  (progId == f.GetProgId() && GetName() == f.GetName());
+            return  (progId == other.GetProgId() && GetName() == other.GetName());
         }
         public override int GetHashCode()
         {
-            ulong file = (ulong)(progId + @"\" + GetName()).GetHashCode();
-
-
-            return (int)file;
+            return (progId + @"\" + GetName()).GetHashCode();
         }
 
     }
