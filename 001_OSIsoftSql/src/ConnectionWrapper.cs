@@ -95,11 +95,7 @@ namespace OSIsoft.Sql
 
     public override int GetHashCode()
     {
-      string temp = String.Concat(@"\", relationalDataSource.GetName(), @"\", connectionIdentifier);
-
-      int tempHashCode = temp.GetHashCode();
-
-      return tempHashCode;
+      return String.Concat(@"\", relationalDataSource.GetName(), @"\", connectionIdentifier).GetHashCode();
     }   
   }
 }

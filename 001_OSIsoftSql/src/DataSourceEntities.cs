@@ -39,11 +39,7 @@ namespace OSIsoft.Sql
 
         public override int GetHashCode()
         {
-            string temp = String.Concat(@"\", DataSourceType, @"\", DataSourceName);
-
-            int tempHashCode = temp.GetHashCode();
-
-            return tempHashCode;
+            return String.Concat(@"\", DataSourceType, @"\", DataSourceName).GetHashCode();
         }
     }
     
