@@ -23,8 +23,8 @@ namespace OSIsoft.Sql
 
     public static IDictionary LoadSetting()
     {
-      AssemblySetting assemSettngs = new AssemblySetting();
-      return assemSettngs.settings;
+      AssemblySetting assemblySetting = new AssemblySetting();
+      return assemblySetting.settings;
     }
 
     public string Item(string key)
