@@ -739,15 +739,14 @@ internal partial class Module1
 
   internal static unsafe void ReserveStringCapacity(std.BasicString* self, uint _Newcap)
   {
-    uint num1 = (uint) *(int*) ((int) self + 16);
-    if (num1 > _Newcap || *(int*) ((int) self + 20) == (int) _Newcap)
+    uint size = (uint) *(int*) ((int) self + 16);
+    if (size > _Newcap || *(int*) ((int) self + 20) == (int) _Newcap)
       return;
-    uint num2 = num1;
     if (!Module1.bze(self, _Newcap, true))
       return;
-    *(int*) ((int) self + 16) = (int) num2;
+    *(int*) ((int) self + 16) = (int) size;
     char* buffer = (uint) *(int*) ((int) self + 20) < 8U ? (char*) self : (char*) *(int*) self;
-    *(short*) ((int) (num2 * 2U) + (int) buffer) = (short) 0;
+    *(short*) ((int) (size * 2U) + (int) buffer) = (short) 0;
   }
 
   internal static unsafe tagVARIANT** PassThroughVariantPointer(tagVARIANT** _Arg)

@@ -212,24 +212,24 @@ internal partial class Module1
         *(int*)((byte*)_this + 4) = 0;
         if ((IntPtr)((void*)_this) != (IntPtr)((void*)_Right))
         {
-            std.tr1._Ref_count_base* ptr = (std.tr1._Ref_count_base*)(*(int*)((byte*)_this + 4));
+            std.tr1._Ref_count_base* savedRep = (std.tr1._Ref_count_base*)(*(int*)((byte*)_this + 4));
             *(int*)((byte*)_this + 4) = *(int*)((byte*)_Right + 4);
-            *(int*)((byte*)_Right + 4) = (int)ptr;
-            Rdsa.IConnection* ptr2 = (Rdsa.IConnection*)(*(int*)_this);
+            *(int*)((byte*)_Right + 4) = (int)savedRep;
+            Rdsa.IConnection* savedPtr = (Rdsa.IConnection*)(*(int*)_this);
             *(int*)_this = *(int*)_Right;
-            *(int*)_Right = (int)ptr2;
+            *(int*)_Right = (int)savedPtr;
         }
         return _this;
     }
 
     internal unsafe static void SwapCountedData(std.tr1.eg* _this, std.tr1.eg* _Other)
     {
-        std.tr1._Ref_count_base* ptr = (std.tr1._Ref_count_base*)(*(int*)((byte*)_this + 4));
+        std.tr1._Ref_count_base* savedRep = (std.tr1._Ref_count_base*)(*(int*)((byte*)_this + 4));
         *(int*)((byte*)_this + 4) = *(int*)((byte*)_Other + 4);
-        *(int*)((byte*)_Other + 4) = (int)ptr;
-        Rdsa.IConnection* ptr2 = (Rdsa.IConnection*)(*(int*)_this);
+        *(int*)((byte*)_Other + 4) = (int)savedRep;
+        Rdsa.IConnection* savedPtr = (Rdsa.IConnection*)(*(int*)_this);
         *(int*)_this = *(int*)_Other;
-        *(int*)_Other = (int)ptr2;
+        *(int*)_Other = (int)savedPtr;
     }
 
     internal unsafe static std.tr1.em* InitEmptyWeak(std.tr1.em* _this)
@@ -245,24 +245,24 @@ internal partial class Module1
         *(int*)((byte*)_this + 4) = 0;
         if ((IntPtr)((void*)_this) != (IntPtr)((void*)_Right))
         {
-            std.tr1._Ref_count_base* ptr = (std.tr1._Ref_count_base*)(*(int*)((byte*)_this + 4));
+            std.tr1._Ref_count_base* savedRep = (std.tr1._Ref_count_base*)(*(int*)((byte*)_this + 4));
             *(int*)((byte*)_this + 4) = *(int*)((byte*)_Right + 4);
-            *(int*)((byte*)_Right + 4) = (int)ptr;
-            Rdsa.IConnection* ptr2 = (Rdsa.IConnection*)(*(int*)_this);
+            *(int*)((byte*)_Right + 4) = (int)savedRep;
+            Rdsa.IConnection* savedPtr = (Rdsa.IConnection*)(*(int*)_this);
             *(int*)_this = *(int*)_Right;
-            *(int*)_Right = (int)ptr2;
+            *(int*)_Right = (int)savedPtr;
         }
         return _this;
     }
 
     internal unsafe static void SwapWeakData(std.tr1.em* _this, std.tr1.em* _Right)
     {
-        std.tr1._Ref_count_base* ptr = (std.tr1._Ref_count_base*)(*(int*)((byte*)_this + 4));
+        std.tr1._Ref_count_base* savedRep = (std.tr1._Ref_count_base*)(*(int*)((byte*)_this + 4));
         *(int*)((byte*)_this + 4) = *(int*)((byte*)_Right + 4);
-        *(int*)((byte*)_Right + 4) = (int)ptr;
-        Rdsa.IConnection* ptr2 = (Rdsa.IConnection*)(*(int*)_this);
+        *(int*)((byte*)_Right + 4) = (int)savedRep;
+        Rdsa.IConnection* savedPtr = (Rdsa.IConnection*)(*(int*)_this);
         *(int*)_this = *(int*)_Right;
-        *(int*)_Right = (int)ptr2;
+        *(int*)_Right = (int)savedPtr;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
@@ -275,12 +275,12 @@ internal partial class Module1
     {
         if ((IntPtr)((void*)_this) != (IntPtr)((void*)_Right))
         {
-            std.tr1._Ref_count_base* ptr = (std.tr1._Ref_count_base*)(*(int*)((byte*)_this + 4));
+            std.tr1._Ref_count_base* savedRep = (std.tr1._Ref_count_base*)(*(int*)((byte*)_this + 4));
             *(int*)((byte*)_this + 4) = *(int*)((byte*)_Right + 4);
-            *(int*)((byte*)_Right + 4) = (int)ptr;
-            Rdsa.IConnection* ptr2 = (Rdsa.IConnection*)(*(int*)_this);
+            *(int*)((byte*)_Right + 4) = (int)savedRep;
+            Rdsa.IConnection* savedPtr = (Rdsa.IConnection*)(*(int*)_this);
             *(int*)_this = *(int*)_Right;
-            *(int*)_Right = (int)ptr2;
+            *(int*)_Right = (int)savedPtr;
         }
     }
 
@@ -1041,22 +1041,22 @@ internal partial class Module1
         if (*(int*)_this != 0)
         {
             eoh((std._Container_base0*)_this);
-            std.BasicString* ptr = (std.BasicString*)(*(int*)((byte*)_this + 4));
-            std.BasicString* ptr2 = (std.BasicString*)(*(int*)_this);
-            if ((IntPtr)((void*)ptr2) != (IntPtr)((void*)ptr))
+            std.BasicString* end = (std.BasicString*)(*(int*)((byte*)_this + 4));
+            std.BasicString* current = (std.BasicString*)(*(int*)_this);
+            if ((IntPtr)((void*)current) != (IntPtr)((void*)end))
             {
                 do
                 {
-                    if (8u <= (uint)(*(int*)((byte*)ptr2 + 20)))
+                    if (8u <= (uint)(*(int*)((byte*)current + 20)))
                     {
-                        delete((void*)(*(int*)ptr2));
+                        delete((void*)(*(int*)current));
                     }
-                    *(int*)((byte*)ptr2 + 20) = 7;
-                    *(int*)((byte*)ptr2 + 16) = 0;
-                    *(short*)ptr2 = 0;
-                    ptr2 = (std.BasicString*)((byte*)ptr2 + 28);
+                    *(int*)((byte*)current + 20) = 7;
+                    *(int*)((byte*)current + 16) = 0;
+                    *(short*)current = 0;
+                    current = (std.BasicString*)((byte*)current + 28);
                 }
-                while ((IntPtr)((void*)ptr2) != (IntPtr)((void*)ptr));
+                while ((IntPtr)((void*)current) != (IntPtr)((void*)end));
             }
             delete((void*)(*(int*)_this));
         }
