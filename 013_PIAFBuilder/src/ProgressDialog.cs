@@ -306,8 +306,8 @@ namespace PIAFBuilder
         {
             if (InvokeRequired)
             {
-                ProgressEventHandlerCallback xyz = ProgressEventHandler;
-                this.Invoke(xyz, new object[] { sender, arg });
+                ProgressEventHandlerCallback cb = ProgressEventHandler;
+                this.Invoke(cb, new object[] { sender, arg });
             }
             else
             {
@@ -900,8 +900,8 @@ namespace PIAFBuilder
         {
             if (txtLog.InvokeRequired)
             {
-                AddTextCallback xyz = AddText;
-                txtLog.Invoke(xyz, new object[] { text });
+                AddTextCallback cb = AddText;
+                txtLog.Invoke(cb, new object[] { text });
             }
             else
             {
