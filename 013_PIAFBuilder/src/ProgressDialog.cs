@@ -78,7 +78,7 @@ namespace PIAFBuilder
         Collection<string> mErrors;
         Collection<int> mRowNumbers;
         bool bSelectedColumnPresent = true;
-        int langID = 1033;
+        int langID = kEngLangID;
         int objectTypeColumn = -1;
 
         private System.ComponentModel.IContainer components;
