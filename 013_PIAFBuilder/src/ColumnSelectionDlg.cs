@@ -2997,7 +2997,7 @@ namespace PIAFBuilder
                                                       System.Type.Missing,
                                                       System.Type.Missing);
                                                 sheet.Cells[1, i].Value =
-                                                                    (string)desiredColName;
+                                                                    desiredColName;
                                                 sheet.Cells[1, i].EntireColumn.Interior.Pattern =
                                                                  Excel.XlPattern.xlPatternNone;
                                                 domUpdated = true;
@@ -3082,7 +3082,7 @@ namespace PIAFBuilder
                                             idtyStringIndex = lastCol1;
                                         }
                                         sheet.Cells[selectionIndicatorRow, lastCol1] =
-                                                                        (string)desiredColName;
+                                                                        desiredColName;
                                     }
                                 }
                             }
