@@ -39,7 +39,7 @@ namespace OSIsoft.PISQLPackage
         }
     }
 
-    [System.Runtime.InteropServices.Guid("159B54EC-3959-44c5-AEBF-AC676E495604")]
+    [System.Runtime.InteropServices.Guid(GuidList.guidFontOptionsGuidString)]
     public class FontOptions : DialogPage
     {
         internal PISQLPackagePackage package;

@@ -17,7 +17,7 @@ namespace OSIsoft.PISQLPackage
     /// This class derives from the ToolWindowPane class provided from the MPF in order to use its
     /// implementation of the IVsWindowPane interface.
     /// </summary>
-    [Guid("BBCCE346-AFE6-418E-8487-EDB1E4EFC4BE")]
+    [Guid(GuidList.guidRelationalSearchesToolWindowPersistanceString)]
     internal class RelationalSearchesToolWindow : ToolWindowPane
     {
         OSIsoft.Sql.Ui.RelationalSearchList relationalSearchList;

@@ -14,7 +14,7 @@ using OSIsoft.Sql.Ui;
 
 namespace OSIsoft.PISQLPackage
 {
-    [Guid("316a4857-fc59-4396-94ba-465f758a6e70")]
+    [Guid(GuidList.guidToolWindowPersistanceString)]
     public class SchemaExplorerToolWindow : ToolWindowPane
     {
         internal WpfSchemaExplorer wpfSchemaExplorer;
