@@ -544,7 +544,7 @@ namespace OSIsoft.PISQLPackage
                 // Async Delegation - entry; ExecuteAsync 
                 DelegateAsynchronousTest delInvoker = new DelegateAsynchronousTest(AsynchronousTest);
                 delInvoker.BeginInvoke(null,
-                    (Object)delInvoker);
+                    delInvoker);
 
             }
 
