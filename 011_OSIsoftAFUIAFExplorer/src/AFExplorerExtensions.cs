@@ -251,7 +251,7 @@ namespace OSIsoft.AF.UI.AFExplorer
                     foreach (ToolStripItem item in menu.Items)
                     {
                         ToolStripMenuItem menuItem = item as ToolStripMenuItem;
-                        if (item.MergeIndex == 300 && menuItem != null)
+                        if (item.MergeIndex == AFNavigatorPlugIn.MenuMergeIndexView && menuItem != null)
                         {
                             return menuItem;
                         }
@@ -277,7 +277,7 @@ namespace OSIsoft.AF.UI.AFExplorer
                     foreach (ToolStripItem item in menu.Items)
                     {
                         ToolStripMenuItem menuItem = item as ToolStripMenuItem;
-                        if (item.MergeIndex == 400 && menuItem != null)
+                        if (item.MergeIndex == AFNavigatorPlugIn.MenuMergeIndexGo && menuItem != null)
                         {
                             return menuItem;
                         }
