@@ -14,7 +14,7 @@ namespace AFPlugInAssets
   class DataReferencePalettePlugIn : AFPalettePlugIn
   {
     public DataReferencePalettePlugIn(AFExplorerPlugIn parent)
-      : base(parent, "DataReferences", Properties.Resources.TITLE_DataReferencePalette, Properties.Resources.IMAGE_dataReference, 300, Properties.Resources.LABEL_DataReferencePaletteInfo)
+      : base(parent, "DataReferences", Properties.Resources.TITLE_DataReferencePalette, Properties.Resources.IMAGE_dataReference, DataReferencePaletteIndex, Properties.Resources.LABEL_DataReferencePaletteInfo)
     { }
 
     #region Public Members

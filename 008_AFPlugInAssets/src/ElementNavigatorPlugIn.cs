@@ -13,7 +13,7 @@ namespace AFPlugInAssets
 	[AFDisplaysType("OSIsoft.AF.Asset.AFElement;OSIsoft.AF.Modeling.AFModel;OSIsoft.AF.Asset.AFAttribute;OSIsoft.AF.Modeling.AFLayer")]
 	class ElementNavigatorPlugIn : BaseNavigatorPlugIn
 	{
-		public ElementNavigatorPlugIn(OSIsoft.AF.UI.AFExplorer.AFExplorerPlugIn parent) : base(parent, "Elements", Properties.Resources.TITLE_Elements, Properties.Resources.IMAGE_asset, 100)
+		public ElementNavigatorPlugIn(OSIsoft.AF.UI.AFExplorer.AFExplorerPlugIn parent) : base(parent, "Elements", Properties.Resources.TITLE_Elements, Properties.Resources.IMAGE_asset, NavigationMergeIndexElements)
 		{
 		}
 

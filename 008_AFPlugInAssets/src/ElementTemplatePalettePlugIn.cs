@@ -19,7 +19,7 @@ namespace AFPlugInAssets
   class ElementTemplatePalettePlugIn : AFPalettePlugIn
   {
     public ElementTemplatePalettePlugIn(AFExplorerPlugIn parent)
-      : base(parent, "ElementTemplates", Properties.Resources.TITLE_ElementTemplatePalette, Properties.Resources.IMAGE_elementTemplate, 100, Properties.Resources.LABEL_ElementTemplatePaletteInfo)
+      : base(parent, "ElementTemplates", Properties.Resources.TITLE_ElementTemplatePalette, Properties.Resources.IMAGE_elementTemplate, ElementTemplatePaletteIndex, Properties.Resources.LABEL_ElementTemplatePaletteInfo)
     { }
 
     #region Public Members

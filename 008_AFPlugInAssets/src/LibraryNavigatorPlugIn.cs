@@ -33,7 +33,7 @@ namespace AFPlugInAssets
                 name: "Library",
                 title: Resources.TITLE_Library,
             image: Resources.IMAGE_library,
-            order: 300
+            order: NavigationMergeIndexLibrary
             )
         {
         }

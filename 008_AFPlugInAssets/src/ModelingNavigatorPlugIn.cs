@@ -12,7 +12,7 @@ namespace AFPlugInAssets
   class ModelingNavigatorPlugIn : BaseNavigatorPlugIn
   {
     public ModelingNavigatorPlugIn(OSIsoft.AF.UI.AFExplorer.AFExplorerPlugIn parent)
-      : base(parent, "Modeling", Properties.Resources.TITLE_Modeling, Properties.Resources.IMAGE_model, 150)
+      : base(parent, "Modeling", Properties.Resources.TITLE_Modeling, Properties.Resources.IMAGE_model, NavigationMergeIndexModels)
     { }
 
     internal AFNamedCollection<AFModel> Models

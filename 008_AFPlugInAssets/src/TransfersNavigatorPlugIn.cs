@@ -28,7 +28,7 @@ namespace AFPlugInAssets
         private static AFAttributeCriteria mAFTransferAttributeCriteria = null;
 
         public TransfersNavigatorPlugIn(AFExplorerPlugIn parent)
-            : base(parent, "EventFrames", Resources.TITLE_EventFrames, Resources.IMAGE_eventFrame, 200)
+            : base(parent, "EventFrames", Resources.TITLE_EventFrames, Resources.IMAGE_eventFrame, NavigationMergeIndexTransfers)
         {
 
         }
