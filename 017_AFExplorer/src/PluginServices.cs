@@ -256,8 +256,7 @@ namespace AFExplorer
 
                     foreach (AvailablePlugin existingPlugin in plugins)
                     {
-                        AvailablePlugin ap = existingPlugin;
-                        isdup = ap.PluginName == newPlugin.PluginName;
+                        isdup = existingPlugin.PluginName == newPlugin.PluginName;
                         if (isdup)
                         {
                             break;
