@@ -63,7 +63,7 @@ namespace OSIsoft.Sql
 
                 var oleDbConnection = new OleDbConnection(
                     string.Format("Provider={0};{4}Connect Timeout={1};Prompt=1;Session ID=-1;" +
-                                "Disable Server Selection={2};Window handle={3};Unique ID={5}", progId, 60,
+                                "Disable Server Selection={2};Window handle={3};Unique ID={5}", progId, Constants.CONST_CONNECTION_TIMEOUT,
                                                                 disableServerNameSelection.ToString(),
                                                                 windowHandle, dataSource, Guid.NewGuid()));
                 return oleDbConnection;
@@ -152,17 +152,14 @@ namespace OSIsoft.Sql
                 return true;
             }
          
-            IRelationalDataSource f = (IRelationalDataSource)obj as IRelationalDataSource;
+            IRelationalDataSource other = obj as IRelationalDataSource;
          
             // Perform comparison on relevant properties
-            return  (progId == f.GetProgId() && GetName() == f.GetName());
+            return  (progId == other.GetProgId() && GetName() == other.GetName());
         }
         public override int GetHashCode()
         {
-            ulong file = (ulong)(progId + @"\" + GetName()).GetHashCode();
-
-
-            return (int)file;
+            return (progId + @"\" + GetName()).GetHashCode();
         }
 
     }

@@ -78,7 +78,7 @@ namespace PIAFBuilder
         Collection<string> mErrors;
         Collection<int> mRowNumbers;
         bool bSelectedColumnPresent = true;
-        int langID = 1033;
+        int langID = kEngLangID;
         int objectTypeColumn = -1;
 
         private System.ComponentModel.IContainer components;
@@ -306,8 +306,8 @@ namespace PIAFBuilder
         {
             if (InvokeRequired)
             {
-                ProgressEventHandlerCallback xyz = ProgressEventHandler;
-                this.Invoke(xyz, new object[] { sender, arg });
+                ProgressEventHandlerCallback cb = ProgressEventHandler;
+                this.Invoke(cb, new object[] { sender, arg });
             }
             else
             {
@@ -900,8 +900,8 @@ namespace PIAFBuilder
         {
             if (txtLog.InvokeRequired)
             {
-                AddTextCallback xyz = AddText;
-                txtLog.Invoke(xyz, new object[] { text });
+                AddTextCallback cb = AddText;
+                txtLog.Invoke(cb, new object[] { text });
             }
             else
             {
