@@ -20,7 +20,6 @@ namespace BackEnd.Tests.P001
         {
             string path = Path.Combine(Path.GetDirectoryName(typeof(Query).Assembly.Location), fileName);
             string shipped = File.Exists(path) ? File.ReadAllText(path) : null;
-            File.Delete(path);
             File.WriteAllText(path, xml);
             try
             {
