@@ -55,7 +55,7 @@ namespace OSIsoft.Sql.Ui
         /// <summary>
         /// Needs the scroll viewer found by the constructor. The markup's root element must be a
         /// DesignerCanvas, or the cast throws InvalidCastException. The old canvas is replaced, not
-        /// merged with the new one.
+        /// merged with the new one; its OnChange subscribers move to the new one.
         /// </summary>
         public void DeserializeXaml(string xamlString)
         {
@@ -70,7 +70,12 @@ namespace OSIsoft.Sql.Ui
 
             // Load the DesignerCanvas
 
-           designerCanvas = (DesignerCanvas)XamlReader.Load(reader);
+           DesignerCanvas loadedCanvas = (DesignerCanvas)XamlReader.Load(reader);
+
+            // The old canvas's change subscribers move to the loaded one
+
+           designerCanvas.MoveSubscribersTo(loadedCanvas);
+           designerCanvas = loadedCanvas;
 
             // Add it to the scroll viewer as content
 

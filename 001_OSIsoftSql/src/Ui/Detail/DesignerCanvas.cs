@@ -36,6 +36,13 @@ namespace OSIsoft.Sql.Ui.Detail
             }
         }
 
+        /// <summary>Hands this canvas's OnChange subscribers on to a canvas that replaces it.</summary>
+        internal void MoveSubscribersTo(DesignerCanvas replacement)
+        {
+            replacement.OnChange += OnChange;
+            OnChange = null;
+        }
+
         /// <summary>Selects the item pressed; with Ctrl it toggles the item and keeps the others.</summary>
         public void newItem_PreviewMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
