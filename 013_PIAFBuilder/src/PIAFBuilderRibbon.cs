@@ -964,7 +964,7 @@ namespace PIAFBuilder
                                                                 // sheet row still produces one line, so line N of
                                                                 // the file matches row N of the sheet, apart from
                                                                 // the database line.
-                                                                if (x == 1 && y != 1)
+                                                                if (x == 1 && !firstPage)
                                                                 {
                                                                     if (selectedColumnPresent == true)
                                                                     {
@@ -1033,7 +1033,7 @@ namespace PIAFBuilder
                                                         // An empty column A on a data row also means the row
                                                         // is not selected, so the row is written as a lone
                                                         // separator.
-                                                        if (bColHeaderFound == false && x == 1 && y != 1)
+                                                        if (bColHeaderFound == false && x == 1 && !firstPage)
                                                         {
                                                             if (selectedColumnPresent == true)
                                                             {

@@ -123,10 +123,30 @@ namespace BackEnd.Tests.P013
             Assert.Null(new PISystems().DefaultPISystem.Databases["Plant"].Elements["Area1"].Elements["Pump1"]);
         }
 
+        // the first row of the second 25000-row page is a data row like the others
+        [Fact]
+        public void AnUnselectedRowOpeningALaterPageIsNotDeleted()
+        {
+            var host = new AddInHost();
+            host.Db.Elements.Add("Area2");
+            host.Db.ApplyChanges();
+            host.SelectDatabase();
+            host.AddIn.ExportOpts.EnableDeletion = true;
+            host.Fill(new[] { "Selected(x)", "Parent", "Name", "ObjectType" });
+            for (int row = 2; row <= 25000; row++)
+                host.Sheet.Cells[row, 3] = "Unlisted";
+            host.Fill(Enumerable.Repeat(new string[0], 25000).Concat(new[] { new[] { "", "Area1", "Pump1", "Element" }, new[] { "x", "", "Area2", "Element" } }).ToArray());
+            host.Run(host.Ribbon.DeleteBtn, AddInHost.Yes);
+            AFDatabase db = new PISystems().DefaultPISystem.Databases["Plant"];
+            Assert.Null(db.Elements["Area2"]);
+            Assert.NotNull(db.Elements["Area1"].Elements["Pump1"]);
+        }
+
         [Fact]
         public void SettingsAreKeptUnderTheUsersKey()
         {
             var host = new AddInHost();
+            host.Ribbon.timeContextCombo.PerformTextChanged(Resources.LABEL_ValuesAtYesterdayMidnight);
             Answer(f => { ((CheckBox)Get(f, "ShadeNACellsCheckBox")).Checked = true; Click(f, "btnOK"); });
             host.Ribbon.SettingsBtn.PerformClick();
             Assert.True(host.AddIn.ImportOpts.ShadeNonApplicableCells);
@@ -135,7 +155,9 @@ namespace BackEnd.Tests.P013
             var ribbon = (PIAFBuilderRibbon)host.AddIn.Load().Single();
             ribbon.PerformLoad();
             Assert.Contains("Plant", ribbon.DatabaseLabel.Label);
-            Assert.True(new ImportSettings(NonTranslatable.LABEL_ExcelImportOptionsRegKey).ShadeNonApplicableCells);
+            var loaded = new ImportSettings(NonTranslatable.LABEL_ExcelImportOptionsRegKey);
+            Assert.True(loaded.ShadeNonApplicableCells);
+            Assert.Equal("y", loaded.ImportDataTimeContext);
         }
 
         [Fact]
