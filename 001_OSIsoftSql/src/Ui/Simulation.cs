@@ -182,17 +182,17 @@ namespace OSIsoft.Sql.Ui
 
             if (template.SelectSingleNode("DefaultInputPort").InnerText.Length != 0)
             {
-              pae.DefaultInputPort.Name = template.SelectSingleNode("DefaultInputPort").InnerText;
+              pae.DefaultInputPort = pae.Ports.Add(template.SelectSingleNode("DefaultInputPort").InnerText);
             }
 
             if (template.SelectSingleNode("DefaultOutputPort").InnerText.Length != 0)
             {
-              pae.DefaultOutputPort.Name = template.SelectSingleNode("DefaultOutputPort").InnerText;
+              pae.DefaultOutputPort = pae.Ports.Add(template.SelectSingleNode("DefaultOutputPort").InnerText);
             }
 
             if (template.SelectSingleNode("DefaultUndirectedPort").InnerText.Length != 0)
             {
-              pae.DefaultUndirectedPort.Name = template.SelectSingleNode("DefaultUndirectedPort").InnerText;
+              pae.DefaultUndirectedPort = pae.Ports.Add(template.SelectSingleNode("DefaultUndirectedPort").InnerText);
             }
                         
             if (template.SelectSingleNode("AFElementCategoryRef").InnerText.Length != 0)

@@ -70,8 +70,18 @@ namespace OSIsoft.AF.Asset
 
 namespace OSIsoft.AF.Modeling
 {
-    public class AFPort
+    public class AFPort : AFObject
     {
+    }
+
+    public partial class AFPorts : AFNamedCollection<AFPort>
+    {
+        internal AFPorts(AFObject owner) : base(owner) { }
+
+        internal override AFPort CreateItem(string name)
+        {
+            return new AFPort { Name = name };
+        }
     }
 
     public partial class AFLayers : AFNamedCollection<AFLayer>

@@ -219,11 +219,20 @@ namespace OSIsoft.AF.Asset
 
         public AFAttributeTemplate DefaultAttribute { get; set; }
 
-        public AFAttributeTemplate DefaultInputPort { get; set; }
+        private Modeling.AFPorts ports;
 
-        public AFAttributeTemplate DefaultOutputPort { get; set; }
+        /// <summary>The connection ports of the template's elements; none on a new template.</summary>
+        public Modeling.AFPorts Ports
+        {
+            get { return ports ?? (ports = new Modeling.AFPorts(this)); }
+        }
 
-        public AFAttributeTemplate DefaultUndirectedPort { get; set; }
+        /// <summary>One of Ports, or null while none is set.</summary>
+        public Modeling.AFPort DefaultInputPort { get; set; }
+
+        public Modeling.AFPort DefaultOutputPort { get; set; }
+
+        public Modeling.AFPort DefaultUndirectedPort { get; set; }
     }
 
     public partial class AFAttributeTemplate
