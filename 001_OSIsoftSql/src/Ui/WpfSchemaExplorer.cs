@@ -1540,8 +1540,8 @@ namespace OSIsoft.Sql.Ui {
                 SetControls(e.NewValue as ImageTreeViewItem);
             }
 
-            RelationalDataSource = (tvMain.SelectedItem as ImageTreeViewItem).RelationalDataSource;
-            Connection = (tvMain.SelectedItem as ImageTreeViewItem).Connection;
+            RelationalDataSource = (tvMain.SelectedItem as ImageTreeViewItem)?.RelationalDataSource;
+            Connection = (tvMain.SelectedItem as ImageTreeViewItem)?.Connection;
         }
 
         private void SetControls(ImageTreeViewItem imageTreeViewItem)
