@@ -155,11 +155,15 @@ namespace OSIsoft.AF.Asset
             Name = name;
             AttributeTemplates = new AFAttributeTemplates(this);
             Categories = new AFCategories(this, true);
+            Ports = new Modeling.AFPorts(this);
         }
 
         public AFAttributeTemplates AttributeTemplates { get; private set; }
 
         public AFCategories Categories { get; private set; }
+
+        /// <summary>The connection ports of the template's elements; none on a new template.</summary>
+        public Modeling.AFPorts Ports { get; private set; }
 
         public AFElementTemplate BaseTemplate { get; set; }
     }

@@ -219,14 +219,6 @@ namespace OSIsoft.AF.Asset
 
         public AFAttributeTemplate DefaultAttribute { get; set; }
 
-        private Modeling.AFPorts ports;
-
-        /// <summary>The connection ports of the template's elements; none on a new template.</summary>
-        public Modeling.AFPorts Ports
-        {
-            get { return ports ?? (ports = new Modeling.AFPorts(this)); }
-        }
-
         /// <summary>One of Ports, or null while none is set.</summary>
         public Modeling.AFPort DefaultInputPort { get; set; }
 
